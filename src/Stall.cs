@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds no behaviour of its own; everything comes from Obstacle.
+/// </summary>
+public class Stall : Obstacle {
+
+}
