@@ -1,0 +1,27 @@
+// The host's start: the data server stand-in on a loopback port (reached through http_proxy),
+// then the game from scene 0, then commands from standard input until it ends.
+using System;
+using System.IO;
+using DataServerStandIn;
+
+namespace Player
+{
+    public static class Program
+    {
+        public static int Main(string[] args)
+        {
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("http_proxy")))
+            {
+                DataServer.Start(Tables.DataDirectory());
+                Environment.SetEnvironmentVariable("http_proxy", DataServer.ProxyUrl);
+            }
+            Host host = new Host(null);
+            string line;
+            while ((line = Console.ReadLine()) != null)
+                foreach (string output in host.Execute(line))
+                    Console.WriteLine(output);
+            host.Stop();
+            return 0;
+        }
+    }
+}

@@ -1,0 +1,89 @@
+// The host's tables: what each scene holds, the prefabs that Resources.Load and the scenes'
+// lists give, and the animation clips whose events the code waits for. An entry is here only
+// because a line of the game's code needs it; the rest of a scene is blank placeholders.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using UnityEngine.Hosting;
+using UnityEngine.UI;
+using VacuumShaders.CurvedWorld.Water;
+
+namespace Player
+{
+    public static class Tables
+    {
+        public const string DevScene = "DevTools";
+
+        /// <summary>The water mesh of the developer scene, kept as the water script keeps it.</summary>
+        public static MeshContainer WaterMesh;
+
+        public static void Register()
+        {
+            Engine.RegisterScene(0, "Preloader", BuildPreloader);
+            Engine.RegisterScene(100, DevScene, BuildDevTools);
+        }
+
+        /// <summary>The data folder beside the build file: the DATA_DIR setting, else found upward.</summary>
+        public static string DataDirectory()
+        {
+            string dir = Environment.GetEnvironmentVariable("DATA_DIR");
+            if (!string.IsNullOrEmpty(dir)) return dir;
+            for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+                if (File.Exists(Path.Combine(d.FullName, "Game.csproj"))) return Path.Combine(d.FullName, "data");
+            return Path.Combine(Directory.GetCurrentDirectory(), "data");
+        }
+
+        static void BuildPreloader()
+        {
+            new GameObject("Preloader");
+        }
+
+        /// <summary>The tools' scene: stress test, test mover, cameras, water and drawing pads.</summary>
+        static void BuildDevTools()
+        {
+            List<GameObject> shapes = new List<GameObject>
+            {
+                Engine.RegisterPrefab("Cube", g => { }),
+                Engine.RegisterPrefab("Sphere", g => { }),
+                Engine.RegisterPrefab("Capsule", g => { })
+            };
+            GameObject stress = new GameObject("TestDestroy");
+            stress.transform.position = new Vector3(0f, 5f, 0f);
+            stress.AddComponent<TestDestroy>().Objects = shapes;
+
+            GameObject mover = new GameObject("PseudoPlayer");
+            mover.AddComponent<PseudoPlayerController>();
+
+            GameObject cameras = new GameObject("Cameras");
+            CameraManager manager = cameras.AddComponent<CameraManager>();
+            manager.playerFollowCamera = new GameObject("PlayerFollowCamera", typeof(Camera));
+            manager.specialEffectsCamera = new GameObject("SpecialEffectsCamera", typeof(Camera));
+            manager.specialEffectsCamera.AddComponent<SpecialEffectsCamera>().player = mover;
+
+            GameObject water = new GameObject("Water");
+            water.AddComponent<Displace>();
+            new GameObject("Ocean").AddComponent<GerstnerDisplace>();
+            GameObject sun = new GameObject("Sun");
+            sun.transform.rotation = Quaternion.Euler(50f, -30f, 0f);
+            water.AddComponent<SpecularLighting>().specularLight = sun.transform;
+            Mesh mesh = new Mesh();
+            mesh.vertices = new[] { Vector3.zero, Vector3.right, Vector3.forward };
+            mesh.normals = new[] { Vector3.up, Vector3.up, Vector3.up };
+            WaterMesh = new MeshContainer(mesh);
+
+            GameObject pad = new GameObject("DrawPad");
+            RectTransform rect = pad.AddComponent<RectTransform>();
+            rect.sizeDelta = new Vector2(256f, 256f);
+            rect.pivot = Vector2.zero;
+            pad.AddComponent<draw>();
+
+            GameObject testPad = new GameObject("DrawTestPad");
+            drawTest t = testPad.AddComponent<drawTest>();
+            t.container = testPad.AddComponent<RectTransform>();
+            t.container.sizeDelta = new Vector2(512f, 512f);
+            t.container.pivot = Vector2.zero;
+            t.container.position = new Vector3(600f, 0f, 0f);
+        }
+    }
+}
