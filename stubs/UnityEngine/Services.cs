@@ -233,6 +233,31 @@ namespace UnityEngine
         public bool isDone { get { return true; } }
         public override bool keepWaiting { get { return false; } }
 
+        /// <summary>The answer decoded as an image; one that is not an image gives a blank 8x8 texture.</summary>
+        public Texture2D texture
+        {
+            get
+            {
+                try
+                {
+                    StbImageSharp.ImageResult image = StbImageSharp.ImageResult.FromMemory(bytes, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+                    Texture2D t = new Texture2D(image.Width, image.Height);
+                    for (int y = 0; y < image.Height; y++)
+                        for (int x = 0; x < image.Width; x++)
+                        {
+                            int i = ((image.Height - 1 - y) * image.Width + x) * 4;
+                            byte[] d = image.Data;
+                            t.SetPixel(x, y, new Color(d[i] / 255f, d[i + 1] / 255f, d[i + 2] / 255f, d[i + 3] / 255f));
+                        }
+                    return t;
+                }
+                catch (Exception)
+                {
+                    return new Texture2D(8, 8);
+                }
+            }
+        }
+
         public WWW(string url)
         {
             this.url = url;
