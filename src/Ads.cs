@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using SimpleJSON;
 using Facebook.Unity;
+using Assets.Scripts.GameplayScripts;
 
 /// <summary>
 /// Flow: country code, then the ads request, then filter by country, then pick an ad per placement

@@ -170,7 +170,7 @@ public class BI : MonoBehaviour {
     /// <summary>
     /// Every increase records exactly one Player item, and the sku is sent as the transaction ID.
     /// </summary>
-    public void Inventory_Increase(string source, string itemId, string sku) {
+    public void Inventory_Increase(string source, string itemId, string sku = "") {
         Report.Instance.ReportEvent("Inventory", new Dictionary<string, string>() {
             {"Operation", "Increase"},
             {"Amount", "1"},
@@ -217,12 +217,12 @@ public class BI : MonoBehaviour {
     /// Wallet operations are always reported as successful and in CYRATIA Coins; the empty strings
     /// fill the unused arguments.
     /// </summary>
-    public void Wallet_Deposit(int amount, string source, string item, string flow, string step, string sku) {
+    public void Wallet_Deposit(int amount, string source, string item, string flow = "", string step = "", string sku = "") {
         Report.Instance.ReportWalletOperation(Report.WalletOperation.Deposit, string.Empty, sku, amount, "CYRATIA Coins", source, flow, step, item, Report.WalletResult.Success, string.Empty);
         Log("Reporting 'Wallet Deposit' event | Amount: " + amount + " , item: " + item + " , source: " + source);
     }
 
-    public void Wallet_Withdraw(int amount, string source, string item, string flow, string step, string sku) {
+    public void Wallet_Withdraw(int amount, string source, string item, string flow = "", string step = "", string sku = "") {
         Report.Instance.ReportWalletOperation(Report.WalletOperation.Withdrawal, string.Empty, sku, amount, "CYRATIA Coins", source, flow, step, item, Report.WalletResult.Success, string.Empty);
         Log("Reporting 'Wallet Withdraw' event | Amount: " + amount + " , item: " + item + " , source: " + source);
     }

@@ -44,6 +44,7 @@ public class Preloader : MonoBehaviour {
         fillLimit = fillLimitUI.rect.width;
 
         FillLoadingBar(1, "Start");
+        StartCoroutine(WaitToLoad());
     }
     IEnumerator WaitToLoad()
     {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Facebook.Unity;
+using Assets.Scripts.GameplayScripts;
 
 /// <summary>
 /// Stats screen for the local player or a friend. Every visible field has a twin on a share layout

@@ -1,5 +1,5 @@
 using System.Linq;
-using Player;
+using GamePlayer;
 using UnityEngine;
 using UnityEngine.Hosting;
 using UnityEngine.UI;

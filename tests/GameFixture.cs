@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using Player;
+using GamePlayer;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]

@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.Hosting;
 using UnityEngine.UI;
 
-namespace Player
+namespace GamePlayer
 {
     public class Host
     {

@@ -4,7 +4,7 @@ using System;
 using System.IO;
 using DataServerStandIn;
 
-namespace Player
+namespace GamePlayer
 {
     public static class Program
     {

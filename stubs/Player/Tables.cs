@@ -9,7 +9,7 @@ using UnityEngine.Hosting;
 using UnityEngine.UI;
 using VacuumShaders.CurvedWorld.Water;
 
-namespace Player
+namespace GamePlayer
 {
     public static class Tables
     {
