@@ -131,13 +131,9 @@ public class CrossSceneUIHandler : MonoBehaviour
         storeAnimator.Play("store_show");
     }
 
-    /// <summary>
-    /// The hide clip runs on game time, so a run held by the store goes on as it starts; the clip
-    /// ends in AnimationEvents.OnStoreHidden.
-    /// </summary>
+    /// <summary>The hide clip ends in AnimationEvents.OnStoreHidden, which unpauses.</summary>
     public void hideStore()
     {
-        GameManager.RequestUnpause(false);
         storeAnimator.Play("store_hide");
     }
 
@@ -176,7 +172,6 @@ public class CrossSceneUIHandler : MonoBehaviour
     /// <summary>As the store: the clip ends in AnimationEvents.onGenericMessageHidden.</summary>
     public void hideGenericMessage()
     {
-        GameManager.RequestUnpause(false);
         genericMessageAnimator.Play("generic_message_hide");
     }
 
@@ -219,7 +214,6 @@ public class CrossSceneUIHandler : MonoBehaviour
     /// <summary>As the store: the clip ends in AnimationEvents.onGenericAdHidden.</summary>
     public void hideGenericAd()
     {
-        GameManager.RequestUnpause(false);
         genericAdAnimator.Play("generic_ad_hide");
     }
 

@@ -75,7 +75,7 @@ namespace DataServerStandIn
                     string[] parts = head.Split('\n')[0].Trim().Split(' ');
                     if (parts.Length < 2) { Send(stream, 400, "text/plain", "bad request", false); return; }
                     bool isHead = parts[0] == "HEAD";
-                    int status; string type; string body;
+                    int status; string type; object body;
                     Answer(parts[1], dir, out status, out type, out body);
                     if (Environment.GetEnvironmentVariable("DATA_SERVER_LOG") != null)
                         Console.WriteLine("[DataServer] " + parts[0] + " " + parts[1] + " -> " + status);
@@ -101,7 +101,7 @@ namespace DataServerStandIn
             return buf.Count == 0 ? null : Encoding.ASCII.GetString(buf.ToArray());
         }
 
-        static void Answer(string target, string dir, out int status, out string type, out string body)
+        static void Answer(string target, string dir, out int status, out string type, out object body)
         {
             type = "text/plain; charset=utf-8";
             // Proxy form (http://host/path?query) or origin form (/path?query).
@@ -132,6 +132,14 @@ namespace DataServerStandIn
                 body = File.ReadAllText(file);
                 return;
             }
+            // The ads' pictures: a file under data/images/ (a blank placeholder picture).
+            string picture = Path.Combine(dir, "images", Path.GetFileName(path));
+            if (path.Contains("/images/") && PlainName.IsMatch(Path.GetFileNameWithoutExtension(path)) && File.Exists(picture))
+            {
+                status = 200; type = "image/png";
+                body = File.ReadAllBytes(picture);
+                return;
+            }
             status = 404; body = "not found";
         }
 
@@ -148,9 +156,9 @@ namespace DataServerStandIn
             return result;
         }
 
-        static void Send(Stream stream, int status, string type, string body, bool headOnly)
+        static void Send(Stream stream, int status, string type, object body, bool headOnly)
         {
-            byte[] content = Encoding.UTF8.GetBytes(body);
+            byte[] content = body as byte[] ?? Encoding.UTF8.GetBytes((string)body);
             string reason = status == 200 ? "OK" : status == 400 ? "Bad Request" : "Not Found";
             string head = "HTTP/1.1 " + status + " " + reason + "\r\nContent-Type: " + type +
                           "\r\nContent-Length: " + content.Length + "\r\nConnection: close\r\n\r\n";

@@ -11,17 +11,33 @@ using VacuumShaders.CurvedWorld.Water;
 
 namespace GamePlayer
 {
-    public static class Tables
+    public static partial class Tables
     {
         public const string DevScene = "DevTools";
 
         /// <summary>The water mesh of the developer scene, kept as the water script keeps it.</summary>
         public static MeshContainer WaterMesh;
 
+        /// <summary>Scene indices follow GameManager's scene table.</summary>
         public static void Register()
         {
-            Engine.RegisterScene(0, "Preloader", BuildPreloader);
+            RegisterMenus();
+            RegisterRuns();
             Engine.RegisterScene(100, DevScene, BuildDevTools);
+        }
+
+        /// <summary>A new object under a parent (none for a root), with the components given.</summary>
+        static GameObject Make(string name, Transform parent, params Type[] components)
+        {
+            GameObject g = new GameObject(name, components);
+            if (parent != null) g.transform.SetParent(parent, false);
+            return g;
+        }
+
+        /// <summary>A clip of the given length whose end sends the given events to its animator's object.</summary>
+        static void Clip(string name, float length, params string[] events)
+        {
+            Engine.Clips[name] = new ClipDef { Length = length, Events = events };
         }
 
         /// <summary>The data folder beside the build file: the DATA_DIR setting, else found upward.</summary>
@@ -32,11 +48,6 @@ namespace GamePlayer
             for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
                 if (File.Exists(Path.Combine(d.FullName, "Game.csproj"))) return Path.Combine(d.FullName, "data");
             return Path.Combine(Directory.GetCurrentDirectory(), "data");
-        }
-
-        static void BuildPreloader()
-        {
-            new GameObject("Preloader");
         }
 
         /// <summary>The tools' scene: stress test, test mover, cameras, water and drawing pads.</summary>

@@ -7,9 +7,13 @@ using UnityEngine.Hosting;
 
 namespace UnityEngine
 {
+    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+
     public partial class Animator : Behaviour
     {
         public float speed = 1f;
+        /// <summary>UI animators that play while the game is paused run on unscaled time.</summary>
+        public AnimatorUpdateMode updateMode;
         public string state;
         [System.NonSerialized] float elapsed;
         [System.NonSerialized] bool eventsSent = true;
@@ -28,7 +32,7 @@ namespace UnityEngine
             {
                 ClipDef clip;
                 if (a.eventsSent || !a.enabled || a.state == null || !Engine.Clips.TryGetValue(a.state, out clip)) continue;
-                a.elapsed += Time.deltaTime * a.speed;
+                a.elapsed += (a.updateMode == AnimatorUpdateMode.UnscaledTime ? Time.unscaledDeltaTime : Time.deltaTime) * a.speed;
                 if (a.elapsed < clip.Length) continue;
                 a.eventsSent = true;
                 foreach (string e in clip.Events) a.gameObject.SendMessage(e);
