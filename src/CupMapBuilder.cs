@@ -7,7 +7,8 @@ using System.Collections.Generic;
 /// one the runner is on, adds more each time a section's trigger is passed and removes the ones
 /// behind. After a T section the following section is placed on both arms (ObjectOnScene on the
 /// left, ObjectOnSceneCopy on the right) and building waits until the arm trigger of the T tells
-/// which way the runner went; the other arm is then removed.
+/// which way the runner went; the other arm is then removed. The tutorial and practice builders
+/// build the same way from their own sections.
 /// </summary>
 public class CupMapBuilder : MonoBehaviour
 {
@@ -25,7 +26,7 @@ public class CupMapBuilder : MonoBehaviour
 
 	public int sectionsAhead = 5;
 
-	List<WorldSectionAbstract> sections;
+	protected List<WorldSectionAbstract> sections;
 	int nextIndex;
 	int removedCount;
 	int branchIndex = -1;
@@ -47,10 +48,20 @@ public class CupMapBuilder : MonoBehaviour
 
 	void Start()
 	{
-		sections = Run.Instance.sections;
+		sections = FirstSections();
 		nextPos = transform.position;
 		nextRot = transform.rotation;
 		BuildAhead();
+	}
+
+	protected virtual List<WorldSectionAbstract> FirstSections()
+	{
+		return Run.Instance.sections;
+	}
+
+	/// <summary>Called when every section has been placed; a builder may add more.</summary>
+	protected virtual void OnSectionsUsedUp()
+	{
 	}
 
 	public static void OnSectionAchieved(int direction, bool Is_T_Section, WorldSection.RegionType region)
@@ -93,6 +104,10 @@ public class CupMapBuilder : MonoBehaviour
 	/// </summary>
 	bool PlaceNext()
 	{
+		if (nextIndex >= sections.Count)
+		{
+			OnSectionsUsedUp();
+		}
 		if (nextIndex >= sections.Count || (branchIndex >= 0 && nextIndex > branchIndex + 1))
 		{
 			return false;
