@@ -1,10 +1,13 @@
 // The host: does the engine's part for the game's scripts. It loads scene 0, runs frames on the
 // simulated clock and takes commands, one a line: wait, send, touch, key, load, screen.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.Hosting;
 using UnityEngine.UI;
@@ -17,9 +20,35 @@ namespace GamePlayer
         public Host(string persistentDataPath)
         {
             Engine.Reset(persistentDataPath);
+            FreshProcess();
             Tables.Register();
             Engine.LoadScene(Engine.FindScene("0"));
             Engine.Run(1f);
+        }
+
+        static Dictionary<FieldInfo, object> startValues;
+        static List<FieldInfo> emptyAtStart;
+
+        /// <summary>
+        /// A new host is a new process: the static fields of the game's and the plug-ins' classes
+        /// return to the values they had when the first host started, and their fixed lists that
+        /// started empty are emptied.
+        /// </summary>
+        static void FreshProcess()
+        {
+            if (startValues == null)
+            {
+                List<FieldInfo> fields = new[] { typeof(GameManager).Assembly, typeof(SimpleJSON.JSON).Assembly }
+                    .SelectMany(a => a.GetTypes()).Where(t => !t.IsGenericTypeDefinition)
+                    .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    .Where(f => !f.IsLiteral).ToList();
+                foreach (Type t in fields.Select(f => f.DeclaringType).Distinct())
+                    RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+                startValues = fields.Where(f => !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
+                emptyAtStart = fields.Where(f => f.IsInitOnly && f.GetValue(null) is ICollection c && c.Count == 0).ToList();
+            }
+            foreach (KeyValuePair<FieldInfo, object> start in startValues) start.Key.SetValue(null, start.Value);
+            foreach (FieldInfo f in emptyAtStart) f.FieldType.GetMethod("Clear", Type.EmptyTypes).Invoke(f.GetValue(null), null);
         }
 
         /// <summary>Runs one command line and returns what it prints.</summary>
