@@ -14,8 +14,6 @@ public class DevToolsTests : GameTest
         Start().Execute("load " + Tables.DevScene);
     }
 
-    static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
-
     [Fact]
     public void TestDestroySpawnsAHundredAndTurnsTenOffEveryHalfSecond()
     {

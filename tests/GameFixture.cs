@@ -1,24 +1,49 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using DataServerStandIn;
 using GamePlayer;
+using UnityEngine;
+using UnityEngine.Hosting;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Starts the game as the host does, with saved values in a folder of the test's own.</summary>
+/// <summary>
+/// Starts the game as the host does: the data server stand-in on a loopback port reached through
+/// http_proxy, the host's tables, scene 0, and saved values in a folder of the test's own.
+/// </summary>
 public abstract class GameTest : IDisposable
 {
+    static GameTest()
+    {
+        DataServer.Start(Tables.DataDirectory());
+        Environment.SetEnvironmentVariable("http_proxy", DataServer.ProxyUrl);
+    }
+
     protected readonly string SaveDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
     protected Host Host;
 
-    protected Host Start()
+    /// <summary>Starts (or restarts) the game and runs the given seconds of frames.</summary>
+    protected Host Start(float seconds = 0f)
     {
+        if (Host != null) Host.Stop();
         Host = new Host(SaveDir);
+        if (seconds > 0f) Engine.Run(seconds);
         return Host;
+    }
+
+    protected static T Find<T>() where T : UnityEngine.Object { return UnityEngine.Object.FindObjectOfType<T>(); }
+
+    protected List<string> Run(params string[] lines)
+    {
+        return lines.SelectMany(l => Host.Execute(l)).ToList();
     }
 
     public void Dispose()
     {
+        Environment.SetEnvironmentVariable("DATA_SERVER_COUNTRY", null);
         if (Directory.Exists(SaveDir)) Directory.Delete(SaveDir, true);
     }
 }
