@@ -19,6 +19,11 @@ namespace GamePlayer
             Clip("store_hide", 0.3f, "OnStoreHidden");
             Clip("generic_message_hide", 0.3f, "onGenericMessageHidden");
             Clip("generic_ad_hide", 0.3f, "onGenericAdHidden");
+            Clip("main menu close", 0.5f, "OnMainMenuClosed");
+            Clip("claim scrn out", 0.3f, "OnClaimScreenHidden");
+            Clip("Contract", 2f, "CameraClickSFX", "PlayerBuyGeneral1");
+            Clip("Sit", 1f, "OnSitDown");
+            Clip("Stand4", 1.5f, "OnStandPoseEnd");
 
             Engine.RegisterPrefab("GameContainer", BuildGameContainer);
             Engine.RegisterScene(0, "Preloader", BuildPreloader);
@@ -97,7 +102,32 @@ namespace GamePlayer
         static void MenuPrefabs(PrefabManager prefabs)
         {
             prefabs.FriendItemElement = Engine.RegisterPrefab("FriendItem", g => g.AddComponent<Text>().gameObject.AddComponent<Button>());
+            prefabs.runItemElement = Engine.RegisterPrefab("RunItem", g => g.AddComponent<RectTransform>().gameObject.AddComponent<RunUIElement>());
+            prefabs.BenchPlayerPrefab = Engine.RegisterPrefab("BenchPlayer", g => g.AddComponent<Animator>().gameObject.AddComponent<Player>());
+            prefabs.PlayerStructures = new List<PlayerStructure>();
+            for (int id = 0; id < Players.Length; id++)
+            {
+                string[] p = Players[id].Split('|');
+                prefabs.PlayerStructures.Add(new PlayerStructure
+                {
+                    PlayerID = id, PlayerName = p[0], PlayerNumber = int.Parse(p[1]),
+                    DefaultPerk = (Perk.PerkType)Enum.Parse(typeof(Perk.PerkType), p[2]), isLedgend = p.Length > 3
+                });
+            }
+            prefabs.chosenPlayer = prefabs.PlayerStructures[0];
         }
+
+        /// <summary>The players by PlayerID: name, shirt number (0: the coach), default perk, and "legend" for the legends.</summary>
+        static readonly string[] Players =
+        {
+            "Lionel Messi|10|MAGNETIC", "Luis Suarez|9|ENERGY_FIEND", "Neymar Jr.|11|JUMPER", "Andres Iniesta|8|FANS_FAVORITE",
+            "Sergio Busquets|5|DODGER", "Gerard Pique|3|EXELLENT_FITNESS", "Claudio Bravo|13|GAMBLER", "Marc Andre Ter Stegen|1|MANAGER",
+            "Ivan Rakitic|4|MAGNETIC", "Jordi Alba|18|JUMPER", "Dani Alves|22|DODGER", "Javier Mascherano|14|EXELLENT_FITNESS",
+            "Carles Puyol|5|ENERGY_FIEND|legend", "Pedro|7|ENERGY_FIEND", "Pep Guardiola|4|MANAGER|legend", "Hristo Stoichkov|8|DODGER|legend",
+            "Rafinha|12|FANS_FAVORITE", "Ronald Koeman|4|ENERGY_FIEND|legend", "Sergi Roberto|20|JUMPER", "Ronaldinho|10|GAMBLER|legend",
+            "Rivaldo|11|MAGNETIC|legend", "Jeremy Mathieu|24|EXELLENT_FITNESS", "Munir|31|MAGNETIC", "Thomas Vermaelen|23|DODGER",
+            "Luis Enrique|0|MANAGER"
+        };
 
         /// <summary>Scene 0: the loading bar and the splash whose glow plays until the GameContainer is in.</summary>
         static void BuildPreloader()
@@ -108,14 +138,170 @@ namespace GamePlayer
             preloader.fillLimitUI.sizeDelta = new Vector2(1000f, 115f);
         }
 
-        /// <summary>Scene 1: the main menu with its settings, stats and gift cards screens.</summary>
-        static void BuildMainMenu()
+        /// <summary>
+        /// Objects for a component's empty fields of engine types (all, or those the filter takes)
+        /// under a parent: the texts and buttons of a screen that starts hidden show only with it.
+        /// </summary>
+        static void Place(Component c, Transform parent, Func<string, bool> which)
         {
+            foreach (System.Reflection.FieldInfo f in c.GetType().GetFields())
+            {
+                bool engineType = f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType);
+                if (f.IsStatic || !engineType || f.GetValue(c) != null || (which != null && !which(f.Name))) continue;
+                GameObject g = Make(f.Name, parent);
+                f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)g : g.AddComponent(f.FieldType));
+            }
         }
 
-        /// <summary>Scene 2: the locker room, its bench of players, perks, cups and runs screens.</summary>
+        /// <summary>An object that starts hidden, under a parent.</summary>
+        static GameObject Hidden(string name, Transform parent, params Type[] components)
+        {
+            GameObject g = Make(name, parent, components);
+            g.SetActive(false);
+            return g;
+        }
+
+        /// <summary>
+        /// Scene 1: the main menu. One UI animator (with AnimationEvents) plays the menu, settings,
+        /// stats and gift cards clips; the stats and gift cards screens start hidden and hold their
+        /// texts.
+        /// </summary>
+        static void BuildMainMenu()
+        {
+            GameObject canvas = Make("MainMenu", null, typeof(Animator), typeof(AnimationEvents), typeof(StringProvider_MainMenu));
+            Animator ui = canvas.GetComponent<Animator>();
+            canvas.AddComponent<MainMenu_Actions>().uiAnimator = ui;
+
+            SettingsSrn_Actions settings = Make("Settings", canvas.transform).AddComponent<SettingsSrn_Actions>();
+            settings.uiAnimator = ui;
+            languageDropDown languages = Make("LanguageDropDown", settings.transform).AddComponent<languageDropDown>();
+            languages.languages = new List<Dropdown.OptionData>();
+            foreach (string nick in new[] { "English", "Spanish", "Catalonic", "French", "German", "Russian", "Portuguesse", "Korean", "Chinese", "Japanese", "Arabic", "Turkish" })
+                languages.languages.Add(new Dropdown.OptionData { text = nick, image = new Sprite { name = nick } });
+
+            StatsController stats = Make("Stats", canvas.transform).AddComponent<StatsController>();
+            stats.uiAnimator = ui;
+            stats.statsScreen = Hidden("StatsScreen", stats.transform);
+            stats.littleManFillColor = new Color(0.93f, 0.73f, 0.1f, 1f);
+            stats.MyStatsBtn = StatsTab("MyStatsBtn", stats.statsScreen.transform);
+            stats.FriendStatsBtn = StatsTab("FriendStatsBtn", stats.statsScreen.transform);
+            stats.littleMen = new Image[21];
+            stats.littleMenShare = new Image[21];
+            for (int i = 0; i < 21; i++)
+            {
+                stats.littleMen[i] = Make("littleMan" + i, stats.statsScreen.transform, typeof(Image)).GetComponent<Image>();
+                stats.littleMenShare[i] = Make("littleManShare" + i, stats.statsScreen.transform, typeof(Image)).GetComponent<Image>();
+            }
+            stats.cupItems = new GameObject[2];
+            stats.cupItemsShare = new GameObject[2];
+            for (int i = 0; i < 2; i++)
+            {
+                stats.cupItems[i] = Make("cupItem" + i, stats.statsScreen.transform, typeof(CupCompleted));
+                stats.cupItemsShare[i] = Make("cupItemShare" + i, stats.statsScreen.transform);
+            }
+            Place(stats, stats.statsScreen.transform, null);
+
+            CardsScrn_Actions cards = Make("Cards", canvas.transform).AddComponent<CardsScrn_Actions>();
+            cards.uiAnimator = ui;
+            cards.cardsScreen = Hidden("CardsScreen", cards.transform);
+            cards.scratchPad = Make("scratchPad", cards.cardsScreen.transform, typeof(RectTransform), typeof(draw)).GetComponent<draw>();
+            cards.scratchPad.GetComponent<RectTransform>().pivot = Vector2.zero;
+            cards.claimScreen = Hidden("claimScreen", cards.cardsScreen.transform);
+            Place(cards, cards.cardsScreen.transform, null);
+
+            StringProvider_MainMenu texts = canvas.GetComponent<StringProvider_MainMenu>();
+            Place(texts, stats.statsScreen.transform, n => n.StartsWith("SS_"));
+            Place(texts, cards.cardsScreen.transform, n => n.StartsWith("GC_"));
+        }
+
+        /// <summary>A tab button of the stats screen: its label and the line under the chosen tab.</summary>
+        static Button StatsTab(string name, Transform parent)
+        {
+            GameObject tab = Make(name, parent, typeof(Button));
+            Make("line", tab.transform);
+            Make("Text", tab.transform, typeof(Text));
+            return tab.GetComponent<Button>();
+        }
+
+        /// <summary>
+        /// Scene 2: the locker room. The bench (cells made from the cell prefab, players from the
+        /// bench player prefab), its UI animator with AnimationEvents (the contract clip's events),
+        /// the recruit list with one card per player, and the screens and popups, hidden at the
+        /// start, each holding its own texts.
+        /// </summary>
         static void BuildLockerRoom()
         {
+            GameObject canvas = Make("LockerRoom", null, typeof(Animator), typeof(AnimationEvents), typeof(StringProvider_LockerRoom));
+            LockerRoom_Actions actions = canvas.AddComponent<LockerRoom_Actions>();
+            actions.uiAnimator = canvas.GetComponent<Animator>();
+            Transform ui = canvas.transform;
+            foreach (string name in new[] { "leftArrow", "rightArrow", "goToPlusBtn", "playerInfo", "runButtons", "swipingHand", "tutorialPointer",
+                "recruitBounce", "cupsScreen", "winScreen", "healPopup", "recruitSecondPopup", "recruitThirdPopup", "practicePopup", "cupPopup",
+                "lowEnergyPopup", "rateUsPopup" })
+                typeof(LockerRoom_Actions).GetField(name).SetValue(actions, Hidden(name, ui));
+            actions.rateUsThanks = Hidden("rateUsThanks", actions.rateUsPopup.transform);
+            actions.recruitThirdCoinsTXT = Make("recruitThirdCoinsTXT", actions.recruitThirdPopup.transform, typeof(Text)).GetComponent<Text>();
+            actions.medikKitsScreen = Hidden("medikKitsScreen", ui, typeof(MedikKits_Actions));
+            GameObject perks = Hidden("PerksScreen", ui, typeof(PerksScrn_Actions));
+
+            Bench bench = Make("Bench", null).AddComponent<Bench>();
+            bench.cellPrefabs = new[] { Engine.RegisterPrefab("Cell", cell =>
+            {
+                cell.AddComponent<CellOrginaizer>().ledgentStarsFX = Hidden("ledgentStarsFX", cell.transform);
+                Make("shirt01", cell.transform);
+                Make("temp player", cell.transform);
+            }) };
+            bench.playerChooseScreen = Hidden("PlayerChooseScreen", ui, typeof(PlayerChooseScrn_Actions));
+            bench.PlayerCardsParent = Make("PlayerCards", bench.playerChooseScreen.transform);
+            bench.playersCardsContent = bench.PlayerCardsParent.transform;
+            for (int id = 0; id < Players.Length; id++)
+            {
+                PlayerId card = Make("PlayerCard" + id, bench.playersCardsContent).AddComponent<PlayerId>();
+                card.PlayerPrefabIndex = id;
+                card.priceText = Make("price", card.transform, typeof(Text)).GetComponent<Text>();
+            }
+            bench.addBtn = Hidden("addBtn", ui);
+            bench.playerToBuyInfo = Hidden("PlayerToBuyInfo", ui);
+            bench.GoBTNImage = Hidden("GoBTN", ui, typeof(Image)).GetComponent<Image>();
+            bench.GoBTNPositiveColor = new Color(0.2f, 0.8f, 0.2f, 1f);
+            bench.GoBTNNegativeColor = new Color(0.8f, 0.2f, 0.2f, 1f);
+            bench.motionBlurPlane = Hidden("motionBlurPlane", ui);
+            bench.previewCancelBtn = Hidden("previewCancelBtn", ui);
+
+            Place(Make("PlayerDataUI", ui).AddComponent<PlayerDataUIScreen>(), actions.playerInfo.transform, null);
+            Place(Make("PlayerToBuyInfoUI", ui).AddComponent<PlayerToBuyInfoUIScreen>(), bench.playerToBuyInfo.transform, null);
+
+            CupsManager cups = Make("Cups", ui).AddComponent<CupsManager>();
+            cups.CupRunsScreen = Hidden("CupRunsScreen", ui, typeof(RunsScrn_Actions));
+            cups.OngoingOBJ = Make("OngoingOBJ", ui);
+            cups.QuestUIItems = new List<QuestUIItem>();
+            for (int i = 0; i < 2; i++)
+                cups.QuestUIItems.Add(Make("QuestItem" + i, actions.cupsScreen.transform).AddComponent<QuestUIItem>());
+            Place(cups, cups.CupRunsScreen.transform, n => n.StartsWith("CS_"));
+            Place(cups, actions.winScreen.transform, n => n.StartsWith("WS_"));
+            Place(cups, cups.OngoingOBJ.transform, n => n == "Og_CupName");
+
+            StringProvider_LockerRoom texts = canvas.GetComponent<StringProvider_LockerRoom>();
+            Place(texts, cups.CupRunsScreen.transform, n => n.StartsWith("RS_"));
+            Place(texts, actions.medikKitsScreen.transform, n => n.StartsWith("MK_"));
+            Place(texts, bench.playerChooseScreen.transform, n => n.StartsWith("PCS_"));
+            Place(texts, bench.playerToBuyInfo.transform, n => n.StartsWith("PTBIS_"));
+            Place(texts, actions.winScreen.transform, n => n.StartsWith("CW_"));
+            Place(texts, actions.lowEnergyPopup.transform, n => n.StartsWith("LowEnergy_"));
+            Place(texts, perks.transform, n => n.StartsWith("perks_") || n == "skillsHeader");
+            Place(texts, actions.rateUsThanks.transform, n => n == "rs_thankYou" || n == "rs_feelFree" || n == "rs_closeBtn");
+            Place(texts, actions.rateUsPopup.transform, n => n.StartsWith("rs_"));
+            Place(texts, cups.OngoingOBJ.transform, n => n == "OngiongTXT");
+            Place(texts, actions.runButtons.transform, n => n == "PracticeBTN" || n == "CupBTN");
+            Place(texts, bench.GoBTNImage.transform, n => n == "GoBTN");
+            Place(texts, actions.swipingHand.transform, n => n == "SwipeLeftOrRight");
+            Place(texts, bench.addBtn.transform, n => n == "RecruitPlayerTXT" || n == "PickPlayerTXT");
+            Place(texts, actions.cupsScreen.transform, n => n == "questMapHeader");
+            Place(texts, actions.healPopup.transform, n => n == "Heal" || n == "HealBtn" || n == "YourPlayerIsTired" || n == "NotNow2");
+            Place(texts, actions.recruitSecondPopup.transform, n => n == "RecruitAnother" || n == "RecruitPlayer" || n == "YouHaveEnoughFBC" || n == "NotNow3");
+            Place(texts, actions.recruitThirdPopup.transform, n => n == "RecruitPlayer2" || n == "Get" || n == "AnotherPlayerIsJust" || n == "NotNow4");
+            Place(texts, actions.practicePopup.transform, n => n == "Practice" || n == "PracticeBtn" || n == "PracticeToRaiseYour" || n == "NotNow5");
+            Place(texts, actions.cupPopup.transform, n => n == "StartACup" || n == "StartCup" || n == "PlayCupsToGet" || n == "NotNow6");
         }
     }
 }
