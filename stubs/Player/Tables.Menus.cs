@@ -41,17 +41,6 @@ namespace GamePlayer
             return a;
         }
 
-        /// <summary>Objects for the named fields under a parent (a screen's texts and buttons, shown only with it).</summary>
-        static void Under(object owner, Transform parent, params string[] fields)
-        {
-            foreach (string name in fields)
-            {
-                System.Reflection.FieldInfo f = owner.GetType().GetField(name);
-                GameObject g = Make(name, parent);
-                f.SetValue(owner, f.FieldType == typeof(GameObject) ? (object)g : g.AddComponent(f.FieldType));
-            }
-        }
-
         /// <summary>
         /// The managers kept across scenes (AppSettings and DAO wake first: the others read saved
         /// values in their Awake), the scene transition and the cross-scene UI.
@@ -77,17 +66,17 @@ namespace GamePlayer
             ui.storeAnimator = Popup("Store", canvas.transform, true);
             ui.store = ui.storeAnimator.gameObject;
             ui.store.AddComponent<StringProvider_CrossScene>();
-            Under(ui, ui.store.transform, "storeCoinsPage", "storeEnergyPage", "storeDealsPage");
+            Place(ui, ui.store.transform, "storeCoinsPage", "storeEnergyPage", "storeDealsPage");
             ui.genericMessageAnimator = Popup("GenericMessage", canvas.transform, true);
             ui.genericMessage = ui.genericMessageAnimator.gameObject;
-            Under(ui, ui.genericMessage.transform, "genericMessageTitle", "genericMessageText", "genericMessagePositiveText",
+            Place(ui, ui.genericMessage.transform, "genericMessageTitle", "genericMessageText", "genericMessagePositiveText",
                 "genericMessageNegativeText", "genericMessageNegativeButton");
             ui.genericAdAnimator = Popup("GenericAd", canvas.transform, true);
             ui.genericAd = ui.genericAdAnimator.gameObject;
-            Under(ui, ui.genericAd.transform, "genericAdTitle", "genericAdText", "genericAdCTAText", "genericAdCancelText",
+            Place(ui, ui.genericAd.transform, "genericAdTitle", "genericAdText", "genericAdCTAText", "genericAdCancelText",
                 "genericAdCancelButton", "genericAdPrice", "genericAdImage");
-            Under(ui, canvas.transform, "iapMessagePanel");
-            Under(ui, ui.iapMessagePanel.transform, "iapMessageText", "iapMessageCloseButton");
+            Place(ui, canvas.transform, "iapMessagePanel");
+            Place(ui, ui.iapMessagePanel.transform, "iapMessageText", "iapMessageCloseButton");
             ui.coinsCounters = new[] { Make("CoinsCounter", canvas.transform, typeof(Text)).GetComponent<Text>() };
             ui.sparklePrefab = Engine.RegisterPrefab("SmallSparkle", g => g.AddComponent<SmallSparkle>()).transform;
             ui.friendChooseScreen = Make("FriendChooseScreen", canvas.transform, typeof(FriendChooseScreen)).GetComponent<FriendChooseScreen>();
@@ -139,15 +128,17 @@ namespace GamePlayer
         }
 
         /// <summary>
-        /// Objects for a component's empty fields of engine types (all, or those the filter takes)
-        /// under a parent: the texts and buttons of a screen that starts hidden show only with it.
+        /// Objects for a component's empty fields of engine types (all, or those named; "X*" names
+        /// those starting with X) under a parent: the texts and buttons of a screen that starts
+        /// hidden show only with it.
         /// </summary>
-        static void Place(Component c, Transform parent, Func<string, bool> which)
+        static void Place(Component c, Transform parent, params string[] names)
         {
             foreach (System.Reflection.FieldInfo f in c.GetType().GetFields())
             {
                 bool engineType = f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType);
-                if (f.IsStatic || !engineType || f.GetValue(c) != null || (which != null && !which(f.Name))) continue;
+                bool named = names.Length == 0 || Array.Exists(names, n => n.EndsWith("*") ? f.Name.StartsWith(n.TrimEnd('*')) : f.Name == n);
+                if (f.IsStatic || !engineType || f.GetValue(c) != null || !named) continue;
                 GameObject g = Make(f.Name, parent);
                 f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)g : g.AddComponent(f.FieldType));
             }
@@ -199,7 +190,7 @@ namespace GamePlayer
                 stats.cupItems[i] = Make("cupItem" + i, stats.statsScreen.transform, typeof(CupCompleted));
                 stats.cupItemsShare[i] = Make("cupItemShare" + i, stats.statsScreen.transform);
             }
-            Place(stats, stats.statsScreen.transform, null);
+            Place(stats, stats.statsScreen.transform);
 
             CardsScrn_Actions cards = Make("Cards", canvas.transform).AddComponent<CardsScrn_Actions>();
             cards.uiAnimator = ui;
@@ -207,11 +198,11 @@ namespace GamePlayer
             cards.scratchPad = Make("scratchPad", cards.cardsScreen.transform, typeof(RectTransform), typeof(draw)).GetComponent<draw>();
             cards.scratchPad.GetComponent<RectTransform>().pivot = Vector2.zero;
             cards.claimScreen = Hidden("claimScreen", cards.cardsScreen.transform);
-            Place(cards, cards.cardsScreen.transform, null);
+            Place(cards, cards.cardsScreen.transform);
 
             StringProvider_MainMenu texts = canvas.GetComponent<StringProvider_MainMenu>();
-            Place(texts, stats.statsScreen.transform, n => n.StartsWith("SS_"));
-            Place(texts, cards.cardsScreen.transform, n => n.StartsWith("GC_"));
+            Place(texts, stats.statsScreen.transform, "SS_*");
+            Place(texts, cards.cardsScreen.transform, "GC_*");
         }
 
         /// <summary>A tab button of the stats screen: its label and the line under the chosen tab.</summary>
@@ -240,7 +231,7 @@ namespace GamePlayer
                 "lowEnergyPopup", "rateUsPopup" })
                 typeof(LockerRoom_Actions).GetField(name).SetValue(actions, Hidden(name, ui));
             actions.rateUsThanks = Hidden("rateUsThanks", actions.rateUsPopup.transform);
-            actions.recruitThirdCoinsTXT = Make("recruitThirdCoinsTXT", actions.recruitThirdPopup.transform, typeof(Text)).GetComponent<Text>();
+            Place(actions, actions.recruitThirdPopup.transform, "recruitThirdCoinsTXT");
             actions.medikKitsScreen = Hidden("medikKitsScreen", ui, typeof(MedikKits_Actions));
             GameObject perks = Hidden("PerksScreen", ui, typeof(PerksScrn_Actions));
 
@@ -268,8 +259,8 @@ namespace GamePlayer
             bench.motionBlurPlane = Hidden("motionBlurPlane", ui);
             bench.previewCancelBtn = Hidden("previewCancelBtn", ui);
 
-            Place(Make("PlayerDataUI", ui).AddComponent<PlayerDataUIScreen>(), actions.playerInfo.transform, null);
-            Place(Make("PlayerToBuyInfoUI", ui).AddComponent<PlayerToBuyInfoUIScreen>(), bench.playerToBuyInfo.transform, null);
+            Place(Make("PlayerDataUI", ui).AddComponent<PlayerDataUIScreen>(), actions.playerInfo.transform);
+            Place(Make("PlayerToBuyInfoUI", ui).AddComponent<PlayerToBuyInfoUIScreen>(), bench.playerToBuyInfo.transform);
 
             CupsManager cups = Make("Cups", ui).AddComponent<CupsManager>();
             cups.CupRunsScreen = Hidden("CupRunsScreen", ui, typeof(RunsScrn_Actions));
@@ -277,31 +268,31 @@ namespace GamePlayer
             cups.QuestUIItems = new List<QuestUIItem>();
             for (int i = 0; i < 2; i++)
                 cups.QuestUIItems.Add(Make("QuestItem" + i, actions.cupsScreen.transform).AddComponent<QuestUIItem>());
-            Place(cups, cups.CupRunsScreen.transform, n => n.StartsWith("CS_"));
-            Place(cups, actions.winScreen.transform, n => n.StartsWith("WS_"));
-            Place(cups, cups.OngoingOBJ.transform, n => n == "Og_CupName");
+            Place(cups, cups.CupRunsScreen.transform, "CS_*");
+            Place(cups, actions.winScreen.transform, "WS_*");
+            Place(cups, cups.OngoingOBJ.transform, "Og_CupName");
 
             StringProvider_LockerRoom texts = canvas.GetComponent<StringProvider_LockerRoom>();
-            Place(texts, cups.CupRunsScreen.transform, n => n.StartsWith("RS_"));
-            Place(texts, actions.medikKitsScreen.transform, n => n.StartsWith("MK_"));
-            Place(texts, bench.playerChooseScreen.transform, n => n.StartsWith("PCS_"));
-            Place(texts, bench.playerToBuyInfo.transform, n => n.StartsWith("PTBIS_"));
-            Place(texts, actions.winScreen.transform, n => n.StartsWith("CW_"));
-            Place(texts, actions.lowEnergyPopup.transform, n => n.StartsWith("LowEnergy_"));
-            Place(texts, perks.transform, n => n.StartsWith("perks_") || n == "skillsHeader");
-            Place(texts, actions.rateUsThanks.transform, n => n == "rs_thankYou" || n == "rs_feelFree" || n == "rs_closeBtn");
-            Place(texts, actions.rateUsPopup.transform, n => n.StartsWith("rs_"));
-            Place(texts, cups.OngoingOBJ.transform, n => n == "OngiongTXT");
-            Place(texts, actions.runButtons.transform, n => n == "PracticeBTN" || n == "CupBTN");
-            Place(texts, bench.GoBTNImage.transform, n => n == "GoBTN");
-            Place(texts, actions.swipingHand.transform, n => n == "SwipeLeftOrRight");
-            Place(texts, bench.addBtn.transform, n => n == "RecruitPlayerTXT" || n == "PickPlayerTXT");
-            Place(texts, actions.cupsScreen.transform, n => n == "questMapHeader");
-            Place(texts, actions.healPopup.transform, n => n == "Heal" || n == "HealBtn" || n == "YourPlayerIsTired" || n == "NotNow2");
-            Place(texts, actions.recruitSecondPopup.transform, n => n == "RecruitAnother" || n == "RecruitPlayer" || n == "YouHaveEnoughFBC" || n == "NotNow3");
-            Place(texts, actions.recruitThirdPopup.transform, n => n == "RecruitPlayer2" || n == "Get" || n == "AnotherPlayerIsJust" || n == "NotNow4");
-            Place(texts, actions.practicePopup.transform, n => n == "Practice" || n == "PracticeBtn" || n == "PracticeToRaiseYour" || n == "NotNow5");
-            Place(texts, actions.cupPopup.transform, n => n == "StartACup" || n == "StartCup" || n == "PlayCupsToGet" || n == "NotNow6");
+            Place(texts, cups.CupRunsScreen.transform, "RS_*");
+            Place(texts, actions.medikKitsScreen.transform, "MK_*");
+            Place(texts, bench.playerChooseScreen.transform, "PCS_*");
+            Place(texts, bench.playerToBuyInfo.transform, "PTBIS_*");
+            Place(texts, actions.winScreen.transform, "CW_*");
+            Place(texts, actions.lowEnergyPopup.transform, "LowEnergy_*");
+            Place(texts, perks.transform, "perks_*", "skillsHeader");
+            Place(texts, actions.rateUsThanks.transform, "rs_thankYou", "rs_feelFree", "rs_closeBtn");
+            Place(texts, actions.rateUsPopup.transform, "rs_*");
+            Place(texts, cups.OngoingOBJ.transform, "OngiongTXT");
+            Place(texts, actions.runButtons.transform, "PracticeBTN", "CupBTN");
+            Place(texts, bench.GoBTNImage.transform, "GoBTN");
+            Place(texts, actions.swipingHand.transform, "SwipeLeftOrRight");
+            Place(texts, bench.addBtn.transform, "RecruitPlayerTXT", "PickPlayerTXT");
+            Place(texts, actions.cupsScreen.transform, "questMapHeader");
+            Place(texts, actions.healPopup.transform, "Heal", "HealBtn", "YourPlayerIsTired", "NotNow2");
+            Place(texts, actions.recruitSecondPopup.transform, "RecruitAnother", "RecruitPlayer", "YouHaveEnoughFBC", "NotNow3");
+            Place(texts, actions.recruitThirdPopup.transform, "RecruitPlayer2", "Get", "AnotherPlayerIsJust", "NotNow4");
+            Place(texts, actions.practicePopup.transform, "Practice", "PracticeBtn", "PracticeToRaiseYour", "NotNow5");
+            Place(texts, actions.cupPopup.transform, "StartACup", "StartCup", "PlayCupsToGet", "NotNow6");
         }
     }
 }
