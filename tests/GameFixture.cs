@@ -24,6 +24,14 @@ public abstract class GameTest : IDisposable
 
     protected readonly string SaveDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
     protected Host Host;
+    /// <summary>What the game prints while the test runs.</summary>
+    protected readonly StringWriter Output = new StringWriter();
+    readonly TextWriter console = Console.Out;
+
+    protected GameTest()
+    {
+        Console.SetOut(Output);
+    }
 
     /// <summary>Starts (or restarts) the game and runs the given seconds of frames.</summary>
     protected Host Start(float seconds = 0f)
@@ -41,8 +49,18 @@ public abstract class GameTest : IDisposable
         return lines.SelectMany(l => Host.Execute(l)).ToList();
     }
 
+    /// <summary>A player who has finished the tutorial run: the game opens on the main menu.</summary>
+    protected Host StartReturningUser()
+    {
+        Start(3f);
+        DAO.TutorialRunCompleted = 1;
+        DAO.Instance.LOCAL.SaveAll(true);
+        return Start(4f);
+    }
+
     public void Dispose()
     {
+        Console.SetOut(console);
         Environment.SetEnvironmentVariable("DATA_SERVER_COUNTRY", null);
         if (Directory.Exists(SaveDir)) Directory.Delete(SaveDir, true);
     }

@@ -51,14 +51,14 @@ namespace UnityEngine
         public float volume = 1f;
         public bool loop;
         public bool mute;
-        [System.NonSerialized] bool playing;
+        [System.NonSerialized] bool playing, paused;
         [System.NonSerialized] public readonly List<AudioClip> OneShots = new List<AudioClip>();
 
         public bool isPlaying { get { return playing && isActiveAndEnabled; } }
-        public void Play() { playing = true; }
-        public void Stop() { playing = false; }
-        public void Pause() { playing = false; }
-        public void UnPause() { playing = clip != null; }
+        public void Play() { playing = true; paused = false; }
+        public void Stop() { playing = paused = false; }
+        public void Pause() { paused = playing; playing = false; }
+        public void UnPause() { playing = playing || paused; paused = false; }
         public void PlayOneShot(AudioClip c) { OneShots.Add(c); }
     }
 

@@ -1,0 +1,109 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+
+/// <summary>Jobs 1 to 3: the start, the scene flow and saved progress.</summary>
+public class StartAndFlowTests : GameTest
+{
+    [Fact]
+    public void StartFillsTheBarLoadsTheContainerAndOpensTheFirstSceneBehindTheTransition()
+    {
+        Start(4f);
+        string[] phases = Output.ToString().Split('\n').Where(l => l.StartsWith("******Loading bar phase:"))
+            .Select(l => l.Split(':')[1].Trim('*', ' ', '\r')).ToArray();
+        Assert.Equal("Start", phases.First());
+        Assert.Equal("ManagersLoaded", phases[1]);
+        Assert.Equal("end", phases.Last());
+        Assert.Equal("Marc Andre Ter Stegen...", Preloader.Instance.debugText.text);
+        Assert.Equal(1000f, Preloader.Instance.fillBar.sizeDelta.x, 2);
+        Assert.Null(GameObject.Find("Splash"));
+        Assert.Single(Object.FindObjectsOfType<GameManager>());
+        Assert.Single(Object.FindObjectsOfType<DAO>());
+        // A new player opens in the locker room, with the tutorial run preselected.
+        Assert.Equal("LockerRoom", Application.loadedLevelName);
+        Assert.Equal(GameManager.GameState.TUTORIAL_RUN, GameManager.PreselectedGameState);
+        Assert.False(SceneTransitionContainer.Instance.transitionObject.activeSelf);
+        Assert.False(GM_Input._.Lock);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void AReturningPlayerOpensOnTheMainMenu()
+    {
+        StartReturningUser();
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.Equal(GameManager.GameState.MAIN_MENU, GameManager.curentGameState);
+    }
+
+    [Fact]
+    public void SwitchStateGoesThroughTheTransitionAndLandsInTheScene()
+    {
+        Start(4f);
+        Run("send LockerRoom_Actions OnHomeClicked");
+        SceneTransitionContainer transition = SceneTransitionContainer.Instance;
+        Assert.True(transition.transitionObject.activeSelf);
+        Assert.Contains(transition.PreloaderTips.text, Enumerable.Range(0, 20).Select(i => DAO.Language.GetRandomTip()));
+        Assert.True(GM_Input._.Lock);
+        // The scene is held until the show clip ends.
+        Run("wait 0.3");
+        Assert.Equal("LockerRoom", Application.loadedLevelName);
+        Run("wait 0.3");
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.Equal(GameManager.GameState.MAIN_MENU, GameManager.curentGameState);
+        Run("wait 1.5");
+        Assert.False(transition.transitionObject.activeSelf);
+        Assert.False(GM_Input._.Lock);
+    }
+
+    [Fact]
+    public void PauseHoldsOnlyRunsAndATutorialPointOutlastsAPopup()
+    {
+        Start(4f);
+        GameManager.RequestPause();
+        Assert.Equal(1f, Time.timeScale);
+        GameManager.curentGameState = GameManager.GameState.CUP_RUN;
+        GameManager.RequestPause();
+        Assert.Equal(0f, Time.timeScale);
+        GameManager.RequestUnpause(false);
+        Assert.Equal(1f, Time.timeScale);
+        GameManager.Instance.TutorialPointPause();
+        GameManager.RequestUnpause(false);
+        Assert.Equal(0f, Time.timeScale);
+        GameManager.Instance.TutorialPointUnpause();
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void SavedProgressOutlastsARestart()
+    {
+        // A returning player: a new one's bench is emptied for the tutorial.
+        StartReturningUser();
+        DAO.TotalCoinsCollected = 1234;
+        DAO.PurchasedPlayers = "3|";
+        DAO.SetPlayerData(3, "50|0|0|0|2|100|3|JUMPER|1|NONE|0|NONE|0|420");
+        DAO.IsMusicEnabled = false;
+        DAO.AppLanguage = "Spanish";
+        DAO.Instance.LOCAL.SaveAll(true);
+        int launches = DAO.AppLaunchCount;
+
+        Start(4f);
+        Assert.Equal(1234, DAO.TotalCoinsCollected);
+        Assert.Equal(new[] { "3" }, DAO.PurchasedPlayerIds());
+        Assert.Equal("50|0|0|0|2|100|3|JUMPER|1|NONE|0|NONE|0|420", DAO.GetPlayerData(3));
+        Assert.False(DAO.IsMusicEnabled);
+        Assert.Equal("Spanish", DAO.AppLanguage);
+        Assert.Equal(launches + 1, DAO.AppLaunchCount);
+    }
+
+    [Fact]
+    public void ValuesSetWithoutSaveAllAreWrittenWhenTheGameQuits()
+    {
+        Start(4f);
+        DAO.TotalCoinsCollected = 77;
+        Host.Stop();
+        Host = null;
+        Start(4f);
+        Assert.Equal(77, DAO.TotalCoinsCollected);
+    }
+}
