@@ -31,6 +31,8 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Console.SetOut(Output);
+        // Each test has a billing account of its own.
+        ((System.Collections.IList)typeof(OnePF.OpenIAB).GetField("owned", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
     }
 
     /// <summary>Starts (or restarts) the game and runs the given seconds of frames.</summary>
