@@ -14,5 +14,7 @@ public class AppSettings : MonoBehaviour
     void Awake()
     {
         _ = this;
+        // A debug build's hidden console offers the staging and live servers instead of the credits.
+        cr_handler.IsDebug = DEBUG;
     }
 }

@@ -191,6 +191,9 @@ namespace GamePlayer
                 stats.cupItemsShare[i] = Make("cupItemShare" + i, stats.statsScreen.transform);
             }
             Place(stats, stats.statsScreen.transform);
+            // The share button's camera: on, it renders once, saves the picture and sends it.
+            ShareManager share = Make("Share", stats.statsScreen.transform).AddComponent<ShareManager>();
+            share.shareCameraObj = Hidden("ShareCamera", share.transform, typeof(Camera), typeof(ShareCamera));
 
             CardsScrn_Actions cards = Make("Cards", canvas.transform).AddComponent<CardsScrn_Actions>();
             cards.uiAnimator = ui;
