@@ -106,15 +106,19 @@ namespace GamePlayer
             prefabs.chosenPlayer = prefabs.PlayerStructures[0];
         }
 
-        /// <summary>The players by PlayerID: name, shirt number (0: the coach), default perk, and "legend" for the legends.</summary>
+        /// <summary>
+        /// The players by PlayerID: name, shirt number (0: the coach), default perk, and "legend" for
+        /// the legends. The names that the code gives (the preloader's, the legends' products) are
+        /// kept; the others are placeholders.
+        /// </summary>
         static readonly string[] Players =
         {
             "Lionel Messi|10|MAGNETIC", "Luis Suarez|9|ENERGY_FIEND", "Neymar Jr.|11|JUMPER", "Andres Iniesta|8|FANS_FAVORITE",
             "Sergio Busquets|5|DODGER", "Gerard Pique|3|EXELLENT_FITNESS", "Claudio Bravo|13|GAMBLER", "Marc Andre Ter Stegen|1|MANAGER",
-            "Ivan Rakitic|4|MAGNETIC", "Jordi Alba|18|JUMPER", "Dani Alves|22|DODGER", "Javier Mascherano|14|EXELLENT_FITNESS",
-            "Carles Puyol|5|ENERGY_FIEND|legend", "Pedro|7|ENERGY_FIEND", "Pep Guardiola|4|MANAGER|legend", "Hristo Stoichkov|8|DODGER|legend",
-            "Rafinha|12|FANS_FAVORITE", "Ronald Koeman|4|ENERGY_FIEND|legend", "Sergi Roberto|20|JUMPER", "Ronaldinho|10|GAMBLER|legend",
-            "Rivaldo|11|MAGNETIC|legend", "Jeremy Mathieu|24|EXELLENT_FITNESS", "Munir|31|MAGNETIC", "Thomas Vermaelen|23|DODGER",
+            "Player Eight|4|MAGNETIC", "Player Nine|18|JUMPER", "Player Ten|22|DODGER", "Player Eleven|14|EXELLENT_FITNESS",
+            "Carles Puyol|5|ENERGY_FIEND|legend", "Player Thirteen|7|ENERGY_FIEND", "Pep Guardiola|4|MANAGER|legend", "Hristo Stoichkov|8|DODGER|legend",
+            "Player Sixteen|12|FANS_FAVORITE", "Ronald Koeman|4|ENERGY_FIEND|legend", "Player Eighteen|20|JUMPER", "Ronaldinho|10|GAMBLER|legend",
+            "Rivaldo|11|MAGNETIC|legend", "Player Twenty-One|24|EXELLENT_FITNESS", "Player Twenty-Two|31|MAGNETIC", "Player Twenty-Three|23|DODGER",
             "Luis Enrique|0|MANAGER"
         };
 
