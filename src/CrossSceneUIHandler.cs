@@ -79,27 +79,13 @@ public class CrossSceneUIHandler : MonoBehaviour
     {
         Instance = this;
         iapMessage = new IAPMessage(this);
-        ListenForData();
+        DAO.OnDataLoaded += OnDataLoaded;
     }
 
-    void Start()
-    {
-        ListenForData();
-    }
 
     void OnDestroy()
     {
         DAO.OnDataLoaded -= OnDataLoaded;
-    }
-
-    /// <summary>
-    /// DAO drops its listeners when it wakes and may load at once in its Start, so this listens
-    /// from Awake (kept when DAO woke first) and again from Start, once.
-    /// </summary>
-    void ListenForData()
-    {
-        DAO.OnDataLoaded -= OnDataLoaded;
-        DAO.OnDataLoaded += OnDataLoaded;
     }
 
     /// <summary>

@@ -19,7 +19,7 @@ public class DAO : MonoBehaviour
 
     /// <summary>
     /// Raised after SERVER.GetData has loaded every data set, on the first load and on each reload
-    /// (language or server change). Subscribe after DAO has woken; a new DAO clears the list.
+    /// (language or server change).
     /// </summary>
     public static event Action OnDataLoaded;
 
@@ -36,7 +36,6 @@ public class DAO : MonoBehaviour
     void Awake()
     {
         Instance = this;
-        OnDataLoaded = null;
         LOCAL = new LocalDataInterface();
         SERVER = new ServerDataInterface(this);
     }

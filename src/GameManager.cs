@@ -63,28 +63,17 @@ public class GameManager : MonoBehaviour
         // The whole container (managers, cross-scene UI, transition) is kept across scene loads.
         DontDestroyOnLoad(transform.root.gameObject);
         waitMinute = new WaitForSeconds(60);
-        ListenForData();
+        DAO.OnDataLoaded += OnDataLoaded;
     }
 
     void Start()
     {
-        ListenForData();
         StartCoroutine(CupTimeUpdate());
     }
 
     void OnDestroy()
     {
         DAO.OnDataLoaded -= OnDataLoaded;
-    }
-
-    /// <summary>
-    /// DAO drops its listeners when it wakes and may load at once in its Start, so this listens
-    /// from Awake (kept when DAO woke first) and again from Start, once.
-    /// </summary>
-    void ListenForData()
-    {
-        DAO.OnDataLoaded -= OnDataLoaded;
-        DAO.OnDataLoaded += OnDataLoaded;
     }
 
     /// <summary>
