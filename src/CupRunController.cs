@@ -107,11 +107,17 @@ public class CupRunController : MonoBehaviour
 	#region Start and pause
 
 	/// <summary>
-	/// Go button of the start screen.
+	/// Go button of the start screen. A cup run costs the runner the cup's fitness, which comes
+	/// back over time.
 	/// </summary>
 	public void StartRun()
 	{
 		startScreen.SetActive(false);
+		if (GameManager.curentGameState == GameManager.GameState.CUP_RUN)
+		{
+			PlayerController.instance.data.fitness -= GameManager.ActiveCup.cost;
+			PlayerController.instance.data.Save();
+		}
 		Run.Instance.running = true;
 		PlayerController.instance.StartRunning();
 	}
@@ -277,11 +283,24 @@ public class CupRunController : MonoBehaviour
 
 	/// <summary>
 	/// A medal completes the run and keeps its best medal count; anything else counts as a fail,
-	/// and two fails switch the run to its easy version next time.
+	/// and two fails switch the run to its easy version next time. The player's medal and fail
+	/// counts for the stats screen go up too.
 	/// </summary>
 	void RecordRunResult(int medals)
 	{
 		RunAbstract run = GameManager.CurrentRun;
+		if (medals == 2)
+		{
+			DAO.TotalGoldMedals++;
+		}
+		else if (medals == 1)
+		{
+			DAO.TotalSilverMedals++;
+		}
+		else
+		{
+			DAO.TotalFailedRuns++;
+		}
 		if (medals > 0)
 		{
 			run.status = RunAbstract.RunStatus.COMPLETED;
