@@ -302,6 +302,7 @@ public class LockerRoom_Actions : MonoBehaviour
 
     public void OnPracticeClicked()
     {
+        BI._.Flow_FTUE(BI.FLOW_STEP.STARTED_PRACTICE);
         GameManager.PreselectedGameState = GameManager.GameState.INFINITY_RUN;
         StartPreselectedRun();
     }
