@@ -1,20 +1,277 @@
 // The host's tables for the runs: the cup, practice, tutorial and test run scenes, the runner,
 // the sections, obstacles and pick-ups, and their clips.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Hosting;
+using UnityEngine.UI;
 
 namespace GamePlayer
 {
     public static partial class Tables
     {
+        const float SectionLength = 30f;
+
+        /// <summary>The kicked ball (tagged "Ball") and the power-up sparkle that the run scenes use.</summary>
+        static GameObject ballPrefab, godSparklePrefab;
+
         static void RegisterRuns()
         {
+            Clip("LevelUp", 1f, "PlayerLevelUpFX");
+
+            ballPrefab = Engine.RegisterPrefab("Ball", g => g.tag = "Ball");
+            godSparklePrefab = Engine.RegisterPrefab("GodSparkle", g => g.AddComponent<SmallSparkle>());
+
+            Engine.RegisterScene(3, "CupRun", BuildCupRun);
+            Engine.RegisterScene(4, "InfinityRun", BuildPracticeRun);
+            Engine.RegisterScene(5, "TutorialRun", BuildTutorialRun);
+            Engine.RegisterScene(6, "TestRun", BuildTutorialRun);
         }
+
+        #region Prefabs
 
         /// <summary>The run prefabs that the GameContainer's PrefabManager holds.</summary>
         static void RunPrefabs(PrefabManager prefabs)
         {
+            // Indices follow PrefabManager.GetPrefabBySectionID; only the ids the data uses are filled.
+            prefabs.generic_section_prefabs = new GameObject[18];
+            prefabs.generic_section_prefabs[0] = Section("g3", WorldSection.SectionType.G3, true, 0);
+            prefabs.generic_section_prefabs[8] = Section("g5", WorldSection.SectionType.G5, false, 0);
+            prefabs.generic_section_prefabs[16] = Section("preend", WorldSection.SectionType.GEND, true, 10);
+            prefabs.generic_section_prefabs[17] = Section("end", WorldSection.SectionType.GEND, true, 11);
+
+            // WorldSection's placers fill the roadside by these size tags (generic region).
+            prefabs.buildingsGeneric5m = new List<GameObject> { Engine.RegisterPrefab("Building5m", g => g.tag = "Building5") };
+            prefabs.buildingsGeneric10m = new List<GameObject> { Engine.RegisterPrefab("Building10m", g => g.tag = "Building10") };
+            prefabs.buildingsGeneric15m = new List<GameObject> { Engine.RegisterPrefab("Building15m", g => g.tag = "Building15") };
+
+            prefabs.coin = Pickup<Coin>("Coin");
+            prefabs.magnet = Pickup<Magnet>("Magnet");
+            prefabs.energyDrink = Pickup<EnergyDrink>("EnergyDrink");
+            prefabs.ballStack = Pickup<BallsStack>("BallsStack");
+            prefabs.whistle = Pickup<Whistle>("Whistle");
+            prefabs.speedBooster = Pickup<SpeedBooster>("SpeedBooster");
+            prefabs.x2Coins = Pickup<X2Coins>("X2Coins");
+            prefabs.tutorialPoint = Pickup<TutorialPoint>("TutorialPoint");
+            prefabs.StadiumPortal = Pickup<StadiumPortal>("StadiumPortal");
+
+            prefabs.BCNeta = ObstaclePrefab<Obstacle>("BCNeta", Obstacle.ObstacleTypes.BCNETA, 1);
+            prefabs.StreetLamp = ObstaclePrefab<StreetLamp>("StreetLamp", Obstacle.ObstacleTypes.STREET_LAMP, 1);
+            prefabs.Bus = ObstaclePrefab<Obstacle>("Bus", Obstacle.ObstacleTypes.BUS, 2);
+            prefabs.TrashCanBig = ObstaclePrefab<TrashCanBig>("TrashCanBig", Obstacle.ObstacleTypes.TRASH_CAN_BIG, 1);
+            prefabs.TrashCanSmall = ObstaclePrefab<TrashCanSmall>("TrashCanSmall", Obstacle.ObstacleTypes.TRASH_CAN_SMALL, 1);
+            prefabs.Barrier1 = ObstaclePrefab<Obstacle>("Barrier1", Obstacle.ObstacleTypes.Barrier1, 1);
+            prefabs.Barrier2 = ObstaclePrefab<Obstacle>("Barrier2", Obstacle.ObstacleTypes.Barrier2, 1);
+            prefabs.hanging1 = ObstaclePrefab<Obstacle>("Hanging1", Obstacle.ObstacleTypes.Hanging1, 1);
+            prefabs.EnemyRun = ObstaclePrefab<Obstacle>("EnemyRun", Obstacle.ObstacleTypes.Enemy_Run, 1);
+
+            // The runner's model: clip events go to the animator's object; levelHeight finds the pelvis bone.
+            prefabs.PlayerPrefab = Engine.RegisterPrefab("RunPlayer", g =>
+            {
+                g.AddComponent<Player>();
+                g.AddComponent<Animator>();
+                Make("Bip001 Pelvis", g.transform);
+            });
         }
+
+        /// <summary>
+        /// A generic section, SectionLength long: the root at the middle of its entry edge, facing
+        /// along the run, with the entry trigger. Its objects container puts the data's x 15 on the
+        /// middle lane and the data's -z ahead; the buildings' lines run from +15 to -15 about the
+        /// middle of the section.
+        /// </summary>
+        static GameObject Section(string id, WorldSection.SectionType type, bool sectionOf3, int direction)
+        {
+            return Engine.RegisterPrefab(id, g =>
+            {
+                WorldSection section = g.AddComponent<WorldSection>();
+                section.currentSectionType = type;
+                section.currentRegionType = WorldSection.RegionType.generic;
+                section.objectsContainer = Make("objectsContainer_generic", g.transform).transform;
+                section.objectsContainer.localPosition = new Vector3(15f, 0f, 0f);
+                section.objectsContainer.localRotation = Quaternion.Euler(0f, 180f, 0f);
+                section.buildingsContainer = Make("buildingsContainer", g.transform).transform;
+                section.buildingsContainer.localPosition = new Vector3(0f, 0f, SectionLength / 2);
+
+                WorldSectionTrigger trigger = Make("EntryTrigger", g.transform).AddComponent<WorldSectionTrigger>();
+                trigger.Region = WorldSection.RegionType.generic;
+                trigger.sectionOf3 = sectionOf3;
+                trigger.direction = direction;
+            });
+        }
+
+        static GameObject Pickup<T>(string name) where T : MonoBehaviour
+        {
+            return Engine.RegisterPrefab(name, g => g.AddComponent<T>());
+        }
+
+        /// <summary>An obstacle of the data's type; damage above 1 is a hard hit.</summary>
+        static GameObject ObstaclePrefab<T>(string name, Obstacle.ObstacleTypes type, int damage) where T : Obstacle
+        {
+            return Engine.RegisterPrefab(name, g =>
+            {
+                T obstacle = g.AddComponent<T>();
+                obstacle.type = type;
+                obstacle.damage = damage;
+            });
+        }
+
+        #endregion
+
+        #region Scenes
+
+        /// <summary>Scene 3: a cup run.</summary>
+        static void BuildCupRun()
+        {
+            RunManager runManager = BuildTrack(typeof(CupMapBuilder), true);
+            CupRunController controller = CupRunScreens(runManager);
+            StringProvider_CupRun strings = controller.gameObject.AddComponent<StringProvider_CupRun>();
+            controller.gameObject.AddComponent<UIUpdater_cupRun>();
+
+            Under(strings, controller.startScreen.transform, "GoalsTxt", "RunIsReady", "GoBtn");
+            Under(strings, controller.pauseScreen.transform, "PauseTitle", "pauseRunStatus", "KeepRunningBtn", "StopBtn");
+            Under(strings, controller.saveMeScreen.transform, "SaveMeHeader", "SaveMeBTN", "SaveMeCostTxt");
+            Under(strings, controller.wonScreen.transform, "LockerRoomBTN", "CollectTxt", "TotalTxt", "ChipsTxt");
+            Under(strings, controller.nextRunBtn.transform, "NextRunBTN");
+            Under(strings, controller.retryBtn.transform, "RetryBTN");
+            Under(strings, controller.goldMedal.transform, "Gold2TXT", "medalTxtGold");
+            Under(strings, controller.silverMedal.transform, "Silver2TXT", "medalTxtSilver");
+            Under(strings, controller.failedMedal.transform, "Failed2TXT");
+            Under(strings, controller.goldFeedback.transform, "GoldFeedbackTXT");
+            Under(strings, controller.silverFeedback.transform, "SilverFeedbackTXT");
+        }
+
+        /// <summary>Scenes 5 and 6: the tutorial run, and the test run that shares its HUD.</summary>
+        static void BuildTutorialRun()
+        {
+            RunManager runManager = BuildTrack(typeof(TutorialMapBuilder), true);
+            CupRunController controller = CupRunScreens(runManager);
+            GameObject ui = controller.gameObject;
+            StringProvider_TutorialRun strings = ui.AddComponent<StringProvider_TutorialRun>();
+            ui.AddComponent<UIUpdater_TutorialRun>();
+
+            // The gesture hint and the finish messages show only when the tutorial calls them.
+            Tutorial tutorial = ui.AddComponent<Tutorial>();
+            Under(tutorial, ui.transform, "tutAnimator", "finishMessage1", "finishMessage2");
+            tutorial.tutAnimator.gameObject.SetActive(false);
+            tutorial.finishMessage1.SetActive(false);
+            tutorial.finishMessage2.SetActive(false);
+
+            Under(strings, controller.startScreen.transform, "GoBtn");
+            Under(strings, tutorial.finishMessage1.transform, "YouReadyTitle", "YouReadyText", "CoinsCollectAmount", "CollectBtn");
+            Under(strings, tutorial.finishMessage2.transform, "YouReayTitle2", "YourJourneyTxt", "YouReadyText2", "LockerRoomBtn");
+            Under(strings, controller.pauseScreen.transform, "PauseTitle", "PauseSubTitle", "KeepRunningBtn", "SkipTutorialBtn");
+            Under(strings, controller.failedScreen.transform, "TutFailedTitle", "TutFailedSubTitle", "TutRetryBtn", "TutSkipTutorialBtn");
+        }
+
+        /// <summary>Scene 4: the practice run, endless, with its level-up and high score popups.</summary>
+        static void BuildPracticeRun()
+        {
+            RunManager runManager = BuildTrack(typeof(InfinityMapBuilder), false);
+            GameObject ui = Make("RunUI", null);
+            PracticeRunController controller = ui.AddComponent<PracticeRunController>();
+            UIUpdater_PracticeRun hud = ui.AddComponent<UIUpdater_PracticeRun>();
+            StringProvider_InfinityRun strings = ui.AddComponent<StringProvider_InfinityRun>();
+            PowerUpButtons(runManager, ui.transform);
+
+            Under(controller, ui.transform, "startScreen", "looseScreen", "saveMeScreen", "levelUpAnimator", "highScorePopup");
+            Under(strings, controller.startScreen.transform, "GoBtn");
+
+            // The pause and game over panel: UIUpdater_PracticeRun shows one set of headers and buttons.
+            Transform loose = controller.looseScreen.transform;
+            Under(hud, loose, "PS_Header", "GOS_Header", "PS_BtnsParent", "LS_BtnsParent", "LS_PlayerNumberAndName",
+                "LS_Level", "LS_MaxFitness", "LS_ScoreMeters", "LS_CollectedCoins", "LS_BestScoreMeters");
+            Under(strings, loose, "highScore");
+            Under(strings, hud.PS_Header.transform, "PauseTitle", "PracticePause");
+            Under(strings, hud.GOS_Header.transform, "TrainOver");
+            Under(hud, hud.PS_BtnsParent.transform, "PS_ContinueBtn");
+            Under(strings, hud.PS_BtnsParent.transform, "QuitRun", "PSGoToLockerRoom");
+            Under(strings, hud.PS_ContinueBtn.transform, "KeepRunning");
+            Under(hud, hud.LS_BtnsParent.transform, "LS_RetryBtn");
+            Under(strings, hud.LS_BtnsParent.transform, "GOSGoToLockerRoom", "ShareBtn");
+            Under(strings, hud.LS_RetryBtn.transform, "RetryBtn");
+
+            Under(controller, controller.saveMeScreen.transform, "saveMeTimer");
+            Under(strings, controller.saveMeScreen.transform, "SaveMeCostTxt", "saveMeHeaderTxt", "saveMeBtnTxt");
+
+            // The level-up clip's event comes back to the popup's AnimationEvents.
+            Transform levelUp = controller.levelUpAnimator.transform;
+            levelUp.gameObject.AddComponent<AnimationEvents>();
+            Under(controller, levelUp, "levelUpIconsAnimator", "levelUpLevelTxt", "levelUpMaxFitnessTxt");
+            Under(strings, levelUp, "LevelUpTxt", "YouHaveAchieved", "YouMaxFitnessIs", "BigLevelUpTxt");
+            Under(strings, controller.highScorePopup.transform, "BigHighScoreTxt");
+        }
+
+        /// <summary>
+        /// What every run scene has: the runner (tagged "Player") with its model's place, the magnet
+        /// field and the kicked ball; the camera rig; the track object at the runner's start facing
+        /// along the run, with the run's managers and the map builder. The runner starts just past
+        /// the first section's entry trigger, as the builders count the first section as reached.
+        /// </summary>
+        static RunManager BuildTrack(Type mapBuilder, bool cupLike)
+        {
+            GameObject runner = Make("Runner", null);
+            runner.tag = "Player";
+            runner.transform.position = new Vector3(0f, 0f, 1f);
+            PlayerController player = runner.AddComponent<PlayerController>();
+            player.playerBody = Make("playerBody", runner.transform).transform;
+            player.nearField = Make("nearField", runner.transform);
+            player.nearField.tag = "PlayerNearField";
+            player.ballPrefab = ballPrefab;
+            Make("Shadow", runner.transform).AddComponent<levelHeight>().player = player.playerBody;
+
+            CameraFollow rig = Make("CameraRig", null).AddComponent<CameraFollow>();
+            rig.target = runner.transform;
+            Make("Camera", rig.transform, typeof(Camera)).AddComponent<CameraLookAt>().target = rig.transform;
+
+            GameObject track = Make("Track", null);
+            if (cupLike)
+            {
+                Run run = track.AddComponent<Run>();
+                run.secterArea = Make("SecretArea", null);
+                run.secterArea.SetActive(false);
+
+                // Shown only while the secret area runs.
+                SecterAreaHandler handler = Make("SecretAreaHandler", null).AddComponent<SecterAreaHandler>();
+                Under(handler, handler.transform, "whitePlane", "tutUI", "coinsText");
+                handler.whitePlane.SetActive(false);
+                handler.tutUI.SetActive(false);
+                handler.coinsText.gameObject.SetActive(false);
+            }
+            RunManager runManager = track.AddComponent<RunManager>();
+            runManager.godSparklePrefab = godSparklePrefab.transform;
+            foreach (Type t in new[] { typeof(CoinPool), mapBuilder, typeof(ParticleCloudeGenerator),
+                typeof(ParticleCoinGenerator), typeof(ParticleCollectGenerator) })
+                track.AddComponent(t);
+            return runManager;
+        }
+
+        /// <summary>The power-up buttons and their slots under one parent, which the secret area hides.</summary>
+        static GameObject PowerUpButtons(RunManager runManager, Transform parent)
+        {
+            GameObject buttons = Make("PowerUpButtons", parent);
+            Under(runManager, buttons.transform, "powerUpBtnPos1", "powerUpBtnPos2", "powerUpBtnPos3",
+                "godModeBtn", "magnetsBtn", "x2CoinsBtn");
+            Under(runManager, runManager.godModeBtn.transform, "godModeBtnValueTxt");
+            Under(runManager, runManager.magnetsBtn.transform, "magnetsBtnValueTxt");
+            Under(runManager, runManager.x2CoinsBtn.transform, "x2CoinsBtnValueTxt");
+            return buttons;
+        }
+
+        /// <summary>The screens of CupRunController (cup, tutorial and test runs) with the won screen's parts.</summary>
+        static CupRunController CupRunScreens(RunManager runManager)
+        {
+            GameObject ui = Make("RunUI", null);
+            CupRunController controller = ui.AddComponent<CupRunController>();
+            controller.powerUpButtons = PowerUpButtons(runManager, ui.transform);
+            Under(controller, ui.transform, "startScreen", "pauseScreen", "saveMeScreen", "failedScreen", "wonScreen",
+                "silverFeedback", "goldFeedback");
+            Under(controller, controller.saveMeScreen.transform, "saveMeTimer");
+            Under(controller, controller.wonScreen.transform, "goldMedal", "silverMedal", "failedMedal", "nextRunBtn",
+                "retryBtn", "puzzlePiece", "runCoinsTxt", "rewardCoinsTxt", "totalCoinsTxt");
+            return controller;
+        }
+
+        #endregion
     }
 }
