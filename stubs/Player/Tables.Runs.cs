@@ -128,17 +128,18 @@ namespace GamePlayer
             StringProvider_CupRun strings = controller.gameObject.AddComponent<StringProvider_CupRun>();
             controller.gameObject.AddComponent<UIUpdater_cupRun>();
 
-            Under(strings, controller.startScreen.transform, "GoalsTxt", "RunIsReady", "GoBtn");
-            Under(strings, controller.pauseScreen.transform, "PauseTitle", "pauseRunStatus", "KeepRunningBtn", "StopBtn");
-            Under(strings, controller.saveMeScreen.transform, "SaveMeHeader", "SaveMeBTN", "SaveMeCostTxt");
-            Under(strings, controller.wonScreen.transform, "LockerRoomBTN", "CollectTxt", "TotalTxt", "ChipsTxt");
-            Under(strings, controller.nextRunBtn.transform, "NextRunBTN");
-            Under(strings, controller.retryBtn.transform, "RetryBTN");
-            Under(strings, controller.goldMedal.transform, "Gold2TXT", "medalTxtGold");
-            Under(strings, controller.silverMedal.transform, "Silver2TXT", "medalTxtSilver");
-            Under(strings, controller.failedMedal.transform, "Failed2TXT");
-            Under(strings, controller.goldFeedback.transform, "GoldFeedbackTXT");
-            Under(strings, controller.silverFeedback.transform, "SilverFeedbackTXT");
+            Place(strings, controller.startScreen.transform, "GoalsTxt", "RunIsReady", "GoBtn");
+            Place(strings, controller.pauseScreen.transform, "PauseTitle", "pauseRunStatus", "KeepRunningBtn", "StopBtn");
+            Place(strings, controller.saveMeScreen.transform, "SaveMeHeader", "SaveMeBTN", "SaveMeCostTxt");
+            Place(strings, controller.wonScreen.transform, "LockerRoomBTN", "CollectTxt", "TotalTxt", "ChipsTxt");
+            Place(strings, controller.nextRunBtn.transform, "NextRunBTN");
+            Place(strings, controller.retryBtn.transform, "RetryBTN");
+            Place(strings, controller.goldMedal.transform, "Gold2TXT", "medalTxtGold");
+            Place(strings, controller.silverMedal.transform, "Silver2TXT", "medalTxtSilver");
+            Place(strings, controller.failedMedal.transform, "Failed2TXT");
+            Place(strings, controller.goldFeedback.transform, "GoldFeedbackTXT");
+            Place(strings, controller.silverFeedback.transform, "SilverFeedbackTXT");
+            Place(strings, Hidden("failFeedback", controller.transform).transform, "FailFeedbackTXT");
         }
 
         /// <summary>Scenes 5 and 6: the tutorial run, and the test run that shares its HUD.</summary>
@@ -152,16 +153,16 @@ namespace GamePlayer
 
             // The gesture hint and the finish messages show only when the tutorial calls them.
             Tutorial tutorial = ui.AddComponent<Tutorial>();
-            Under(tutorial, ui.transform, "tutAnimator", "finishMessage1", "finishMessage2");
+            Place(tutorial, ui.transform, "tutAnimator", "finishMessage1", "finishMessage2");
             tutorial.tutAnimator.gameObject.SetActive(false);
             tutorial.finishMessage1.SetActive(false);
             tutorial.finishMessage2.SetActive(false);
 
-            Under(strings, controller.startScreen.transform, "GoBtn");
-            Under(strings, tutorial.finishMessage1.transform, "YouReadyTitle", "YouReadyText", "CoinsCollectAmount", "CollectBtn");
-            Under(strings, tutorial.finishMessage2.transform, "YouReayTitle2", "YourJourneyTxt", "YouReadyText2", "LockerRoomBtn");
-            Under(strings, controller.pauseScreen.transform, "PauseTitle", "PauseSubTitle", "KeepRunningBtn", "SkipTutorialBtn");
-            Under(strings, controller.failedScreen.transform, "TutFailedTitle", "TutFailedSubTitle", "TutRetryBtn", "TutSkipTutorialBtn");
+            Place(strings, controller.startScreen.transform, "GoBtn");
+            Place(strings, tutorial.finishMessage1.transform, "YouReadyTitle", "YouReadyText", "CoinsCollectAmount", "CollectBtn");
+            Place(strings, tutorial.finishMessage2.transform, "YouReayTitle2", "YourJourneyTxt", "YouReadyText2", "LockerRoomBtn");
+            Place(strings, controller.pauseScreen.transform, "PauseTitle", "PauseSubTitle", "KeepRunningBtn", "SkipTutorialBtn");
+            Place(strings, controller.failedScreen.transform, "TutFailedTitle", "TutFailedSubTitle", "TutRetryBtn", "TutSkipTutorialBtn");
         }
 
         /// <summary>Scene 4: the practice run, endless, with its level-up and high score popups.</summary>
@@ -174,32 +175,32 @@ namespace GamePlayer
             StringProvider_InfinityRun strings = ui.AddComponent<StringProvider_InfinityRun>();
             PowerUpButtons(runManager, ui.transform);
 
-            Under(controller, ui.transform, "startScreen", "looseScreen", "saveMeScreen", "levelUpAnimator", "highScorePopup");
-            Under(strings, controller.startScreen.transform, "GoBtn");
+            Place(controller, ui.transform, "startScreen", "looseScreen", "saveMeScreen", "levelUpAnimator", "highScorePopup");
+            Place(strings, controller.startScreen.transform, "GoBtn");
 
             // The pause and game over panel: UIUpdater_PracticeRun shows one set of headers and buttons.
             Transform loose = controller.looseScreen.transform;
-            Under(hud, loose, "PS_Header", "GOS_Header", "PS_BtnsParent", "LS_BtnsParent", "LS_PlayerNumberAndName",
+            Place(hud, loose, "PS_Header", "GOS_Header", "PS_BtnsParent", "LS_BtnsParent", "LS_PlayerNumberAndName",
                 "LS_Level", "LS_MaxFitness", "LS_ScoreMeters", "LS_CollectedCoins", "LS_BestScoreMeters");
-            Under(strings, loose, "highScore");
-            Under(strings, hud.PS_Header.transform, "PauseTitle", "PracticePause");
-            Under(strings, hud.GOS_Header.transform, "TrainOver");
-            Under(hud, hud.PS_BtnsParent.transform, "PS_ContinueBtn");
-            Under(strings, hud.PS_BtnsParent.transform, "QuitRun", "PSGoToLockerRoom");
-            Under(strings, hud.PS_ContinueBtn.transform, "KeepRunning");
-            Under(hud, hud.LS_BtnsParent.transform, "LS_RetryBtn");
-            Under(strings, hud.LS_BtnsParent.transform, "GOSGoToLockerRoom", "ShareBtn");
-            Under(strings, hud.LS_RetryBtn.transform, "RetryBtn");
+            Place(strings, loose, "highScore");
+            Place(strings, hud.PS_Header.transform, "PauseTitle", "PracticePause");
+            Place(strings, hud.GOS_Header.transform, "TrainOver");
+            Place(hud, hud.PS_BtnsParent.transform, "PS_ContinueBtn");
+            Place(strings, hud.PS_BtnsParent.transform, "QuitRun", "PSGoToLockerRoom");
+            Place(strings, hud.PS_ContinueBtn.transform, "KeepRunning");
+            Place(hud, hud.LS_BtnsParent.transform, "LS_RetryBtn");
+            Place(strings, hud.LS_BtnsParent.transform, "GOSGoToLockerRoom", "ShareBtn");
+            Place(strings, hud.LS_RetryBtn.transform, "RetryBtn");
 
-            Under(controller, controller.saveMeScreen.transform, "saveMeTimer");
-            Under(strings, controller.saveMeScreen.transform, "SaveMeCostTxt", "saveMeHeaderTxt", "saveMeBtnTxt");
+            Place(controller, controller.saveMeScreen.transform, "saveMeTimer");
+            Place(strings, controller.saveMeScreen.transform, "SaveMeCostTxt", "saveMeHeaderTxt", "saveMeBtnTxt");
 
             // The level-up clip's event comes back to the popup's AnimationEvents.
             Transform levelUp = controller.levelUpAnimator.transform;
             levelUp.gameObject.AddComponent<AnimationEvents>();
-            Under(controller, levelUp, "levelUpIconsAnimator", "levelUpLevelTxt", "levelUpMaxFitnessTxt");
-            Under(strings, levelUp, "LevelUpTxt", "YouHaveAchieved", "YouMaxFitnessIs", "BigLevelUpTxt");
-            Under(strings, controller.highScorePopup.transform, "BigHighScoreTxt");
+            Place(controller, levelUp, "levelUpIconsAnimator", "levelUpLevelTxt", "levelUpMaxFitnessTxt");
+            Place(strings, levelUp, "LevelUpTxt", "YouHaveAchieved", "YouMaxFitnessIs", "BigLevelUpTxt");
+            Place(strings, controller.highScorePopup.transform, "BigHighScoreTxt");
         }
 
         /// <summary>
@@ -233,7 +234,7 @@ namespace GamePlayer
 
                 // Shown only while the secret area runs.
                 SecterAreaHandler handler = Make("SecretAreaHandler", null).AddComponent<SecterAreaHandler>();
-                Under(handler, handler.transform, "whitePlane", "tutUI", "coinsText");
+                Place(handler, handler.transform, "whitePlane", "tutUI", "coinsText");
                 handler.whitePlane.SetActive(false);
                 handler.tutUI.SetActive(false);
                 handler.coinsText.gameObject.SetActive(false);
@@ -250,11 +251,14 @@ namespace GamePlayer
         static GameObject PowerUpButtons(RunManager runManager, Transform parent)
         {
             GameObject buttons = Make("PowerUpButtons", parent);
-            Under(runManager, buttons.transform, "powerUpBtnPos1", "powerUpBtnPos2", "powerUpBtnPos3",
+            Place(runManager, buttons.transform, "powerUpBtnPos1", "powerUpBtnPos2", "powerUpBtnPos3",
                 "godModeBtn", "magnetsBtn", "x2CoinsBtn");
-            Under(runManager, runManager.godModeBtn.transform, "godModeBtnValueTxt");
-            Under(runManager, runManager.magnetsBtn.transform, "magnetsBtnValueTxt");
-            Under(runManager, runManager.x2CoinsBtn.transform, "x2CoinsBtnValueTxt");
+            // A button in use shows its outline.
+            foreach (Button b in new[] { runManager.godModeBtn, runManager.magnetsBtn, runManager.x2CoinsBtn })
+                b.gameObject.AddComponent<Outline>().enabled = false;
+            Place(runManager, runManager.godModeBtn.transform, "godModeBtnValueTxt");
+            Place(runManager, runManager.magnetsBtn.transform, "magnetsBtnValueTxt");
+            Place(runManager, runManager.x2CoinsBtn.transform, "x2CoinsBtnValueTxt");
             return buttons;
         }
 
@@ -264,10 +268,10 @@ namespace GamePlayer
             GameObject ui = Make("RunUI", null);
             CupRunController controller = ui.AddComponent<CupRunController>();
             controller.powerUpButtons = PowerUpButtons(runManager, ui.transform);
-            Under(controller, ui.transform, "startScreen", "pauseScreen", "saveMeScreen", "failedScreen", "wonScreen",
+            Place(controller, ui.transform, "startScreen", "pauseScreen", "saveMeScreen", "failedScreen", "wonScreen",
                 "silverFeedback", "goldFeedback");
-            Under(controller, controller.saveMeScreen.transform, "saveMeTimer");
-            Under(controller, controller.wonScreen.transform, "goldMedal", "silverMedal", "failedMedal", "nextRunBtn",
+            Place(controller, controller.saveMeScreen.transform, "saveMeTimer");
+            Place(controller, controller.wonScreen.transform, "goldMedal", "silverMedal", "failedMedal", "nextRunBtn",
                 "retryBtn", "puzzlePiece", "runCoinsTxt", "rewardCoinsTxt", "totalCoinsTxt");
             return controller;
         }
