@@ -76,9 +76,9 @@ namespace GamePlayer
 
         /// <summary>
         /// A generic section, SectionLength long: the root at the middle of its entry edge, facing
-        /// along the run, with the entry trigger. Its objects container puts the data's x 15 on the
-        /// middle lane and the data's -z ahead; the buildings' lines run from +15 to -15 about the
-        /// middle of the section.
+        /// along the run, with its entry trigger. WorldSection places objects at local x 15 for the
+        /// middle lane and negative z for the distance run, so the objects container stands at x 15
+        /// turned around; the buildings' lines run from +15 to -15 about the section's middle.
         /// </summary>
         static GameObject Section(string id, WorldSection.SectionType type, bool sectionOf3, int direction)
         {
