@@ -12,9 +12,6 @@ using SimpleJSON;
 public class DDB : MonoBehaviour
 {
     // hosts
-    private const string LIVE_DATA_URL_BASE = "https://data.example/data/get.php?data=";  // live server
-    private const string STAGING_DATA_URL_BASE = "https://staging.example/data/get.php?data=";  // staging server
-    private const string LOCAL_DATA_URL_BASE = "http://local.example/data/get.php?data=";  // local server
 
     const string FRIENDS_DATA = "friends";
     const string GIFT_CARDS_DATA = "giftcards";
@@ -68,18 +65,10 @@ public class DDB : MonoBehaviour
         FBModule.OnFacebookProfileRecieved -= LoadSocialData;
     }
 
-    /// <summary>The same hosts as the game data: local server, else staging in debug mode, else live.</summary>
+    /// <summary>The same hosts as the game data, with the player's id.</summary>
     string DataUrl(string data)
     {
-        string url;
-        if (AppSettings._.LOAD_DATA_FROM_LOCAL_SERVER)
-            url = LOCAL_DATA_URL_BASE;
-        else if (DAO.IsInDebugMode)
-            url = STAGING_DATA_URL_BASE;
-        else
-            url = LIVE_DATA_URL_BASE;
-
-        return url + data + "&user=" + WWW.EscapeURL(FBModule.Instance.UserId) + "&lang=" + DAO.AppLanguage;
+        return DAO.Instance.SERVER.GetUrl(data) + "&user=" + WWW.EscapeURL(FBModule.Instance.UserId);
     }
 
     IEnumerator Get(string data, Action<JSONNode> onReady)

@@ -34,7 +34,7 @@ public class ServerDataInterface
         host.StartCoroutine(loading);
     }
 
-    string GetUrl(string dataName)
+    public string GetUrl(string dataName)
     {
         // The local server overrides both staging and live; debug mode picks staging.
         string url;
