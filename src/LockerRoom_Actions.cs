@@ -112,8 +112,6 @@ public class LockerRoom_Actions : MonoBehaviour
     public void PlayerInfoAnim(bool show)
     {
         playerInfo.SetActive(show);
-        if (show)
-            PlayerDataUIScreen.Instance.SetViewWithCurrentPlayer();
     }
 
     /// <summary>

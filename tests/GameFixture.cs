@@ -60,6 +60,21 @@ public abstract class GameTest : IDisposable
         return Start(4f);
     }
 
+    /// <summary>From the main menu into the locker room, as its play button does.</summary>
+    protected void EnterLockerRoom()
+    {
+        Run("send MainMenu_Actions OnPlayClicked", "wait 4");
+    }
+
+    /// <summary>
+    /// Saves a player's record (see PlayerData.mEncode): the fitness, counted from now so that none
+    /// is recovered yet, and a max-fitness bonus; level 1, no perks but the player's own.
+    /// </summary>
+    protected static void SaveRecord(int playerId, int fitness, int bonus = 0)
+    {
+        DAO.SetPlayerData(playerId, fitness + "|" + bonus + "|0|" + DateTime.Now.Ticks + "|1|0|" + playerId + "|NONE|0|NONE|0|NONE|0|0");
+    }
+
     public void Dispose()
     {
         Console.SetOut(console);
