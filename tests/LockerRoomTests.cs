@@ -61,7 +61,7 @@ public class LockerRoomTests : GameTest
 
         // The right arrow jumps to the last player; past it is the empty seat, the end.
         Run("send Bench LeftRightArrows 1", "wait 2");
-        Assert.Equal("18 Jordi Alba", Info.playerNumberAndNameTXT.text);
+        Assert.Equal("18 Player Nine", Info.playerNumberAndNameTXT.text);
         Assert.True(UI.leftArrow.activeSelf);
         Assert.False(UI.rightArrow.activeSelf);
         Run("key LeftArrow", "wait 1", "key LeftArrow", "wait 1");
