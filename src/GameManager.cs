@@ -80,10 +80,14 @@ public class GameManager : MonoBehaviour
     /// The data is in, on the first start and after each reload (language change, server switch):
     /// the game goes to its first scene. While the tutorial run is still ahead that is the locker
     /// room, whose Go button then starts the tutorial run (its empty bench and first player are
-    /// the tutorial's first steps); else the main menu.
+    /// the tutorial's first steps); else the main menu. A cup saved in progress is active again
+    /// from the start (its constructor makes it the active cup).
     /// </summary>
     void OnDataLoaded()
     {
+        if (ActiveCup == null && DAO.ActiveRunID >= 0)
+            new Cup(DAO.Cups[DAO.ActiveRunID], DAO.ActiveRunID);
+
         if (Tutorial.IsNeedToShowTutorialRun)
         {
             PreselectedGameState = GameState.TUTORIAL_RUN;

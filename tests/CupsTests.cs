@@ -81,7 +81,11 @@ public class CupsTests : GameTest
         DAO.WinnedCups = "0:1|";
         DAO.ActiveRunID = 0;
         DAO.ActiveRunData = "0|2|2|0,1|0|0|0,2|0|0|0";
+        DAO.Instance.LOCAL.SaveAll(true);
+        // The cup saved in progress is active again from the start.
+        Start(4f);
         EnterLockerRoom();
+        Assert.True(Cups.OngoingOBJ.activeSelf);
         Run("send LockerRoom_Actions OnCupClicked");
         Assert.Equal("1/3", Cups.QuestUIItems[0].progressTXT.text);
 
