@@ -275,9 +275,10 @@ public class PracticeRunController : MonoBehaviour
 	{
 		gameOver = true;
 		running = false;
+		// The screen keeps the new best distance first, so that the save holds it.
+		UIUpdater_PracticeRun.Instance.SetLooseScreen(false);
 		FinishRun();
 
-		UIUpdater_PracticeRun.Instance.SetLooseScreen(false);
 		looseScreen.SetActive(true);
 		AudioManager.Instance.OnGameLost();
 		CameraFollow.instance.GrayScale();
