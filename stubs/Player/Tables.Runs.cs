@@ -18,6 +18,7 @@ namespace GamePlayer
         static void RegisterRuns()
         {
             Clip("LevelUp", 1f, "PlayerLevelUpFX");
+            Clip("WhitePlane", 0.3f, "CreateSecretArea");
 
             ballPrefab = Engine.RegisterPrefab("Ball", g => g.tag = "Ball");
             godSparklePrefab = Engine.RegisterPrefab("GodSparkle", g => g.AddComponent<SmallSparkle>());
@@ -36,14 +37,37 @@ namespace GamePlayer
             // Indices follow PrefabManager.GetPrefabBySectionID; only the ids the data uses are filled.
             prefabs.generic_section_prefabs = new GameObject[18];
             prefabs.generic_section_prefabs[0] = Section("g3", WorldSection.SectionType.G3, true, 0);
+            prefabs.generic_section_prefabs[7] = Section("g3u", WorldSection.SectionType.G3U, true, 0);
             prefabs.generic_section_prefabs[8] = Section("g5", WorldSection.SectionType.G5, false, 0);
             prefabs.generic_section_prefabs[16] = Section("preend", WorldSection.SectionType.GEND, true, 10);
             prefabs.generic_section_prefabs[17] = Section("end", WorldSection.SectionType.GEND, true, 11);
+            prefabs.gothic_section_prefabs = new GameObject[7];
+            prefabs.gothic_section_prefabs[0] = Section("gt3", WorldSection.SectionType.GT3, true, 0, WorldSection.RegionType.gothic);
+            // The metro's way down to its platform and back up.
+            prefabs.subway_section_prefabs = new GameObject[5];
+            prefabs.subway_section_prefabs[2] = Section("s3en", WorldSection.SectionType.S3EN, true, 0, WorldSection.RegionType.metro, -1);
+            prefabs.subway_section_prefabs[3] = Section("s3ex", WorldSection.SectionType.S3EX, true, 0, WorldSection.RegionType.metro, 1);
 
-            // WorldSection's placers fill the roadside by these size tags (generic region).
+            // A cargo box stands in the middle lane of the five-lane section; its target breaks
+            // under a kicked ball and frees what it holds.
+            Transform g5Objects = prefabs.generic_section_prefabs[8].GetComponent<WorldSection>().objectsContainer;
+            CollectableBox box = Make("CargoBox", g5Objects, typeof(Rigidbody)).AddComponent<CollectableBox>();
+            box.transform.localPosition = new Vector3(15f, 0f, -20f);
+            box.target = Make("target", box.transform, typeof(BoxCollider));
+            box.collectable = Hidden("collectable", box.transform);
+
+            // The finish line's puzzle piece, with its collider and rays.
+            EndPazzle puzzle = Make("EndPuzzle", prefabs.generic_section_prefabs[17].transform, typeof(BoxCollider)).AddComponent<EndPazzle>();
+            puzzle.transform.localPosition = new Vector3(0f, 0f, 5f);
+            puzzle.yellowRays = new[] { Make("ray1", puzzle.transform), Make("ray2", puzzle.transform) };
+
+            // WorldSection's placers fill the roadside by these size tags (generic and gothic regions).
             prefabs.buildingsGeneric5m = new List<GameObject> { Engine.RegisterPrefab("Building5m", g => g.tag = "Building5") };
             prefabs.buildingsGeneric10m = new List<GameObject> { Engine.RegisterPrefab("Building10m", g => g.tag = "Building10") };
             prefabs.buildingsGeneric15m = new List<GameObject> { Engine.RegisterPrefab("Building15m", g => g.tag = "Building15") };
+            prefabs.buildingsGothic5m = new List<GameObject> { Engine.RegisterPrefab("GothicBuilding5m", g => g.tag = "Building5") };
+            prefabs.buildingsGothic10m = new List<GameObject> { Engine.RegisterPrefab("GothicBuilding10m", g => g.tag = "Building10") };
+            prefabs.buildingsGothic15m = new List<GameObject> { Engine.RegisterPrefab("GothicBuilding15m", g => g.tag = "Building15") };
 
             prefabs.coin = Pickup<Coin>("Coin");
             prefabs.magnet = Pickup<Magnet>("Magnet");
@@ -64,6 +88,7 @@ namespace GamePlayer
             prefabs.Barrier2 = ObstaclePrefab<Obstacle>("Barrier2", Obstacle.ObstacleTypes.Barrier2, 1);
             prefabs.hanging1 = ObstaclePrefab<Obstacle>("Hanging1", Obstacle.ObstacleTypes.Hanging1, 1);
             prefabs.EnemyRun = ObstaclePrefab<Obstacle>("EnemyRun", Obstacle.ObstacleTypes.Enemy_Run, 1);
+            prefabs.TrafficLight = ObstaclePrefab<TrafficLight1>("TrafficLight", Obstacle.ObstacleTypes.TRAFFIC_LIGHT1, 1);
 
             // The runner's model: clip events go to the animator's object; levelHeight finds the pelvis bone.
             prefabs.PlayerPrefab = Engine.RegisterPrefab("RunPlayer", g =>
@@ -80,23 +105,26 @@ namespace GamePlayer
         /// middle lane and negative z for the distance run, so the objects container stands at x 15
         /// turned around; the buildings' lines run from +15 to -15 about the section's middle.
         /// </summary>
-        static GameObject Section(string id, WorldSection.SectionType type, bool sectionOf3, int direction)
+        static GameObject Section(string id, WorldSection.SectionType type, bool sectionOf3, int direction,
+            WorldSection.RegionType region = WorldSection.RegionType.generic, int climb = 0)
         {
             return Engine.RegisterPrefab(id, g =>
             {
                 WorldSection section = g.AddComponent<WorldSection>();
                 section.currentSectionType = type;
-                section.currentRegionType = WorldSection.RegionType.generic;
-                section.objectsContainer = Make("objectsContainer_generic", g.transform).transform;
+                section.currentRegionType = region;
+                section.objectsContainer = Make("objectsContainer_" + region, g.transform).transform;
                 section.objectsContainer.localPosition = new Vector3(15f, 0f, 0f);
                 section.objectsContainer.localRotation = Quaternion.Euler(0f, 180f, 0f);
                 section.buildingsContainer = Make("buildingsContainer", g.transform).transform;
                 section.buildingsContainer.localPosition = new Vector3(0f, 0f, SectionLength / 2);
 
                 WorldSectionTrigger trigger = Make("EntryTrigger", g.transform).AddComponent<WorldSectionTrigger>();
-                trigger.Region = WorldSection.RegionType.generic;
+                trigger.Region = region;
                 trigger.sectionOf3 = sectionOf3;
                 trigger.direction = direction;
+                trigger.up = climb > 0;
+                trigger.down = climb < 0;
             });
         }
 
@@ -215,6 +243,8 @@ namespace GamePlayer
             runner.tag = "Player";
             runner.transform.position = new Vector3(0f, 0f, 1f);
             PlayerController player = runner.AddComponent<PlayerController>();
+            // Every run opens on a three-lane section, whose trigger the runner starts past.
+            player.sectionOf3 = true;
             player.playerBody = Make("playerBody", runner.transform).transform;
             player.nearField = Make("nearField", runner.transform);
             player.nearField.tag = "PlayerNearField";
@@ -229,13 +259,25 @@ namespace GamePlayer
             if (cupLike)
             {
                 Run run = track.AddComponent<Run>();
+                // The stadium: balls to head and the point of its tutorial.
                 run.secterArea = Make("SecretArea", null);
+                foreach (string name in new[] { "Ball1", "Ball2", "Ball3" }) Make(name, run.secterArea.transform).tag = "Ball";
+                Make("TutPoint", run.secterArea.transform).tag = "SecretAreaTutPoint";
                 run.secterArea.SetActive(false);
 
-                // Shown only while the secret area runs.
+                // Shown only while the secret area runs. The white plane's clip, which plays when
+                // it shows, builds the stadium as it ends; a ball's mark shows a header or a miss.
                 SecterAreaHandler handler = Make("SecretAreaHandler", null).AddComponent<SecterAreaHandler>();
-                Place(handler, handler.transform, "whitePlane", "tutUI", "coinsText");
-                handler.whitePlane.SetActive(false);
+                Place(handler, handler.transform, "tutUI", "coinsText");
+                handler.whitePlane = Hidden("whitePlane", handler.transform, typeof(Animator), typeof(AnimationEvents));
+                handler.whitePlane.GetComponent<Animator>().defaultState = "WhitePlane";
+                handler.ballUIElements = new GameObject[3];
+                for (int i = 0; i < 3; i++)
+                {
+                    handler.ballUIElements[i] = Make("ball" + i, handler.transform);
+                    Hidden("header", handler.ballUIElements[i].transform);
+                    Hidden("miss", handler.ballUIElements[i].transform);
+                }
                 handler.tutUI.SetActive(false);
                 handler.coinsText.gameObject.SetActive(false);
             }
