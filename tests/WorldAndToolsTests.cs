@@ -1,0 +1,147 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+
+/// <summary>
+/// Jobs 19 to 21 in the cup run: the secret area, the world along the road, and RunManager's
+/// developer buttons. (The water and the developer scene's tools are in DevToolsTests.)
+/// </summary>
+public class WorldAndToolsTests : RunTest
+{
+    [Fact]
+    public void TheStadiumPortalOpensTheSecretAreaWhereHeadersPay()
+    {
+        NewTeam();
+        EnterCupRun();
+        Run("send CupRunController StartRun");
+        Pass(1, 1);
+        SecterAreaHandler stadium = SecterAreaHandler.instance;
+        Meet(In<StadiumPortal>(1));
+        Assert.True(stadium.whitePlane.activeSelf);
+        Assert.True(Runner.secretArea);
+        // The white plane's clip builds the stadium where the runner is, the road 15 sections on.
+        Run("wait 0.35");
+        Assert.True(Track.secterArea.activeSelf);
+        Assert.Equal(30f, Track.secterArea.transform.position.z);
+        Assert.Equal(30f + 15 * 30f, Track.sections[1].ObjectOnScene.transform.position.z);
+        Run("wait 0.4");
+        Assert.False(stadium.whitePlane.activeSelf);
+        Assert.True(Screens.secretPanel.activeSelf);
+        Assert.False(Screens.powerUpButtons.activeSelf);
+
+        // A ball met in a jump is a header; one met on the ground is missed.
+        Transform area = Track.secterArea.transform;
+        Run("key UpArrow");
+        Feel(area.Find("Ball1").gameObject);
+        Run("wait 1");
+        Feel(area.Find("Ball2").gameObject);
+        Assert.Equal(10, DAO.TotalCoinsCollected);
+        Assert.Equal("+10", stadium.coinsText.text);
+        Assert.True(stadium.ballUIElements[0].transform.GetChild(0).gameObject.activeSelf);
+        Assert.True(stadium.ballUIElements[1].transform.GetChild(1).gameObject.activeSelf);
+
+        // The header tutorial holds the run, once.
+        Feel(area.Find("TutPoint").gameObject);
+        Assert.True(stadium.tutUI.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Run("send SecterAreaHandler FinishTutorial");
+        Assert.Equal(1f, Time.timeScale);
+        Feel(area.Find("TutPoint").gameObject);
+        Assert.False(stadium.tutUI.activeSelf);
+
+        // The road's next section ends it, and the road is built on from where it was moved to.
+        WorldSectionTrigger road = In<WorldSectionTrigger>(2);
+        Meet(road);
+        Feel(road.gameObject);
+        Assert.False(Runner.secretArea);
+        Assert.True(Screens.powerUpButtons.activeSelf);
+        Assert.Equal(30f * 7 + 15 * 30f, Track.sections[7].ObjectOnScene.transform.position.z);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void EachSectionLinesItsRoadsideWithItsRegionsBuildings()
+    {
+        NewTeam();
+        EnterCupRun();
+        // Three lanes (g3, and the gothic gt3) have a line 3 from the middle on each side, five
+        // lanes (g5) 5; each line fills the section's 30 meters by the buildings' size tags.
+        foreach (int i in new[] { 0, 2, 4 })
+        {
+            Transform[] buildings = In<WorldSection>(i).buildingsContainer.Cast<Transform>().ToArray();
+            float side = i == 2 ? 5f : 3f;
+            Assert.All(buildings, b => Assert.Equal(side, Mathf.Abs(b.localPosition.x)));
+            foreach (float x in new[] { -side, side })
+                Assert.Equal(30, buildings.Where(b => b.localPosition.x == x).Sum(b => int.Parse(b.tag.Substring(8))));
+            Assert.All(buildings, b => Assert.StartsWith(i == 4 ? "Gothic" : "Building", b.name));
+        }
+        // Up the ramp the road climbs 5; the ramp's coin, 12.4 in, sits on its slope.
+        Pass(1, 1);
+        Assert.Equal(5f, Track.sections[6].ObjectOnScene.transform.position.y);
+        Assert.Equal(3.58f, In<Coin>(5).transform.position.y, 3);
+    }
+
+    [Fact]
+    public void TheCameraFramesEachRegionAndGoesDownAndUpWithTheMetro()
+    {
+        NewTeam();
+        EnterCupRun();
+        Run("send CupRunController StartRun");
+        Transform camera = CameraLookAt.instance.transform;
+        CameraFollow rig = CameraFollow.instance;
+        Pass(1, 4);
+        Run("wait 5");
+        Near(new Vector3(0f, 3f, -9.45f), camera.localPosition);
+        // Down to the metro: the road's level and the runner's ground drop 5; up again, the level.
+        Pass(5, 6);
+        Assert.Equal(-5f, rig.staticYPos);
+        Assert.Equal(-5f, Runner.staticMinYPos);
+        Assert.True(rig.downUp);
+        Run("wait 5");
+        Near(new Vector3(0f, 2.5f, -5.3f), camera.localPosition);
+        Pass(7, 7);
+        Assert.Equal(0f, rig.staticYPos);
+        Pass(8, 8);
+        Assert.False(rig.downUp);
+        Run("wait 5");
+        Near(new Vector3(0f, 4f, -18.45f), camera.localPosition);
+    }
+
+    [Fact]
+    public void TheTestButtonsStartThePowerUpsAndTheShadowKeepsToTheLane()
+    {
+        NewTeam();
+        EnterCupRun();
+        Run("send CupRunController StartRun", "key RightArrow", "wait 0.5");
+        Assert.Equal(2f, levelHeight.Instance.transform.localPosition.x, 3);
+        Run("send RunManager ActivateMagnetTest", "send RunManager ActivateGodModeTest", "send RunManager CollectWhistleTest",
+            "send RunManager ActivateSpeedBoostTest", "send RunManager ActivateX2Test");
+        RunManager power = RunManager.instance;
+        Assert.True(power.MagnetIsActive && power.GodModeIsActive && power.SpeedBoostIsActive && power.X2CoinsIsActive);
+        Assert.Equal(4, Runner.HitsRemain);
+        Assert.Equal(0, DAO.TotalMagnetsCollected + DAO.TotalEnergyDrinksCollected + DAO.TotalX2CoinsCollected);
+    }
+
+    [Fact]
+    public void EachFakeResultScreenShowsItsMedalAndHides()
+    {
+        NewTeam();
+        EnterCupRun();
+        // Odd cases up to 13 show gold, even ones up to 14 silver, the rest a failed run. (10 and 17
+        // follow RunGoal.medalsWon's own rules for their goals: see the report.)
+        for (int goal = 1; goal <= 21; goal++)
+        {
+            if (goal == 10 || goal == 17) continue;
+            Run("send RunManager ShowFakedWonScreen " + goal, "wait 3.2");
+            int medals = goal > 14 ? 0 : 2 - (goal + 1) % 2;
+            Assert.Equal(new[] { medals == 2, medals == 1, medals == 0 },
+                new[] { Screens.goldMedal.activeSelf, Screens.silverMedal.activeSelf, Screens.failedMedal.activeSelf });
+            Run("send RunManager HideFakedWonScrn");
+            Assert.False(Screens.wonScreen.activeSelf);
+            Assert.False(CrossSceneUIHandler.Instance.sparklesOn);
+        }
+        Run("send RunManager FakeWonScrnBtnToggle", "send RunManager FakeWonScrnBtnToggle");
+        Assert.False(RunManager.instance.fakedWonScrnPanel.activeSelf);
+    }
+}
