@@ -25,6 +25,8 @@ namespace UnityEngine.Hosting
     public static class Engine
     {
         public const float FrameTime = 1f / 30f;
+        /// <summary>The clock adds up frames in floats: a wait due within this is due now.</summary>
+        const float TimeTolerance = 0.0005f;
 
         internal static readonly List<GameObject> Live = new List<GameObject>();
         internal static bool BuildingAsset;
@@ -571,7 +573,7 @@ namespace UnityEngine.Hosting
             if (y is WaitForFixedUpdate) return fixedStep;
             if (fixedStep) return false;
             if (co.YieldFrame >= Time.frameCount) return false;
-            if (y is WaitForSeconds) return Time.time >= co.ResumeAt;
+            if (y is WaitForSeconds) return Time.time + TimeTolerance >= co.ResumeAt;
             if (y is CustomYieldInstruction) return !((CustomYieldInstruction)y).keepWaiting;
             if (y is AsyncOperation) return ((AsyncOperation)y).isDone;
             if (y is Coroutine) return ((Coroutine)y).Done;
@@ -631,7 +633,7 @@ namespace UnityEngine.Hosting
             foreach (Invocation inv in invocations.ToList())
             {
                 int guard = 0;
-                while (invocations.Contains(inv) && inv.Due <= Time.time && guard++ < 100)
+                while (invocations.Contains(inv) && inv.Due <= Time.time + TimeTolerance && guard++ < 100)
                 {
                     if (inv.Owner.destroyed) { invocations.Remove(inv); break; }
                     if (inv.Rate < 0f) invocations.Remove(inv);
