@@ -14,9 +14,17 @@ namespace UnityEngine
         public float speed = 1f;
         /// <summary>UI animators that play while the game is paused run on unscaled time.</summary>
         public AnimatorUpdateMode updateMode;
+        /// <summary>The state the controller enters; none when the animator only plays what code asks.</summary>
+        public string defaultState;
         public string state;
         [System.NonSerialized] float elapsed;
         [System.NonSerialized] bool eventsSent = true;
+
+        /// <summary>An animator plays its default state each time it is enabled, as the controller's entry state.</summary>
+        void OnEnable()
+        {
+            if (!string.IsNullOrEmpty(defaultState)) Play(defaultState);
+        }
 
         public void Play(string stateName) { Play(stateName, -1); }
         public void Play(string stateName, int layer)

@@ -288,12 +288,28 @@ namespace UnityEngine
             return h;
         }
 
+        /// <summary>Escapes a value for a URL's query, as the engine's WWW.EscapeURL does.</summary>
+        public static string EscapeURL(string s)
+        {
+            return Uri.EscapeDataString(s).Replace("%20", "+");
+        }
+
         public void Dispose() { }
     }
+
+    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+
+    public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
 
     public static partial class Handheld
     {
         public static void PlayFullScreenMovie(string path) { Debug.Log("PlayFullScreenMovie: " + path); }
+
+        /// <summary>The tutorial's intro movie: printed, as there is no screen here.</summary>
+        public static void PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
+        {
+            PlayFullScreenMovie(path);
+        }
     }
 
     /// <summary>There is no Android here: the bridge records each call.</summary>

@@ -31,7 +31,14 @@ namespace UnityEngine.UI
         public bool interactable = true;
     }
 
-    public partial class Button : Selectable { }
+    public partial class Button : Selectable
+    {
+        [System.Serializable]
+        public class ButtonClickedEvent : UnityEngine.Events.UnityEvent { }
+
+        /// <summary>For buttons that code wires at run time (list items); Invoke is what a click does.</summary>
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
 
     public partial class Dropdown : Selectable
     {
@@ -48,5 +55,25 @@ namespace UnityEngine.UI
     public partial class Outline : Behaviour
     {
         public Color effectColor = new Color(0f, 0f, 0f, 0.5f);
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    [System.Serializable]
+    public class UnityEvent
+    {
+        readonly List<UnityAction> listeners = new List<UnityAction>();
+
+        public void AddListener(UnityAction call) { listeners.Add(call); }
+        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
+        public void RemoveAllListeners() { listeners.Clear(); }
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in listeners.ToArray()) call();
+        }
     }
 }
