@@ -8,19 +8,12 @@ using System.Collections;
 /// the red frame of a traffic light, the secret area panel, the power-up buttons and the rank
 /// feedback of the progress bar. The won screen records the run's result in the active cup.
 /// </summary>
-public class CupRunController : MonoBehaviour
+public class CupRunController : SaveMeController
 {
 	public static CupRunController Instance;
 
 	public GameObject startScreen;
 	public GameObject pauseScreen;
-
-	public GameObject saveMeScreen;
-	/// <summary>
-	/// Filled while the Save Me offer runs out.
-	/// </summary>
-	public Image saveMeTimer;
-	public float saveMeTime = 5f;
 
 	/// <summary>
 	/// The tutorial run's failed screen; its buttons are Tutorial's.
@@ -153,73 +146,21 @@ public class CupRunController : MonoBehaviour
 
 	#region Save Me
 
-	/// <summary>
-	/// The runner is down: Save Me is offered for RetryRunCost coins until its time runs out.
-	/// </summary>
-	public void ShowSaveMeScreen()
+	protected override void OnSaved()
 	{
-		saveMeScreen.SetActive(true);
-		AudioManager.Instance.StopWatch(true);
-		StopCoroutine("SaveMeCountdown");
-		StartCoroutine("SaveMeCountdown");
-	}
-
-	IEnumerator SaveMeCountdown()
-	{
-		float left = saveMeTime;
-		while (left > 0f)
-		{
-			saveMeTimer.fillAmount = left / saveMeTime;
-			yield return null;
-			left -= Time.deltaTime;
-		}
-		saveMeTimer.fillAmount = 0f;
-		SaveMeDeclined();
-	}
-
-	/// <summary>
-	/// Save Me button: without the coins the store opens; with them the run goes on, with the
-	/// short god mode of Save Me.
-	/// </summary>
-	public void SaveMe()
-	{
-		int cost = DAO.Settings.RetryRunCost;
-		if (DAO.TotalCoinsCollected < cost)
-		{
-			CrossSceneUIHandler.Instance.showStore(CrossSceneUIHandler.ShopStates.COINS);
-			return;
-		}
-
-		CloseSaveMe();
-
-		DAO.TotalCoinsCollected -= cost;
-		BI._.Wallet_Withdraw(cost, "Save Me", "CYRATIA Coins");
-		CrossSceneUIHandler.Instance.UpdateCoinsAmount();
-		Log("Save Me for " + cost);
-
+		Log("Save Me");
 		Run.Instance.runGoal.playerDie = false;
 		Run.Instance.running = true;
 		UIUpdater_cupRun.instance.ResetPBOnSaveMe();
-		PlayerController.instance.Revive();
-
-		RunManager.instance.saveMeOn = true;
-		RunManager.instance.ActivateGodMode(false);
 	}
 
 	/// <summary>
 	/// Close button of Save Me, and the end of its time: the run is lost.
 	/// </summary>
-	public void SaveMeDeclined()
+	public override void SaveMeDeclined()
 	{
 		CloseSaveMe();
 		RunManager.instance.OnSaveMeDeclined();
-	}
-
-	void CloseSaveMe()
-	{
-		StopCoroutine("SaveMeCountdown");
-		AudioManager.Instance.StopWatch(false);
-		saveMeScreen.SetActive(false);
 	}
 
 	#endregion

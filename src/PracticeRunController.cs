@@ -7,7 +7,7 @@ using System.Collections;
 /// of UIUpdater_PracticeRun while running, the level-up and high score popups, the red frame of a
 /// traffic light, and the game over with its report and the player's saved progress.
 /// </summary>
-public class PracticeRunController : MonoBehaviour
+public class PracticeRunController : SaveMeController
 {
 	public static PracticeRunController Instance;
 
@@ -25,10 +25,6 @@ public class PracticeRunController : MonoBehaviour
 	/// The panel UIUpdater_PracticeRun fills as pause or game over screen.
 	/// </summary>
 	public GameObject looseScreen;
-
-	public GameObject saveMeScreen;
-	public Image saveMeTimer;
-	public float saveMeTime = 5f;
 
 	public GameObject redFrame;
 	public float redFrameTime = 2f;
@@ -203,68 +199,19 @@ public class PracticeRunController : MonoBehaviour
 
 	#region Save Me and game over
 
-	public void ShowSaveMeScreen()
+	protected override void OnSaved()
 	{
-		saveMeScreen.SetActive(true);
-		AudioManager.Instance.StopWatch(true);
-		StopCoroutine("SaveMeCountdown");
-		StartCoroutine("SaveMeCountdown");
-	}
-
-	IEnumerator SaveMeCountdown()
-	{
-		float left = saveMeTime;
-		while (left > 0f)
-		{
-			saveMeTimer.fillAmount = left / saveMeTime;
-			yield return null;
-			left -= Time.deltaTime;
-		}
-		saveMeTimer.fillAmount = 0f;
-		SaveMeDeclined();
-	}
-
-	/// <summary>
-	/// Save Me button: without the coins the store opens; with them the run goes on, with the
-	/// short god mode of Save Me.
-	/// </summary>
-	public void SaveMe()
-	{
-		int cost = DAO.Settings.RetryRunCost;
-		if (DAO.TotalCoinsCollected < cost)
-		{
-			CrossSceneUIHandler.Instance.showStore(CrossSceneUIHandler.ShopStates.COINS);
-			return;
-		}
-
-		CloseSaveMe();
-
-		DAO.TotalCoinsCollected -= cost;
-		BI._.Wallet_Withdraw(cost, "Save Me", "CYRATIA Coins");
-		CrossSceneUIHandler.Instance.UpdateCoinsAmount();
-		Log("Save Me for " + cost);
-
+		Log("Save Me");
 		running = true;
-		PlayerController.instance.Revive();
-
-		RunManager.instance.saveMeOn = true;
-		RunManager.instance.ActivateGodMode(false);
 	}
 
 	/// <summary>
 	/// Close button of Save Me, and the end of its time: game over.
 	/// </summary>
-	public void SaveMeDeclined()
+	public override void SaveMeDeclined()
 	{
 		CloseSaveMe();
 		GameOver();
-	}
-
-	void CloseSaveMe()
-	{
-		StopCoroutine("SaveMeCountdown");
-		AudioManager.Instance.StopWatch(false);
-		saveMeScreen.SetActive(false);
 	}
 
 	/// <summary>
