@@ -879,7 +879,7 @@ public class UIUpdater_cupRun : MonoBehaviour
 
         AnimatedText.text = DAO.Language.GetString("rank-b-raised");
 
-        CupRunController.Instance.ShowGoldAchieved();
+        CupRunController.Instance.ShowSilverAchieved();
     }
 
     /// <summary>
