@@ -117,8 +117,9 @@ public class CupsTests : GameTest
     {
         StartReturningUser();
         DAO.PurchasedPlayers = "0|";
-        // A cup of five runs, the first four finished.
-        DAO.Cups = JSON.Parse("[{\"name\": \"cup-1\", \"prize\": 1000, \"cost\": 5, \"numOfRuns\": 5, \"runs\": [0, 1, 2, 3, 4]}]");
+        // A cup of five runs, the first four finished (and the second cup that the scene lists).
+        DAO.Cups = JSON.Parse("[{\"name\": \"cup-1\", \"prize\": 1000, \"cost\": 5, \"numOfRuns\": 5, \"runs\": [0, 1, 2, 3, 4]},"
+            + " {\"name\": \"cup-2\", \"prize\": 2500, \"cost\": 8, \"numOfRuns\": 3, \"runs\": [2, 3, 4]}]");
         DAO.ActiveRunID = 0;
         DAO.ActiveRunData = "0|2|2|0,1|2|1|0,2|2|2|0,3|2|1|0,4|1|0|2";
         EnterLockerRoom();

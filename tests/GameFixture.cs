@@ -31,14 +31,12 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Console.SetOut(Output);
-        // Each test has a billing account of its own.
-        ((System.Collections.IList)typeof(OnePF.OpenIAB).GetField("owned", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null)).Clear();
     }
 
     /// <summary>Starts (or restarts) the game and runs the given seconds of frames.</summary>
     protected Host Start(float seconds = 0f)
     {
-        if (Host != null) Host.Stop();
+        Stop();
         Host = new Host(SaveDir);
         if (seconds > 0f) Engine.Run(seconds);
         return Host;
@@ -75,10 +73,23 @@ public abstract class GameTest : IDisposable
         DAO.SetPlayerData(playerId, fitness + "|" + bonus + "|0|" + DateTime.Now.Ticks + "|1|0|" + playerId + "|NONE|0|NONE|0|NONE|0|0");
     }
 
+    /// <summary>Quits the game; a test fails when the game logged an error while it ran.</summary>
+    void Stop()
+    {
+        if (Host == null) return;
+        Host.Stop();
+        Assert.Empty(Engine.Errors);
+    }
+
     public void Dispose()
     {
-        Console.SetOut(console);
-        Environment.SetEnvironmentVariable("DATA_SERVER_COUNTRY", null);
-        if (Directory.Exists(SaveDir)) Directory.Delete(SaveDir, true);
+        try { Stop(); }
+        finally
+        {
+            Console.SetOut(console);
+            Environment.SetEnvironmentVariable("DATA_SERVER_COUNTRY", null);
+            Environment.SetEnvironmentVariable("DEBUG_BUILD", null);
+            if (Directory.Exists(SaveDir)) Directory.Delete(SaveDir, true);
+        }
     }
 }

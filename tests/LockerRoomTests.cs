@@ -1,6 +1,8 @@
 using System;
+using System.Linq;
+using GooglePlayGames;
+using Playscape.Analytics;
 using UnityEngine;
-using UnityEngine.Hosting;
 using Xunit;
 
 /// <summary>Job 14: the locker room's bench, recruiting, perks, healing and popups.</summary>
@@ -47,7 +49,6 @@ public class LockerRoomTests : GameTest
         Assert.Equal(3, Bench.playersOnBench.Count);
         Assert.Equal("11 Neymar Jr.", Info.playerNumberAndNameTXT.text);
         Assert.Equal("0|3|2|", PlayerPrefs.GetString("PurchasedPlayers"));
-        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -76,7 +77,6 @@ public class LockerRoomTests : GameTest
         Run("key RightArrow", "wait 1", "key RightArrow", "wait 1");
         Assert.Equal(0, Bench.currentCell);
         Assert.False(UI.playerInfo.activeSelf);
-        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -128,6 +128,10 @@ public class LockerRoomTests : GameTest
         Assert.Equal(5000, DAO.TotalCoinsCollected);
         Assert.Equal("5 Carles Puyol", Info.playerNumberAndNameTXT.text);
         Assert.Contains("|ENERGY_FIEND|3|EXELLENT_FITNESS|3|FANS_FAVORITE|3|", DAO.GetPlayerData(12));
+        // A legend is an achievement; the team's rank score goes to the leaderboard, the legend to the inventory.
+        Assert.Equal(100d, PlayGamesPlatform.Instance.Achievements["YOUR_ACHIEVEMENT_ID_LEGENDARY"]);
+        Assert.Equal(DAO.RankScore, PlayGamesPlatform.Instance.Scores.Last().Value);
+        Assert.Contains(Report.Reported, e => e.Name == "Inventory" && e.ToString().Contains(IAP.SKU_LEGEND_PUYOL));
     }
 
     [Fact]

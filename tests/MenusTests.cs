@@ -81,10 +81,8 @@ public class MenusTests : GameTest
     [Fact]
     public void ADebugBuildsConsoleOffersTheServersInstead()
     {
+        System.Environment.SetEnvironmentVariable("DEBUG_BUILD", "1");
         StartReturningUser();
-        // A debug build: the GameContainer's switch is on when it wakes.
-        AppSettings._.DEBUG = true;
-        Engine.Call(AppSettings._, "Awake");
         Run("send CrossSceneUIHandler ConsoleShow", "wait 0.1");
         cr_handler console = Object.FindObjectOfType<cr_handler>();
         Assert.True(console.StagingBtn.activeSelf);

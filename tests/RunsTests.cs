@@ -114,7 +114,6 @@ public class RunsTests : RunTest
         Assert.Equal(1, DAO.TotalGoldMedals);
         Assert.StartsWith("0|2|2|0,", DAO.ActiveRunData);
         Assert.Contains("Result=Completed Gold", Output.ToString());
-        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

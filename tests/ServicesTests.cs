@@ -57,17 +57,6 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
-    public void APaidLegendJoinsTheOwnedPlayersWithItsPerks()
-    {
-        StartReturningUser();
-        OpenIAB.TestPayNext = true;
-        Run("send IAP OnPuyolClciked");
-        Assert.Contains("12", DAO.PurchasedPlayerIds());
-        Assert.Contains("ENERGY_FIEND|3|EXELLENT_FITNESS|3|FANS_FAVORITE|3", DAO.GetPlayerData(12));
-        Assert.True(DAO.IsLegendPurchased);
-    }
-
-    [Fact]
     public void RestoreGoesThroughTheItemsTheStoreHoldsAsOwned()
     {
         StartReturningUser();
@@ -123,8 +112,6 @@ public class ServicesTests : GameTest
         Assert.Contains(Report.Reported, e => e.ToString().Contains("GPG_SUCCESS"));
         Start(4f);
         Assert.DoesNotContain(Report.Reported, e => e.ToString().Contains("FlowStep"));
-        BI._.Inventory_Increase("test", "magnet");
-        Assert.Contains(Report.Reported, e => e.Name == "Inventory" && e.ToString().Contains("magnet"));
     }
 
     [Fact]
@@ -132,19 +119,20 @@ public class ServicesTests : GameTest
     {
         StartReturningUser();
         Assert.True(NativeSocial.IsLoggedIn);
-        NativeSocial._.ReportAchievment("YOUR_ACHIEVEMENT_ID_COINS_1K");
-        NativeSocial._.PostScore(4321);
-        NativeSocial._.ShowAchievmentsUI();
-        PlayGamesPlatform games = PlayGamesPlatform.Instance;
-        Assert.Equal(100d, games.Achievements["YOUR_ACHIEVEMENT_ID_COINS_1K"]);
-        Assert.Contains(games.Scores, s => s.Value == 4321);
-        Assert.NotEmpty(games.UIShown);
-
         Run("send FBModule Login", "wait 1", "send StatsController StatsScrnAnimTogge True", "send StatsController FriendStatsClicked", "wait 1");
         string friend = DDB._.Friends.First().id;
         Run("send FriendChooseScreen OnFriendClicked " + friend, "wait 1");
         // The first friend of data/friends.json went 4200 m.
         Assert.Contains(Run("screen"), l => l.EndsWith(": 4200 m"));
+
+        // The locker room reports the coins achievements that the player has reached.
+        DAO.TotalCoinsCollected = 1500;
+        EnterLockerRoom();
+        Run("send NativeSocial ShowAchievmentsUI", "send NativeSocial ShowLeaderboardUI");
+        PlayGamesPlatform games = PlayGamesPlatform.Instance;
+        Assert.Equal(100d, games.Achievements["YOUR_ACHIEVEMENT_ID_COINS_1K"]);
+        Assert.False(games.Achievements.ContainsKey("YOUR_ACHIEVEMENT_ID_COINS_5K"));
+        Assert.Equal(new[] { "achievements", "leaderboard:LEADERBOARD_ID_PLACEHOLDER" }, games.UIShown);
     }
 
     [Fact]

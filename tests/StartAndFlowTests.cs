@@ -1,6 +1,8 @@
+using System.IO;
 using System.Linq;
+using System.Text.Json;
+using GamePlayer;
 using UnityEngine;
-using UnityEngine.Hosting;
 using Xunit;
 
 /// <summary>Jobs 1 to 3: the start, the scene flow and saved progress.</summary>
@@ -25,7 +27,6 @@ public class StartAndFlowTests : GameTest
         Assert.Equal(GameManager.GameState.TUTORIAL_RUN, GameManager.PreselectedGameState);
         Assert.False(SceneTransitionContainer.Instance.transitionObject.activeSelf);
         Assert.False(GM_Input._.Lock);
-        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -43,7 +44,9 @@ public class StartAndFlowTests : GameTest
         Run("send LockerRoom_Actions OnHomeClicked");
         SceneTransitionContainer transition = SceneTransitionContainer.Instance;
         Assert.True(transition.transitionObject.activeSelf);
-        Assert.Contains(transition.PreloaderTips.text, Enumerable.Range(0, 20).Select(i => DAO.Language.GetRandomTip()));
+        // One of the language table's tips.
+        JsonElement tips = JsonDocument.Parse(File.ReadAllText(Path.Combine(Tables.DataDirectory(), "language.json"))).RootElement.GetProperty("tips");
+        Assert.Contains(transition.PreloaderTips.text, tips.EnumerateArray().Select(t => t.GetString()));
         Assert.True(GM_Input._.Lock);
         // The scene is held until the show clip ends.
         Run("wait 0.3");
@@ -60,17 +63,17 @@ public class StartAndFlowTests : GameTest
     public void PauseHoldsOnlyRunsAndATutorialPointOutlastsAPopup()
     {
         Start(4f);
-        GameManager.RequestPause();
+        Run("send CrossSceneUIHandler showStore COINS");
         Assert.Equal(1f, Time.timeScale);
-        GameManager.curentGameState = GameManager.GameState.CUP_RUN;
-        GameManager.RequestPause();
+        // A new player's tutorial run: the pause screen holds it, a tutorial point outlasts the screen.
+        Run("send CrossSceneUIHandler hideStore", "wait 1", "send Bench StartBackToPlus", "wait 3", "send Bench OnPlayerBuyClickedFromPreview",
+            "wait 4", "send LockerRoom_Actions OnGoClicked", "wait 4", "send CupRunController PauseRun");
         Assert.Equal(0f, Time.timeScale);
-        GameManager.RequestUnpause(false);
+        Run("send CupRunController KeepRunning");
         Assert.Equal(1f, Time.timeScale);
-        GameManager.Instance.TutorialPointPause();
-        GameManager.RequestUnpause(false);
+        Run("send CupRunController StartRun", "touch TutorialPoint Player", "send CupRunController PauseRun", "send CupRunController KeepRunning");
         Assert.Equal(0f, Time.timeScale);
-        GameManager.Instance.TutorialPointUnpause();
+        Run("key RightArrow", "wait 0.3");
         Assert.Equal(1f, Time.timeScale);
     }
 
@@ -101,8 +104,7 @@ public class StartAndFlowTests : GameTest
     {
         Start(4f);
         DAO.TotalCoinsCollected = 77;
-        Host.Stop();
-        Host = null;
+        // A restart quits the game first.
         Start(4f);
         Assert.Equal(77, DAO.TotalCoinsCollected);
     }

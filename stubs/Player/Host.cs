@@ -32,7 +32,7 @@ namespace GamePlayer
         /// <summary>
         /// A new host is a new process: the static fields of the game's and the plug-ins' classes
         /// return to the values they had when the first host started, and their fixed lists that
-        /// started empty are emptied (but for the billing store's purchases).
+        /// started empty are emptied.
         /// </summary>
         static void FreshProcess()
         {
@@ -45,9 +45,7 @@ namespace GamePlayer
                 foreach (Type t in fields.Select(f => f.DeclaringType).Distinct())
                     RuntimeHelpers.RunClassConstructor(t.TypeHandle);
                 startValues = fields.Where(f => !f.IsInitOnly).ToDictionary(f => f, f => f.GetValue(null));
-                // The billing store's purchases are the store's, kept outside the game.
-                emptyAtStart = fields.Where(f => f.IsInitOnly && f.GetValue(null) is ICollection c && c.Count == 0
-                    && f.DeclaringType != typeof(OnePF.OpenIAB)).ToList();
+                emptyAtStart = fields.Where(f => f.IsInitOnly && f.GetValue(null) is ICollection c && c.Count == 0).ToList();
             }
             foreach (KeyValuePair<FieldInfo, object> start in startValues) start.Key.SetValue(null, start.Value);
             foreach (FieldInfo f in emptyAtStart) f.FieldType.GetMethod("Clear", Type.EmptyTypes).Invoke(f.GetValue(null), null);

@@ -47,7 +47,10 @@ namespace GamePlayer
         /// </summary>
         static void BuildGameContainer(GameObject root)
         {
-            root.AddComponent<AppSettings>().LOAD_DATA_FROM_LOCAL_SERVER = true;
+            AppSettings settings = root.AddComponent<AppSettings>();
+            settings.LOAD_DATA_FROM_LOCAL_SERVER = true;
+            // A debug build when the DEBUG_BUILD setting is 1.
+            settings.DEBUG = Environment.GetEnvironmentVariable("DEBUG_BUILD") == "1";
             foreach (Type t in new[] { typeof(DAO), typeof(UserData), typeof(BI), typeof(GameManager), typeof(UIManager),
                 typeof(GM_Input), typeof(IAP), typeof(Ads), typeof(NativeSocial), typeof(FBModule), typeof(DDB),
                 typeof(AppsFlyerManager), typeof(AudioManager), typeof(TimeEventsManager), typeof(LocalNotifications) })

@@ -2,9 +2,11 @@
 // reports billing as supported, queryInventory lists the asked SKUs at one plain price with nothing
 // owned but what a test paid for, and purchaseProduct answers unpaid (purchaseFailedEvent) on a
 // later frame, as the store's own screen would. Only a test may set OpenIAB.TestPayNext to make the
-// next purchase succeed. consumeProduct consumes an owned purchase.
+// next purchase succeed. consumeProduct consumes an owned purchase. The store's account (what is
+// owned) is kept in a file in the saved values' folder, so it outlives the game as a store's does.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -197,6 +199,13 @@ namespace OnePF
             Debug.Log("OpenIAB | " + msg);
         }
 
+        static string AccountFile { get { return Path.Combine(Application.persistentDataPath, "billing-account.txt"); } }
+
+        static void SaveAccount()
+        {
+            File.WriteAllLines(AccountFile, owned.Select(p => string.Join("\t", p.Sku, p.OrderId, p.DeveloperPayload, p.AppstoreName)));
+        }
+
         public static void mapSku(string sku, string storeName, string storeSku)
         {
             storeSkus[sku] = storeSku;
@@ -208,6 +217,8 @@ namespace OnePF
             {
                 storeName = options.availableStoreNames[0];
             }
+            if (File.Exists(AccountFile))
+                owned.AddRange(File.ReadAllLines(AccountFile).Select(l => l.Split('\t')).Select(f => new Purchase(f[0], f[1], f[2], f[3])));
             initialized = true;
             Log("init: billing supported (" + storeName + ", " + storeSkus.Count + " SKUs mapped)");
             OpenIABEventManager.BillingSupported();
@@ -251,6 +262,7 @@ namespace OnePF
                 TestPayNext = false;
                 Purchase purchase = new Purchase(sku, "local.order." + (++orders), developerPayload, storeName);
                 owned.Add(purchase);
+                SaveAccount();
                 Log("purchaseProduct " + sku + ": paid (test), order " + purchase.OrderId);
                 PluginCallbacks.RunLater(() => OpenIABEventManager.PurchaseSucceeded(purchase));
                 return;
@@ -274,6 +286,7 @@ namespace OnePF
                 return;
             }
             owned.Remove(mine);
+            SaveAccount();
             Log("consumeProduct " + mine.Sku + ": consumed");
             OpenIABEventManager.ConsumePurchaseSucceeded(purchase);
         }

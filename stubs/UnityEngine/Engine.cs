@@ -46,7 +46,7 @@ namespace UnityEngine.Hosting
         static SceneDef pendingAsyncScene;
         static float fixedAccumulator;
 
-        /// <summary>Clears the world, the clock, the input and the saved values' cache.</summary>
+        /// <summary>Clears the world, the clock, the input, the Android calls and the saved values' cache.</summary>
         public static void Reset(string persistentDataPath)
         {
             foreach (GameObject g in Live.ToList()) g.destroyed = true;
@@ -67,6 +67,7 @@ namespace UnityEngine.Hosting
             Time.Reset();
             Input.Reset();
             Shader.Reset();
+            AndroidJavaObject.Calls.Clear();
             Application.Reset(persistentDataPath);
             PlayerPrefs.Reload();
         }
