@@ -20,6 +20,7 @@ public abstract class GameTest : IDisposable
     {
         DataServer.Start(Tables.DataDirectory());
         Environment.SetEnvironmentVariable("http_proxy", DataServer.ProxyUrl);
+        Environment.SetEnvironmentVariable("https_proxy", DataServer.ProxyUrl);
     }
 
     protected readonly string SaveDir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));

@@ -1,5 +1,6 @@
 // Stand-in for the game's data server (get.php?data=NAME) and the IP-info country lookup.
-// A minimal HTTP/1.1 server on a raw TcpListener (127.0.0.1), reached directly or through http_proxy.
+// A minimal HTTP/1.1 server on a raw TcpListener (127.0.0.1), reached directly or through http_proxy
+// and https_proxy; it serves GETs only and refuses the rest (an https CONNECT among them).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -73,13 +74,14 @@ namespace DataServerStandIn
                     string head = ReadHead(stream);
                     if (head == null) return;
                     string[] parts = head.Split('\n')[0].Trim().Split(' ');
-                    if (parts.Length < 2) { Send(stream, 400, "text/plain", "bad request", false); return; }
-                    bool isHead = parts[0] == "HEAD";
+                    if (parts.Length < 2) { Send(stream, 400, "text/plain", "bad request"); return; }
                     int status; string type; object body;
-                    Answer(parts[1], dir, out status, out type, out body);
+                    // Only GETs of its own data are served: a CONNECT (an https server's tunnel) is refused.
+                    if (parts[0] != "GET") { status = 405; type = "text/plain"; body = "only GET is served here"; }
+                    else Answer(parts[1], dir, out status, out type, out body);
                     if (Environment.GetEnvironmentVariable("DATA_SERVER_LOG") != null)
                         Console.WriteLine("[DataServer] " + parts[0] + " " + parts[1] + " -> " + status);
-                    Send(stream, status, type, body, isHead);
+                    Send(stream, status, type, body);
                 }
                 catch (Exception) { } // client went away or timed out
             }
@@ -156,15 +158,15 @@ namespace DataServerStandIn
             return result;
         }
 
-        static void Send(Stream stream, int status, string type, object body, bool headOnly)
+        static void Send(Stream stream, int status, string type, object body)
         {
             byte[] content = body as byte[] ?? Encoding.UTF8.GetBytes((string)body);
-            string reason = status == 200 ? "OK" : status == 400 ? "Bad Request" : "Not Found";
+            string reason = status == 200 ? "OK" : status == 400 ? "Bad Request" : status == 405 ? "Method Not Allowed" : "Not Found";
             string head = "HTTP/1.1 " + status + " " + reason + "\r\nContent-Type: " + type +
                           "\r\nContent-Length: " + content.Length + "\r\nConnection: close\r\n\r\n";
             byte[] h = Encoding.ASCII.GetBytes(head);
             stream.Write(h, 0, h.Length);
-            if (!headOnly) stream.Write(content, 0, content.Length);
+            stream.Write(content, 0, content.Length);
             stream.Flush();
         }
     }

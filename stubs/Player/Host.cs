@@ -1,5 +1,5 @@
 // The host: does the engine's part for the game's scripts. It loads scene 0, runs frames on the
-// simulated clock and takes commands, one a line: wait, send, touch, key, load, screen.
+// simulated clock and takes commands, one a line: wait, send, touch, mouse, pick, key, load, screen.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -53,24 +53,51 @@ namespace GamePlayer
             foreach (FieldInfo f in emptyAtStart) f.FieldType.GetMethod("Clear", Type.EmptyTypes).Invoke(f.GetValue(null), null);
         }
 
-        /// <summary>Runs one command line and returns what it prints.</summary>
+        /// <summary>Runs one command line and returns what it prints; a bad argument prints a line.</summary>
         public List<string> Execute(string line)
         {
             List<string> output = new List<string>();
             string[] words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             if (words.Length == 0 || words[0].StartsWith("#")) return output;
+            try
+            {
+                Run(words, output);
+            }
+            catch (Exception e)
+            {
+                if (!(e is ArgumentException || e is FormatException || e is OverflowException || e is IndexOutOfRangeException)) throw;
+                output.Add("bad argument in '" + line.Trim() + "': " + e.Message);
+            }
+            return output;
+        }
+
+        void Run(string[] words, List<string> output)
+        {
             switch (words[0])
             {
                 case "wait":
                     Engine.Run(float.Parse(words[1], CultureInfo.InvariantCulture));
                     break;
                 case "send":
-                    foreach (MonoBehaviour b in Engine.Behaviours(words[1]))
-                        Engine.Call(b, words[2], words.Skip(3).Cast<object>().ToArray());
+                    output.AddRange(Send(words[1], words[2], words.Skip(3).Cast<object>().ToArray()));
                     Engine.Step();
                     break;
                 case "touch":
-                    Touch(words[1], words[2]);
+                    if (!Touch(words[1], words[2])) output.Add("no live, active " + words[1] + " that " + words[2] + " has not passed");
+                    Engine.Step();
+                    break;
+                case "mouse":
+                    if (words[1] != "press" && words[1] != "move" && words[1] != "release") throw new ArgumentException("press, move or release");
+                    Input.mousePosition = new Vector3(float.Parse(words[2], CultureInfo.InvariantCulture), float.Parse(words[3], CultureInfo.InvariantCulture), 0f);
+                    if (words[1] != "move") Input.SetMouseButton(0, words[1] == "press");
+                    Engine.Step();
+                    break;
+                case "pick":
+                    GameObject list = GameObject.Find(words[1]);
+                    Dropdown dropdown = list == null ? null : list.GetComponent<Dropdown>();
+                    int option = int.Parse(words[2], CultureInfo.InvariantCulture);
+                    if (dropdown == null || option < 0 || option >= dropdown.options.Count) output.Add("no option " + words[2] + " on a dropdown " + words[1]);
+                    else dropdown.value = option;
                     Engine.Step();
                     break;
                 case "key":
@@ -96,23 +123,68 @@ namespace GamePlayer
                     output.Add("unknown command: " + words[0]);
                     break;
             }
-            return output;
         }
 
-        /// <summary>A contact on the first live, active component of the type, from an object with the tag.</summary>
-        static void Touch(string typeName, string tag)
+        /// <summary>
+        /// Calls a public method on each live component of the type, as a click or an animation event
+        /// does, or the engine's focus and pause messages; any other method is refused.
+        /// </summary>
+        static List<string> Send(string typeName, string method, object[] args)
         {
-            MonoBehaviour target = Engine.Behaviours(typeName).FirstOrDefault(b => b.isActiveAndEnabled);
-            if (target == null) return;
+            List<MonoBehaviour> targets = Engine.Behaviours(typeName);
+            if (targets.Count == 0) return new List<string> { "no live " + typeName };
+            foreach (MonoBehaviour b in targets)
+            {
+                MethodInfo m = Engine.FindMethod(b.GetType(), method, args.Length);
+                if (m == null) return new List<string> { "no method " + method + " with " + args.Length + " arguments on " + typeName };
+                if (!m.IsPublic && method != "OnApplicationFocus" && method != "OnApplicationPause")
+                    return new List<string> { typeName + "." + method + " is not public: refused" };
+            }
+            foreach (MonoBehaviour b in targets) Engine.Call(b, method, args);
+            return new List<string>();
+        }
+
+        /// <summary>Where an object with a tag stood at its first contact, and what it has touched since.</summary>
+        class Contacts
+        {
+            public Vector3 From, Along;
+            public readonly List<MonoBehaviour> Touched = new List<MonoBehaviour>();
+        }
+
+        readonly Dictionary<GameObject, Contacts> contacts = new Dictionary<GameObject, Contacts>();
+
+        /// <summary>
+        /// A contact between the object with the tag and the next live, active component of the type
+        /// that it has not passed: not touched yet (one switched off since, as a pooled coin, is new
+        /// again), and along the run from where the object stood at its first contact, the nearest
+        /// ahead first. Both objects' components get OnTriggerEnter and OnCollisionEnter, as in the
+        /// engine.
+        /// </summary>
+        bool Touch(string typeName, string tag)
+        {
             GameObject other = GameObject.FindGameObjectWithTag(tag);
             if (other == null)
             {
                 other = new GameObject(tag);
                 other.tag = tag;
             }
-            Collider collider = other.GetComponent<Collider>() ?? other.AddComponent<BoxCollider>();
-            Engine.Call(target, "OnTriggerEnter", collider);
-            Engine.Call(target, "OnCollisionEnter", new Collision { collider = collider });
+            Contacts met;
+            if (!contacts.TryGetValue(other, out met))
+                contacts[other] = met = new Contacts { From = other.transform.position, Along = other.transform.forward };
+            met.Touched.RemoveAll(b => !b.isActiveAndEnabled);
+            MonoBehaviour target = Engine.Behaviours(typeName)
+                .Where(b => b.isActiveAndEnabled && b.gameObject != other && !met.Touched.Contains(b))
+                .OrderBy(b => Vector3.Dot(b.transform.position - met.From, met.Along) < 0f)
+                .ThenBy(b => Vector3.Dot(b.transform.position - met.From, met.Along)).FirstOrDefault();
+            if (target == null) return false;
+            met.Touched.Add(target);
+            Collider mine = target.GetComponent<Collider>() ?? target.gameObject.AddComponent<BoxCollider>();
+            Collider theirs = other.GetComponent<Collider>() ?? other.AddComponent<BoxCollider>();
+            target.SendMessage("OnTriggerEnter", theirs);
+            target.SendMessage("OnCollisionEnter", new Collision { collider = theirs });
+            other.SendMessage("OnTriggerEnter", mine);
+            other.SendMessage("OnCollisionEnter", new Collision { collider = mine });
+            return true;
         }
 
         /// <summary>What the screen shows: each active text with its object's path.</summary>

@@ -1,5 +1,6 @@
-// The host's start: the data server stand-in on a loopback port (reached through http_proxy),
-// then the game from scene 0, then commands from standard input until it ends.
+// The host's start: the data server stand-in on a loopback port (reached through http_proxy and
+// https_proxy, so that no request leaves the machine), then the game from scene 0, then commands
+// from standard input until it ends.
 using System;
 using System.IO;
 using DataServerStandIn;
@@ -10,11 +11,9 @@ namespace GamePlayer
     {
         public static int Main(string[] args)
         {
-            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("http_proxy")))
-            {
-                DataServer.Start(Tables.DataDirectory());
-                Environment.SetEnvironmentVariable("http_proxy", DataServer.ProxyUrl);
-            }
+            DataServer.Start(Tables.DataDirectory());
+            Environment.SetEnvironmentVariable("http_proxy", DataServer.ProxyUrl);
+            Environment.SetEnvironmentVariable("https_proxy", DataServer.ProxyUrl);
             Host host = new Host(null);
             string line;
             while ((line = Console.ReadLine()) != null)

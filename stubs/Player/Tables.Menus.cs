@@ -169,7 +169,8 @@ namespace GamePlayer
 
             SettingsSrn_Actions settings = Make("Settings", canvas.transform).AddComponent<SettingsSrn_Actions>();
             settings.uiAnimator = ui;
-            languageDropDown languages = Make("LanguageDropDown", settings.transform).AddComponent<languageDropDown>();
+            languageDropDown languages = Make("LanguageDropDown", settings.transform, typeof(Dropdown)).AddComponent<languageDropDown>();
+            languages.dD = languages.GetComponent<Dropdown>();
             languages.languages = new List<Dropdown.OptionData>();
             foreach (string nick in new[] { "English", "Spanish", "Catalonic", "French", "German", "Russian", "Portuguesse", "Korean", "Chinese", "Japanese", "Arabic", "Turkish" })
                 languages.languages.Add(new Dropdown.OptionData { text = nick, image = new Sprite { name = nick } });

@@ -452,7 +452,8 @@ namespace UnityEngine.Hosting
 
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
-        static MethodInfo FindMethod(Type type, string name, int argCount)
+        /// <summary>The method that a message by name reaches: the most derived one with that name, of the given arity if there is one.</summary>
+        public static MethodInfo FindMethod(Type type, string name, int argCount)
         {
             string key = type.FullName + ":" + name + ":" + argCount;
             MethodInfo m;
@@ -466,8 +467,6 @@ namespace UnityEngine.Hosting
             methods[key] = m;
             return m;
         }
-
-        public static bool HasMethod(object target, string name) { return FindMethod(target.GetType(), name, 1) != null; }
 
         /// <summary>Calls a method by name, as the engine's messages do; an exception is logged.</summary>
         public static object Call(object target, string name, params object[] args)
