@@ -20,9 +20,10 @@ public class ServicesTests : GameTest
         Assert.True(ui.storeEnergyPage.activeSelf);
         Assert.False(ui.storeCoinsPage.activeSelf);
         Assert.Equal(0f, Time.timeScale == 0f ? 1f : 0f);
-        Assert.Contains(Run("screen"), l => l.Contains("Store/") && l.EndsWith(": $0.99"));
-        Run("send CrossSceneUIHandler OnStoreTabClicked 0");
-        Assert.True(ui.storeCoinsPage.activeSelf);
+        Assert.DoesNotContain(Run("screen"), l => l.Contains("Store/") && l.EndsWith(": $0.99"));
+        Run("send CrossSceneUIHandler OnStoreTabClicked 2");
+        Assert.True(ui.storeDealsPage.activeSelf);
+        Assert.Contains(Run("screen"), l => l.Contains("Store/storeDealsPage/") && l.EndsWith(": $0.99"));
         Run("send CrossSceneUIHandler hideStore", "wait 0.5");
         Assert.False(ui.store.activeSelf);
     }

@@ -65,8 +65,11 @@ namespace GamePlayer
             CrossSceneUIHandler ui = canvas.AddComponent<CrossSceneUIHandler>();
             ui.storeAnimator = Popup("Store", canvas.transform, true);
             ui.store = ui.storeAnimator.gameObject;
-            ui.store.AddComponent<StringProvider_CrossScene>();
+            StringProvider_CrossScene storeTexts = ui.store.AddComponent<StringProvider_CrossScene>();
             Place(ui, ui.store.transform, "storeCoinsPage", "storeEnergyPage", "storeDealsPage");
+            Place(storeTexts, ui.storeCoinsPage.transform, "pack*", "mostPopular", "bestvalue", "ccTxt*");
+            Place(storeTexts, ui.storeEnergyPage.transform, "MK_*");
+            Place(storeTexts, ui.storeDealsPage.transform, "NoOffers", "SO_*");
             ui.genericMessageAnimator = Popup("GenericMessage", canvas.transform, true);
             ui.genericMessage = ui.genericMessageAnimator.gameObject;
             Place(ui, ui.genericMessage.transform, "genericMessageTitle", "genericMessageText", "genericMessagePositiveText",
@@ -195,10 +198,12 @@ namespace GamePlayer
                 stats.cupItems[i] = Make("cupItem" + i, stats.statsScreen.transform, typeof(CupCompleted));
                 stats.cupItemsShare[i] = Make("cupItemShare" + i, stats.statsScreen.transform);
             }
-            Place(stats, stats.statsScreen.transform);
-            // The share button's camera: on, it renders once, saves the picture and sends it.
+            // The share button's camera, the stats screen's own Share's too: on, it renders once,
+            // saves the picture and sends it.
             ShareManager share = Make("Share", stats.statsScreen.transform).AddComponent<ShareManager>();
             share.shareCameraObj = Hidden("ShareCamera", share.transform, typeof(Camera), typeof(ShareCamera));
+            stats.shareCameraObj = share.shareCameraObj;
+            Place(stats, stats.statsScreen.transform);
 
             CardsScrn_Actions cards = Make("Cards", canvas.transform).AddComponent<CardsScrn_Actions>();
             cards.uiAnimator = ui;
@@ -207,9 +212,15 @@ namespace GamePlayer
             cards.scratchPad.GetComponent<RectTransform>().pivot = Vector2.zero;
             cards.claimScreen = Hidden("claimScreen", cards.cardsScreen.transform);
             Place(cards, cards.cardsScreen.transform);
+            // The received gift cards and requests, counted as the gift cards screen opens.
+            SocialFlowTestScreen flow = Make("SocialFlow", cards.cardsScreen.transform).AddComponent<SocialFlowTestScreen>();
+            Place(flow, flow.transform, "RecievedBtn", "RequestsBtn", "RecievedGC", "RequestedGC");
+            Place(flow, flow.RecievedGC.transform, "RecievedGCCounter");
+            Place(flow, flow.RequestedGC.transform, "GCRequestsCounter");
 
             StringProvider_MainMenu texts = canvas.GetComponent<StringProvider_MainMenu>();
             Place(texts, stats.statsScreen.transform, "SS_*");
+            Place(texts, cards.noCardsView.transform, "GC_NC_*");
             Place(texts, cards.cardsScreen.transform, "GC_*");
         }
 

@@ -283,6 +283,8 @@ namespace GamePlayer
             }
             RunManager runManager = track.AddComponent<RunManager>();
             runManager.godSparklePrefab = godSparklePrefab.transform;
+            // The developer's fake result panel starts hidden, as its toggle takes it.
+            runManager.fakedWonScrnPanel = Hidden("fakedWonScrnPanel", track.transform);
             foreach (Type t in new[] { typeof(CoinPool), mapBuilder, typeof(ParticleCloudeGenerator),
                 typeof(ParticleCoinGenerator), typeof(ParticleCollectGenerator) })
                 track.AddComponent(t);

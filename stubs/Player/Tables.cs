@@ -15,9 +15,6 @@ namespace GamePlayer
     {
         public const string DevScene = "DevTools";
 
-        /// <summary>The water mesh of the developer scene, kept as the water script keeps it.</summary>
-        public static MeshContainer WaterMesh;
-
         /// <summary>Scene indices follow GameManager's scene table.</summary>
         public static void Register()
         {
@@ -78,10 +75,6 @@ namespace GamePlayer
             GameObject sun = new GameObject("Sun");
             sun.transform.rotation = Quaternion.Euler(50f, -30f, 0f);
             water.AddComponent<SpecularLighting>().specularLight = sun.transform;
-            Mesh mesh = new Mesh();
-            mesh.vertices = new[] { Vector3.zero, Vector3.right, Vector3.forward };
-            mesh.normals = new[] { Vector3.up, Vector3.up, Vector3.up };
-            WaterMesh = new MeshContainer(mesh);
 
             GameObject pad = new GameObject("DrawPad");
             RectTransform rect = pad.AddComponent<RectTransform>();

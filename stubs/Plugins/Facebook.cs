@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK (namespace Facebook.Unity), with no network: a plain local user.
 // Init and login succeed at once (login sets IsLoggedIn), graph calls answer the local user's own
-// data ("me": id and name; "me/friends": nobody) and ShareLink records the link and succeeds.
+// data ("me": id and name) and ShareLink prints the link and succeeds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,9 +17,7 @@ namespace Facebook.Unity
 
     public enum HttpMethod
     {
-        GET,
-        POST,
-        DELETE
+        GET
     }
 
     public interface IResult
@@ -33,13 +31,10 @@ namespace Facebook.Unity
 
     public interface ILoginResult : IResult
     {
-        AccessToken AccessToken { get; }
     }
 
     public interface IGraphResult : IResult
     {
-        /// <summary>The "data" list of a graph answer, when it has one.</summary>
-        IList<object> ResultList { get; }
     }
 
     public interface IShareResult : IResult
@@ -51,29 +46,12 @@ namespace Facebook.Unity
     {
         /// <summary>The signed-in user's token; null when nobody is signed in.</summary>
         public static AccessToken CurrentAccessToken { get; internal set; }
-
-        public string TokenString { get; private set; }
-        public string UserId { get; private set; }
-        public DateTime ExpirationTime { get; private set; }
-        public IEnumerable<string> Permissions { get; private set; }
-
-        internal AccessToken(string tokenString, string userId, DateTime expirationTime, IEnumerable<string> permissions)
-        {
-            TokenString = tokenString;
-            UserId = userId;
-            ExpirationTime = expirationTime;
-            Permissions = permissions;
-        }
     }
 
     public static class FB
     {
         const string UserId = "100000000000001";
-        const string FirstName = "Local";
-        const string LastName = "User";
-
-        /// <summary>The links shared through ShareLink, in order.</summary>
-        public static readonly List<string> SharedLinks = new List<string>();
+        const string UserName = "Local User";
 
         static int posts;
 
@@ -114,31 +92,30 @@ namespace Facebook.Unity
         {
             RequireInit("LogInWithReadPermissions");
             List<string> granted = permissions == null ? new List<string>() : permissions.ToList();
-            AccessToken token = new AccessToken("local-token-" + UserId, UserId, DateTime.Now.AddDays(60), granted);
-            AccessToken.CurrentAccessToken = token;
-            Log("logged in as " + FirstName + " " + LastName + " (" + UserId + ")");
+            AccessToken.CurrentAccessToken = new AccessToken();
+            Log("logged in as " + UserName + " (" + UserId + ")");
             Dictionary<string, object> answer = new Dictionary<string, object>
             {
                 { "user_id", UserId },
-                { "access_token", token.TokenString },
+                { "access_token", "local-token-" + UserId },
                 { "granted_permissions", string.Join(",", granted) }
             };
-            if (callback != null) callback(new Result(answer) { AccessToken = token });
+            if (callback != null) callback(new Result(answer));
         }
 
         /// <summary>
-        /// Answers "me" (with the asked fields among id, name, first_name, last_name; id and name by
-        /// default) and "me/friends" (an empty list) for a signed-in user; anything else is an error.
+        /// Answers "me" (with the asked fields among id and name; both by default) for a signed-in
+        /// user; anything else is an error.
         /// </summary>
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {
             RequireInit("API");
-            Result result = Graph(query ?? "", method);
+            Result result = Graph(query ?? "");
             Log("graph " + method + " " + query + ": " + (result.Error ?? result.RawResult));
             if (callback != null) callback(result);
         }
 
-        static Result Graph(string query, HttpMethod method)
+        static Result Graph(string query)
         {
             if (!IsLoggedIn)
             {
@@ -157,18 +134,12 @@ namespace Facebook.Unity
                     }
                 }
             }
-            if (method != HttpMethod.GET)
-            {
-                return new Result("Only GET is answered here: " + method + " " + path);
-            }
             if (path == "me" || path == UserId)
             {
                 Dictionary<string, object> profile = new Dictionary<string, object>
                 {
                     { "id", UserId },
-                    { "name", FirstName + " " + LastName },
-                    { "first_name", FirstName },
-                    { "last_name", LastName }
+                    { "name", UserName }
                 };
                 if (fields.Count == 0)
                 {
@@ -184,14 +155,6 @@ namespace Facebook.Unity
                 if (!answer.ContainsKey("id")) answer["id"] = UserId;
                 return new Result(answer);
             }
-            if (path == "me/friends" || path == UserId + "/friends")
-            {
-                return new Result(new Dictionary<string, object>
-                {
-                    { "data", new List<object>() },
-                    { "summary", new Dictionary<string, object> { { "total_count", 0 } } }
-                });
-            }
             return new Result("Unsupported graph path here: " + path);
         }
 
@@ -199,7 +162,6 @@ namespace Facebook.Unity
         {
             RequireInit("ShareLink");
             string link = contentURL == null ? "" : contentURL.ToString();
-            SharedLinks.Add(link);
             string postId = UserId + "_" + (++posts);
             Log("shared " + link + " (\"" + contentTitle + "\"), post " + postId);
             if (callback != null) callback(new Result(new Dictionary<string, object> { { "postId", postId } }) { PostId = postId });
@@ -211,16 +173,12 @@ namespace Facebook.Unity
             public IDictionary<string, object> ResultDictionary { get; private set; }
             public string RawResult { get; private set; }
             public bool Cancelled { get; private set; }
-            public AccessToken AccessToken { get; set; }
-            public IList<object> ResultList { get; private set; }
             public string PostId { get; set; }
 
             public Result(Dictionary<string, object> answer)
             {
                 ResultDictionary = answer;
                 RawResult = JsonSerializer.Serialize(answer);
-                object data;
-                if (answer.TryGetValue("data", out data)) ResultList = data as IList<object>;
             }
 
             public Result(string error)

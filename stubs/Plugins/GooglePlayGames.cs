@@ -73,7 +73,7 @@ namespace GooglePlayGames
         public readonly Dictionary<string, double> Achievements = new Dictionary<string, double>();
         /// <summary>Each reported score with its leaderboard id, in order.</summary>
         public readonly List<KeyValuePair<string, long>> Scores = new List<KeyValuePair<string, long>>();
-        /// <summary>The screens shown: "achievements", "leaderboard" or "leaderboard:ID".</summary>
+        /// <summary>The screens shown: "achievements" or "leaderboard:ID".</summary>
         public readonly List<string> UIShown = new List<string>();
 
         PlayGamesPlatform(PlayGamesClientConfiguration configuration)
@@ -149,11 +149,6 @@ namespace GooglePlayGames
         public void ShowAchievementsUI()
         {
             Show("achievements");
-        }
-
-        public void ShowLeaderboardUI()
-        {
-            Show("leaderboard");
         }
 
         public void ShowLeaderboardUI(string leaderboardId)

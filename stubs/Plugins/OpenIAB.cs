@@ -69,18 +69,10 @@ namespace OnePF
     public class Purchase
     {
         public string Sku { get; private set; }
-        public string OrderId { get; private set; }
-        public string DeveloperPayload { get; private set; }
-        public string Token { get; private set; }
-        public string AppstoreName { get; private set; }
 
-        internal Purchase(string sku, string orderId, string developerPayload, string appstoreName)
+        internal Purchase(string sku)
         {
             Sku = sku;
-            OrderId = orderId;
-            DeveloperPayload = developerPayload;
-            Token = "token." + orderId;
-            AppstoreName = appstoreName;
         }
     }
 
@@ -249,9 +241,9 @@ namespace OnePF
             else if (TestPayNext)
             {
                 TestPayNext = false;
-                Purchase purchase = new Purchase(sku, "local.order." + (++orders), developerPayload, storeName);
+                Purchase purchase = new Purchase(sku);
                 owned.Add(purchase);
-                Log("purchaseProduct " + sku + ": paid (test), order " + purchase.OrderId);
+                Log("purchaseProduct " + sku + ": paid (test), order " + (++orders));
                 PluginCallbacks.RunLater(() => OpenIABEventManager.PurchaseSucceeded(purchase));
                 return;
             }

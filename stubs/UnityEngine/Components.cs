@@ -58,23 +58,19 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public bool loop;
-        public bool mute;
         [System.NonSerialized] bool playing, paused;
-        [System.NonSerialized] public readonly List<AudioClip> OneShots = new List<AudioClip>();
 
         public bool isPlaying { get { return playing && isActiveAndEnabled; } }
         public void Play() { playing = true; paused = false; }
         public void Stop() { playing = paused = false; }
         public void Pause() { paused = playing; playing = false; }
         public void UnPause() { playing = playing || paused; paused = false; }
-        public void PlayOneShot(AudioClip c) { OneShots.Add(c); }
     }
 
     public partial class Material : Object
     {
         readonly Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
         public Color color = Color.white;
-        public Texture mainTexture;
         public void SetVector(string propertyName, Vector4 vector) { vectors[propertyName] = vector; }
         public Vector4 GetVector(string propertyName)
         {
@@ -115,7 +111,6 @@ namespace UnityEngine
     {
         readonly int w, h;
         readonly Color[] pixels;
-        public int ApplyCount;
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
         public Texture2D(int width, int height)
@@ -130,7 +125,7 @@ namespace UnityEngine
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && x < w && y >= 0 && y < h) pixels[y * w + x] = c; }
         public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, h - 1) * w + Mathf.Clamp(x, 0, w - 1)]; }
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-        public void Apply() { ApplyCount++; }
+        public void Apply() { }
 
         /// <summary>Reads the screen into the texture: nothing is rendered here, so it is black.</summary>
         public void ReadPixels(Rect source, int destX, int destY)
@@ -171,18 +166,15 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool isKinematic;
-        public bool useGravity = true;
     }
 
     public partial class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
     }
 
     public partial class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
     }
 
@@ -194,8 +186,5 @@ namespace UnityEngine
         public Transform transform { get { return collider.transform; } }
     }
 
-    public partial class Camera : Behaviour
-    {
-        public float fieldOfView = 60f;
-    }
+    public partial class Camera : Behaviour { }
 }

@@ -41,7 +41,6 @@ namespace UnityEngine.Hosting
         public static readonly Dictionary<string, ClipDef> Clips = new Dictionary<string, ClipDef>();
         /// <summary>Exceptions that game code threw: logged, and the frame goes on, as in the engine.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
-        static SceneDef pendingLoad;
         static AsyncOperation pendingAsync;
         static SceneDef pendingAsyncScene;
         static float fixedAccumulator;
@@ -61,7 +60,6 @@ namespace UnityEngine.Hosting
             Scenes.Clear();
             Clips.Clear();
             Errors.Clear();
-            pendingLoad = null;
             pendingAsync = null;
             fixedAccumulator = 0f;
             Time.Reset();
@@ -617,16 +615,6 @@ namespace UnityEngine.Hosting
             invocations.Add(new Invocation { Owner = owner, Method = method, Due = Time.time + delay, Rate = rate });
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner, string method)
-        {
-            invocations.RemoveAll(i => i.Owner == owner && (method == null || i.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return invocations.Any(i => i.Owner == owner && i.Method == method);
-        }
-
         static void RunInvocations()
         {
             foreach (Invocation inv in invocations.ToList())
@@ -645,8 +633,6 @@ namespace UnityEngine.Hosting
         #endregion
 
         #region Scenes
-
-        internal static void RequestLoad(SceneDef scene) { pendingLoad = scene; }
 
         internal static AsyncOperation RequestLoadAsync(SceneDef scene)
         {
@@ -677,9 +663,7 @@ namespace UnityEngine.Hosting
                         if (c.hostAdded) Fill(c, g.transform.root.gameObject, true);
                 deferDepth--;
             }
-            Application.loadedLevel = scene.Index;
             Application.loadedLevelName = scene.Name;
-            Time.timeSinceLevelLoadStart = Time.time;
             WakeDeferred();
             foreach (MonoBehaviour b in Behaviours(null))
                 if (b.isActiveAndEnabled) Call(b, "OnLevelWasLoaded", scene.Index);
@@ -729,12 +713,6 @@ namespace UnityEngine.Hosting
                     op.Finish();
                 }
                 else op.progress = 0.9f;
-            }
-            if (pendingLoad != null)
-            {
-                SceneDef s = pendingLoad;
-                pendingLoad = null;
-                LoadScene(s);
             }
         }
 
@@ -801,13 +779,6 @@ namespace UnityEngine
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting { get { return !predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting { get { return predicate(); } }
     }
 
     public class AsyncOperation : YieldInstruction

@@ -18,16 +18,13 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static float timeScale = 1f;
         public static float fixedDeltaTime = 0.02f;
         public static int frameCount { get; private set; }
-        internal static float timeSinceLevelLoadStart;
-        public static float timeSinceLevelLoad { get { return time - timeSinceLevelLoadStart; } }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = timeSinceLevelLoadStart = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = 0f;
             timeScale = 1f;
             fixedDeltaTime = 0.02f;
             frameCount = 0;
@@ -91,7 +88,6 @@ namespace UnityEngine
             }
         }
 
-        public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetMouseButton(int button) { return mouseHeld[button]; }
@@ -122,7 +118,6 @@ namespace UnityEngine
         static void Set(string key, object value) { Values[key] = JsonSerializer.SerializeToElement(value); }
 
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
         public static void SetString(string key, string value) { Set(key, value); }
 
         public static int GetInt(string key) { return GetInt(key, 0); }
@@ -145,8 +140,6 @@ namespace UnityEngine
             return Values.TryGetValue(key, out e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
         }
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
 
         public static void Save()
         {
@@ -155,16 +148,11 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { Android, IPhonePlayer, LinuxPlayer }
-
     public static partial class Application
     {
         /// <summary>The folder for saved values: the PERSISTENT_DATA_PATH setting, else ./persistent.</summary>
         public static string persistentDataPath { get; private set; }
-        public static int loadedLevel { get; internal set; }
         public static string loadedLevelName { get; internal set; }
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static readonly List<string> OpenedUrls = new List<string>();
 
         static Application() { Reset(null); }
 
@@ -172,13 +160,9 @@ namespace UnityEngine
         {
             persistentDataPath = path ?? Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH")
                 ?? Path.Combine(Directory.GetCurrentDirectory(), "persistent");
-            loadedLevel = -1;
             loadedLevelName = "";
-            OpenedUrls.Clear();
         }
 
-        public static void LoadLevel(int index) { Engine.RequestLoad(Scene(index.ToString())); }
-        public static void LoadLevel(string name) { Engine.RequestLoad(Scene(name)); }
         public static AsyncOperation LoadLevelAsync(int index) { return Engine.RequestLoadAsync(Scene(index.ToString())); }
         public static AsyncOperation LoadLevelAsync(string name) { return Engine.RequestLoadAsync(Scene(name)); }
 
@@ -191,7 +175,6 @@ namespace UnityEngine
 
         public static void OpenURL(string url)
         {
-            OpenedUrls.Add(url);
             Debug.Log("OpenURL: " + url);
         }
     }
@@ -199,7 +182,6 @@ namespace UnityEngine
     public static partial class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine(message); }
         public static void LogError(object message) { Console.WriteLine(message); }
     }
 
