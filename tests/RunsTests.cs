@@ -100,13 +100,13 @@ public class RunsTests : RunTest
 
         for (int i = 0; i < 150; i++) Run("touch Coin Player");
         Assert.Equal(150, Track.runGoal.coinsCollected);
-        Pass(1, 8);
+        // Each touch passes the next section's trigger, to the pre-end and the finish line.
+        for (int i = 0; i < 8; i++) Run("touch WorldSectionTrigger Player");
         Assert.Null(Track.sections[0].ObjectOnScene);
         EndPazzle puzzle = In<EndPazzle>(9);
-        Meet(puzzle);
+        Run("touch EndPazzle Player");
         Assert.False(puzzle.puzzleObject.activeSelf);
-        Pass(9, 9);
-        Run("wait 3.2");
+        Run("touch WorldSectionTrigger Player", "wait 3.2");
         Assert.True(Screens.goldMedal.activeSelf);
         Assert.True(Screens.puzzlePiece.activeSelf);
         Assert.Equal("+100", Screens.rewardCoinsTxt.text);
@@ -321,9 +321,7 @@ public class RunsTests : RunTest
 
         // Retried, the track goes on past every run's sections: five ahead, none an end.
         Run("send UIUpdater_PracticeRun RestartScene", "wait 4", "send PracticeRunController StartRun");
-        for (int i = 0; i < 12; i++)
-            Meet(UnityEngine.Object.FindObjectsOfType<WorldSectionTrigger>().Where(t => t.isEnabled && t.transform.position.z > 1f)
-                .OrderBy(t => t.transform.position.z).First());
+        for (int i = 0; i < 12; i++) Run("touch WorldSectionTrigger Player");
         WorldSection[] sections = UnityEngine.Object.FindObjectsOfType<WorldSection>();
         Assert.Equal(6, sections.Length);
         Assert.Equal(17 * 30f, sections.Max(s => s.transform.position.z));
@@ -349,7 +347,7 @@ public class RunsTests : RunTest
         Assert.False(tutorial.tutAnimator.gameObject.activeSelf);
         Assert.Equal(2f, Runner.playerBody.localPosition.x, 3);
 
-        Pass(1, 7);
+        for (int i = 0; i < 7; i++) Run("touch WorldSectionTrigger Player");
         Run("wait 1.2");
         Assert.True(tutorial.finishMessage1.activeSelf);
         Assert.Equal(1, PlayerPrefs.GetInt("TutorialRunCompleted"));

@@ -35,7 +35,12 @@ public class ServicesTests : GameTest
         int coins = DAO.TotalCoinsCollected;
         Run("send IAP OnQuickFixClicked");
         Assert.Equal(DAO.Language.GetString("iap-failed"), CrossSceneUIHandler.Instance.iapMessageText.text);
+        // The host reaches what a button does, never the billing answers behind it.
+        string team = DAO.PurchasedPlayers;
+        Assert.Equal(new[] { "IAP.OnCoinsPurchased is not public: refused", "IAP.OnTransactionRestored is not public: refused" },
+            Run("send IAP OnCoinsPurchased 30000 quick_fix", "send IAP OnTransactionRestored legend_puyol"));
         Assert.Equal(coins, DAO.TotalCoinsCollected);
+        Assert.Equal(team, DAO.PurchasedPlayers);
     }
 
     [Fact]

@@ -14,10 +14,9 @@ public class WorldAndToolsTests : RunTest
     {
         NewTeam();
         EnterCupRun();
-        Run("send CupRunController StartRun");
-        Pass(1, 1);
+        Run("send CupRunController StartRun", "touch WorldSectionTrigger Player");
         SecterAreaHandler stadium = SecterAreaHandler.instance;
-        Meet(In<StadiumPortal>(1));
+        Run("touch StadiumPortal Player");
         Assert.True(stadium.whitePlane.activeSelf);
         Assert.True(Runner.secretArea);
         // The white plane's clip builds the stadium where the runner is, the road 15 sections on.
@@ -31,29 +30,24 @@ public class WorldAndToolsTests : RunTest
         Assert.False(Screens.powerUpButtons.activeSelf);
 
         // A ball met in a jump is a header; one met on the ground is missed.
-        Transform area = Track.secterArea.transform;
-        Run("key UpArrow");
-        Feel(area.Find("Ball1").gameObject);
-        Run("wait 1");
-        Feel(area.Find("Ball2").gameObject);
+        Run("key UpArrow", "touch PlayerController Ball", "wait 1", "touch PlayerController Ball");
         Assert.Equal(10, DAO.TotalCoinsCollected);
         Assert.Equal("+10", stadium.coinsText.text);
         Assert.True(stadium.ballUIElements[0].transform.GetChild(0).gameObject.activeSelf);
         Assert.True(stadium.ballUIElements[1].transform.GetChild(1).gameObject.activeSelf);
 
         // The header tutorial holds the run, once.
-        Feel(area.Find("TutPoint").gameObject);
+        Run("touch PlayerController SecretAreaTutPoint");
         Assert.True(stadium.tutUI.activeSelf);
         Assert.Equal(0f, Time.timeScale);
         Run("send SecterAreaHandler FinishTutorial");
         Assert.Equal(1f, Time.timeScale);
-        Feel(area.Find("TutPoint").gameObject);
+        Feel(Track.secterArea.transform.Find("TutPoint").gameObject);
         Assert.False(stadium.tutUI.activeSelf);
 
-        // The road's next section ends it, and the road is built on from where it was moved to.
-        WorldSectionTrigger road = In<WorldSectionTrigger>(2);
-        Meet(road);
-        Feel(road.gameObject);
+        // The road's next section ends it, on both sides of the contact (the runner's and the
+        // trigger's), and the road is built on from where it was moved to.
+        Run("touch WorldSectionTrigger Player");
         Assert.False(Runner.secretArea);
         Assert.True(Screens.powerUpButtons.activeSelf);
         Assert.Equal(30f * 7 + 15 * 30f, Track.sections[7].ObjectOnScene.transform.position.z);

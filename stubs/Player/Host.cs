@@ -66,7 +66,7 @@ namespace GamePlayer
             catch (Exception e)
             {
                 if (!(e is ArgumentException || e is FormatException || e is OverflowException || e is IndexOutOfRangeException)) throw;
-                output.Add("bad argument in '" + line.Trim() + "': " + e.Message);
+                output.Add("bad argument in '" + line.Trim() + "': " + (e is IndexOutOfRangeException ? "one is missing" : e.Message));
             }
             return output;
         }
