@@ -106,7 +106,7 @@ namespace UnityEngine
         public virtual int height { get { return 0; } }
     }
 
-    /// <summary>A real pixel array; Apply marks the pixels as uploaded.</summary>
+    /// <summary>A real pixel array; Apply uploads nothing, as nothing is rendered here.</summary>
     public partial class Texture2D : Texture
     {
         readonly int w, h;

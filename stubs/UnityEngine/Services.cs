@@ -205,7 +205,7 @@ namespace UnityEngine
         public static bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
     }
 
-    /// <summary>A real HTTP GET, made when the object is made, through the http_proxy setting.</summary>
+    /// <summary>A real HTTP GET, made when the object is made, through the http_proxy or (for https) https_proxy setting.</summary>
     public partial class WWW : CustomYieldInstruction, IDisposable
     {
         public string url { get; private set; }
