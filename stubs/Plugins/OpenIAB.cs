@@ -2,11 +2,10 @@
 // reports billing as supported, queryInventory lists the asked SKUs at one plain price with nothing
 // owned but what a test paid for, and purchaseProduct answers unpaid (purchaseFailedEvent) on a
 // later frame, as the store's own screen would. Only a test may set OpenIAB.TestPayNext to make the
-// next purchase succeed. consumeProduct consumes an owned purchase. The store's account (what is
-// owned) is kept in a file in the saved values' folder, so it outlives the game as a store's does.
+// next purchase succeed. consumeProduct consumes an owned purchase. The store keeps an account a
+// saved values' folder, in memory: a restart of the game keeps what it owns, as a store does.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 
@@ -71,18 +70,10 @@ namespace OnePF
     public class Purchase
     {
         public string Sku { get; private set; }
-        public string OrderId { get; private set; }
-        public string DeveloperPayload { get; private set; }
-        public string Token { get; private set; }
-        public string AppstoreName { get; private set; }
 
-        internal Purchase(string sku, string orderId, string developerPayload, string appstoreName)
+        internal Purchase(string sku)
         {
             Sku = sku;
-            OrderId = orderId;
-            DeveloperPayload = developerPayload;
-            Token = "token." + orderId;
-            AppstoreName = appstoreName;
         }
     }
 
@@ -191,19 +182,23 @@ namespace OnePF
         static bool initialized;
         static string storeName = OpenIAB_Android.STORE_GOOGLE;
         static readonly Dictionary<string, string> storeSkus = new Dictionary<string, string>();
-        static readonly List<Purchase> owned = new List<Purchase>();
+        // Not readonly: a new host keeps this same store, and a new folder gets an empty account.
+        static Dictionary<string, List<Purchase>> accounts = new Dictionary<string, List<Purchase>>();
+        static List<Purchase> owned
+        {
+            get
+            {
+                List<Purchase> account;
+                if (!accounts.TryGetValue(Application.persistentDataPath, out account))
+                    accounts[Application.persistentDataPath] = account = new List<Purchase>();
+                return account;
+            }
+        }
         static int orders;
 
         static void Log(string msg)
         {
             Debug.Log("OpenIAB | " + msg);
-        }
-
-        static string AccountFile { get { return Path.Combine(Application.persistentDataPath, "billing-account.txt"); } }
-
-        static void SaveAccount()
-        {
-            File.WriteAllLines(AccountFile, owned.Select(p => string.Join("\t", p.Sku, p.OrderId, p.DeveloperPayload, p.AppstoreName)));
         }
 
         public static void mapSku(string sku, string storeName, string storeSku)
@@ -217,8 +212,6 @@ namespace OnePF
             {
                 storeName = options.availableStoreNames[0];
             }
-            if (File.Exists(AccountFile))
-                owned.AddRange(File.ReadAllLines(AccountFile).Select(l => l.Split('\t')).Select(f => new Purchase(f[0], f[1], f[2], f[3])));
             initialized = true;
             Log("init: billing supported (" + storeName + ", " + storeSkus.Count + " SKUs mapped)");
             OpenIABEventManager.BillingSupported();
@@ -260,10 +253,9 @@ namespace OnePF
             else if (TestPayNext)
             {
                 TestPayNext = false;
-                Purchase purchase = new Purchase(sku, "local.order." + (++orders), developerPayload, storeName);
+                Purchase purchase = new Purchase(sku);
                 owned.Add(purchase);
-                SaveAccount();
-                Log("purchaseProduct " + sku + ": paid (test), order " + purchase.OrderId);
+                Log("purchaseProduct " + sku + ": paid (test), order " + (++orders));
                 PluginCallbacks.RunLater(() => OpenIABEventManager.PurchaseSucceeded(purchase));
                 return;
             }
@@ -286,7 +278,6 @@ namespace OnePF
                 return;
             }
             owned.Remove(mine);
-            SaveAccount();
             Log("consumeProduct " + mine.Sku + ": consumed");
             OpenIABEventManager.ConsumePurchaseSucceeded(purchase);
         }
