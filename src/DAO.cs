@@ -191,8 +191,6 @@ public class DAO : MonoBehaviour
     public static int FirstSecterAreaBall { get { return L.GetInt("FirstSecterAreaBall"); } set { L.Set("FirstSecterAreaBall", value); } }
     public static int HealPopup { get { return L.GetInt("HealPopup"); } set { L.Set("HealPopup", value); } }
     public static int TutorialRunCompleted { get { return L.GetInt("TutorialRunCompleted"); } set { L.Set("TutorialRunCompleted", value); } }
-    public static int RunLockerRoomTutorial { get { return L.GetInt("RunLockerRoomTutorial"); } set { L.Set("RunLockerRoomTutorial", value); } }
-    public static int RunLockerRoomSkipTutorial { get { return L.GetInt("RunLockerRoomSkipTutorial"); } set { L.Set("RunLockerRoomSkipTutorial", value); } }
 
     /// <summary>
     /// The id of the cup in progress, -1 when none; ActiveRunData holds its selected runs.

@@ -11,8 +11,6 @@ using SimpleJSON;
 /// </summary>
 public class DDB : MonoBehaviour
 {
-    // hosts
-
     const string FRIENDS_DATA = "friends";
     const string GIFT_CARDS_DATA = "giftcards";
 

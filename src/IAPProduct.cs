@@ -7,8 +7,6 @@ using OnePF;
 public class IAPProduct
 {
     public string Sku = string.Empty;
-    public string Title = string.Empty;
-    public string Description = string.Empty;
     public string Price = string.Empty;
     public string PriceValue = string.Empty;
     public string CurrencyCode = string.Empty;
@@ -20,8 +18,6 @@ public class IAPProduct
     public IAPProduct(SkuDetails details)
     {
         Sku = details.Sku;
-        Title = details.Title;
-        Description = details.Description;
         Price = details.Price;
         PriceValue = details.PriceValue;
         CurrencyCode = details.CurrencyCode;

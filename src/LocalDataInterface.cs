@@ -54,8 +54,6 @@ public class LocalDataInterface
         {"FirstSecterAreaBall", 0},
         {"HealPopup", 0},
         {"TutorialRunCompleted", 0},
-        {"RunLockerRoomTutorial", 0},
-        {"RunLockerRoomSkipTutorial", 0},
         {"swipingHand", 0},
         {"ActiveRunID", -1},
         {"ActiveRunData", string.Empty},
