@@ -15,10 +15,6 @@ public class TimeEventsManager : MonoBehaviour
     void Awake()
     {
         Instance = this;
-    }
-
-    void Start()
-    {
         DAO.OnDataLoaded += OnDataLoaded;
     }
 

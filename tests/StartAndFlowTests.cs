@@ -90,7 +90,8 @@ public class StartAndFlowTests : GameTest
         Start(4f);
         Assert.Equal(1234, DAO.TotalCoinsCollected);
         Assert.Equal(new[] { "3" }, DAO.PurchasedPlayerIds());
-        Assert.Equal("50|0|0|0|2|100|3|JUMPER|1|NONE|0|NONE|0|420", DAO.GetPlayerData(3));
+        // The clock brings the record's recovery time up to date as the data loads.
+        Assert.Matches(@"^50\|0\|0\|\d+\|2\|100\|3\|JUMPER\|1\|NONE\|0\|NONE\|0\|420$", DAO.GetPlayerData(3));
         Assert.False(DAO.IsMusicEnabled);
         Assert.Equal("Spanish", DAO.AppLanguage);
         Assert.Equal(launches + 1, DAO.AppLaunchCount);
