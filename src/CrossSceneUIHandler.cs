@@ -136,6 +136,26 @@ public class CrossSceneUIHandler : MonoBehaviour
         storeDealsPage.SetActive(state == ShopStates.DEALS);
     }
 
+    /// <summary>
+    /// Pack buttons of the energy page: pack 0 to 2 of the settings' MedikKits, h medikits for p
+    /// coins; without the coins the coins page opens.
+    /// </summary>
+    public void OnMedikKitsPackClicked(int pack)
+    {
+        int price = DAO.Settings.MedikKits[pack]["p"].AsInt;
+        if (DAO.TotalCoinsCollected < price)
+        {
+            showStore(ShopStates.COINS);
+            return;
+        }
+
+        DAO.TotalCoinsCollected -= price;
+        DAO.TotalMedikKitsCollected += DAO.Settings.MedikKits[pack]["h"].AsInt;
+        BI._.Wallet_Withdraw(price, "Medikits Bought", "Medikits Pack " + (pack + 1));
+        UpdateCoinsAmount();
+        DAO.Instance.LOCAL.SaveAll(true);
+    }
+
     #endregion
 
     #region Generic message

@@ -67,6 +67,13 @@ namespace GamePlayer
             ui.store = ui.storeAnimator.gameObject;
             ui.store.AddComponent<StringProvider_CrossScene>();
             Place(ui, ui.store.transform, "storeCoinsPage", "storeEnergyPage", "storeDealsPage");
+            // The energy page's pack buttons, each joined to its pack of the settings' MedikKits.
+            for (int i = 0; i < 3; i++)
+            {
+                int pack = i;
+                Button buy = Make("MK_" + (i + 1) + "_Buy", ui.storeEnergyPage.transform, typeof(Button)).GetComponent<Button>();
+                buy.onClick.AddListener(() => ui.OnMedikKitsPackClicked(pack));
+            }
             ui.genericMessageAnimator = Popup("GenericMessage", canvas.transform, true);
             ui.genericMessage = ui.genericMessageAnimator.gameObject;
             Place(ui, ui.genericMessage.transform, "genericMessageTitle", "genericMessageText", "genericMessagePositiveText",
