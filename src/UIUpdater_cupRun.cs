@@ -167,8 +167,18 @@ public class UIUpdater_cupRun : MonoBehaviour
     public void RestartScene()
     {
         // Switching back to the cup run state reloads the event. The sparkles flag lives on a
-        // cross-scene object, so it has to be cleared here.
-        GameManager.SwitchState(GameManager.GameState.CUP_RUN);
+        // cross-scene object, so it has to be cleared here. A runner short of the cup's fitness, as
+        // the locker room checks it, goes back there with the run preselected, to heal first.
+        if (PlayerController.instance.data.fitness < GameManager.ActiveCup.cost)
+        {
+            GameManager.BenchInPreselectedRunMode = true;
+            GameManager.PreselectedGameState = GameManager.GameState.CUP_RUN;
+            GameManager.SwitchState(GameManager.GameState.LOCKER_ROOM);
+        }
+        else
+        {
+            GameManager.SwitchState(GameManager.GameState.CUP_RUN);
+        }
         CrossSceneUIHandler.Instance.sparklesOn = false;
     }
 
