@@ -42,6 +42,10 @@ public class PracticeRunController : SaveMeController
 
 	PlayerData data;
 	int lastLevel;
+	/// <summary>
+	/// Seconds of running this run; its end adds them to the total practice time, in whole minutes.
+	/// </summary>
+	float runTime;
 	bool gameOver;
 	WaitForSeconds redFrameWait;
 	WaitForSeconds popupWait;
@@ -95,6 +99,7 @@ public class PracticeRunController : SaveMeController
 		}
 
 		UIUpdater_PracticeRun.Instance.updateDistanceCounter();
+		runTime += Time.deltaTime;
 
 		if (data.level > lastLevel)
 		{
@@ -235,6 +240,7 @@ public class PracticeRunController : SaveMeController
 	void FinishRun()
 	{
 		BI._.PracticeRun_Completed(RunManager.totalMeters, CoinsCollected);
+		DAO.TotalPracticeTime += (int)(runTime / 60f + 0.5f);
 		data.Save();
 		DAO.Instance.LOCAL.SaveAll(true);
 	}
