@@ -611,13 +611,12 @@ public class Bench : MonoBehaviour
             BI._.Inventory_Upgrade(30, "Player Energy", "Player Bought", np.playerName);
             BI._.Inventory_Upgrade(1, "Player ", "Bench", np.playerName);
             BI._.Inventory_Upgrade(1, "Player Level", "Player Bought", np.playerName);
-            GameManager.Instance.HandleRankScoreChange();
             AudioManager.Instance.OnLevelUp();
 
             StartCoroutine(ContractSignedPreview());
 
-            // DAO.NumOfPurchasedPlayers is read before the purchase is recorded, so 0 means this
-            // was the free first player and 1 means the second.
+            // The purchase is recorded, and the rank score counted, when the contract clip ends, so
+            // DAO.NumOfPurchasedPlayers here is 0 for the free first player and 1 for the second.
             if (DAO.NumOfPurchasedPlayers == 1)
                 BI._.Flow_FTUE(BI.FLOW_STEP.ACQUIRED_2ND_PLAYER);
             else if (DAO.NumOfPurchasedPlayers == 0)
@@ -1584,6 +1583,8 @@ public class Bench : MonoBehaviour
             Debug.Log("dev_________ player is not exist - adding to PurchasedPlayers");
             DAO.PurchasedPlayers += newPlayer.GetComponent<Player>().PlayerID + "|";
         }
+        // The rank score counts the player just recorded.
+        GameManager.Instance.HandleRankScoreChange();
         DAO.Instance.LOCAL.SaveAll(true);
 
         cell.transform.FindChild("shirt01").gameObject.SetActive(false);

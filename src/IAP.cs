@@ -528,7 +528,6 @@ public class IAP : MonoBehaviour
         if (GameManager.curentGameState == GameManager.GameState.LOCKER_ROOM)
         {
 			Bench.instance.OnLegendPurchaseSuccess ();
-            GameManager.Instance.HandleRankScoreChange();
 			BI._.Inventory_Increase ("Locker Room IAP", sku, sku);
         }
         else
