@@ -1373,6 +1373,9 @@ public class Bench : MonoBehaviour
     public void OnPerkBuyClicked(Perk perk)
     {
         Player player = currentBenchPlayer.GetComponent<Player>();
+        // A perk type the player already has is not sold a second time.
+        if (Array.Exists(player.data.Perks, p => p != null && p.type == perk.type))
+            return;
 
         int numOfPerks = player.data.GetNumOfPurchasedPerks();
         int price = 0;
