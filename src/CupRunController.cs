@@ -110,6 +110,7 @@ public class CupRunController : SaveMeController
 		{
 			PlayerController.instance.data.fitness -= GameManager.ActiveCup.cost;
 			PlayerController.instance.data.Save();
+			BI._.Inventory_Downgrade(GameManager.ActiveCup.cost, PlayerController.instance.data.player.playerName);
 		}
 		Run.Instance.running = true;
 		PlayerController.instance.StartRunning();
