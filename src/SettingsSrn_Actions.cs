@@ -37,6 +37,7 @@ public class SettingsSrn_Actions : MonoBehaviour
         Instance = this;
 
         LoadSettingsState();
+        ResetFBState();
     }
 
     /// <summary>
