@@ -24,6 +24,7 @@ namespace GamePlayer
             Clip("Contract", 2f, "CameraClickSFX", "PlayerBuyGeneral1");
             Clip("Sit", 1f, "OnSitDown");
             Clip("Stand4", 1.5f, "OnStandPoseEnd");
+            Clip("locker room in", 1f, "ShowCoinsCounter");
 
             Engine.RegisterPrefab("GameContainer", BuildGameContainer);
             Engine.RegisterScene(0, "Preloader", BuildPreloader);
@@ -239,6 +240,8 @@ namespace GamePlayer
             GameObject canvas = Make("LockerRoom", null, typeof(Animator), typeof(AnimationEvents), typeof(StringProvider_LockerRoom));
             LockerRoom_Actions actions = canvas.AddComponent<LockerRoom_Actions>();
             actions.uiAnimator = canvas.GetComponent<Animator>();
+            // Its entry clip shows the coins counter with the saved coins as it ends.
+            actions.uiAnimator.defaultState = "locker room in";
             Transform ui = canvas.transform;
             foreach (string name in new[] { "leftArrow", "rightArrow", "goToPlusBtn", "playerInfo", "runButtons", "swipingHand", "tutorialPointer",
                 "recruitBounce", "cupsScreen", "winScreen", "healPopup", "recruitSecondPopup", "recruitThirdPopup", "practicePopup", "cupPopup",
