@@ -74,6 +74,27 @@ public class CupsTests : GameTest
     }
 
     [Fact]
+    public void RetryRestartsTheRunOnlyWithTheFitnessElseTheLockerRoomWaitsWithIt()
+    {
+        StartReturningUser();
+        DAO.PurchasedPlayers = "0|";
+        SaveRecord(0, 10);
+        EnterLockerRoom();
+        Run("send LockerRoom_Actions OnCupClicked");
+        Cups.QuestUIItems[0].OnClick();
+        Engine.Call(RunRows()[0], "OnClick");
+        Run("wait 4", "send CupRunController StartRun", "send UIUpdater_cupRun RestartScene", "wait 4");
+        Assert.Equal("CupRun", Application.loadedLevelName);
+
+        Run("send CupRunController StartRun", "send UIUpdater_cupRun RestartScene", "wait 4");
+        Assert.Equal("LockerRoom", Application.loadedLevelName);
+        Assert.StartsWith("0|", DAO.GetPlayerData(0));
+        Assert.Equal(Bench.instance.GoBTNNegativeColor, Bench.instance.GoBTNImage.color);
+        Run("send LockerRoom_Actions OnGoClicked");
+        Assert.True(LockerRoom_Actions.instance.lowEnergyPopup.activeSelf);
+    }
+
+    [Fact]
     public void OpeningAnotherCupWhileOneIsInProgressAsksFirst()
     {
         StartReturningUser();

@@ -47,6 +47,7 @@ public class LockerRoomTests : GameTest
         Assert.Equal(3, Bench.playersOnBench.Count);
         Assert.Equal("11 Neymar Jr.", Info.playerNumberAndNameTXT.text);
         Assert.Equal("0|3|2|", PlayerPrefs.GetString("PurchasedPlayers"));
+        Assert.Equal(0 + 1000 + 2500, DAO.RankScore);
         Assert.Empty(Engine.Errors);
     }
 
@@ -125,6 +126,7 @@ public class LockerRoomTests : GameTest
         OnePF.OpenIAB.TestPayNext = true;
         Run("send CrossSceneUIHandler OnIAPMessageClosed", "send Bench OnPlayerBuyClickedFromPreview", "wait 6");
         Assert.Equal("0|12|", DAO.PurchasedPlayers);
+        Assert.Equal(1000, DAO.RankScore);
         Assert.Equal(5000, DAO.TotalCoinsCollected);
         Assert.Equal("5 Carles Puyol", Info.playerNumberAndNameTXT.text);
         Assert.Contains("|ENERGY_FIEND|3|EXELLENT_FITNESS|3|FANS_FAVORITE|3|", DAO.GetPlayerData(12));
@@ -141,7 +143,8 @@ public class LockerRoomTests : GameTest
         PerksScrn_Actions perks = PerksScrn_Actions.Instance;
         Assert.Equal("2000", perks.buyPerkPriceTXT.text);
 
-        Run("send PerksScrn_Actions OnBuyPerkClicked JUMPER");
+        // A type the player already has is not sold again.
+        Run("send PerksScrn_Actions OnBuyPerkClicked JUMPER", "send PerksScrn_Actions OnBuyPerkClicked JUMPER");
         Assert.Equal(15999, DAO.TotalCoinsCollected);
         Assert.Equal("3000", perks.perk2UpgradePriceTXT.text);
         Assert.Equal("5000", perks.buyPerkPriceTXT.text);

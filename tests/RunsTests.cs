@@ -331,6 +331,17 @@ public class RunsTests : RunTest
     }
 
     [Fact]
+    public void APracticeRunAddsItsRunningTimeButNotItsPauseToThePracticeTime()
+    {
+        NewTeam();
+        EnterLockerRoom();
+        Run("send LockerRoom_Actions OnPracticeClicked", "wait 4", "send PracticeRunController StartRun", "wait 45",
+            "send PracticeRunController PauseRun", "wait 100", "send PracticeRunController GoToLockerRoom", "wait 4",
+            "send LockerRoom_Actions OnHomeClicked", "wait 4", "send StatsController StatsScrnAnimTogge true", "send StatsController MyStatsClicked");
+        Assert.Equal("1 m", StatsController.Instance.totalPractiseText.text);
+    }
+
+    [Fact]
     public void TheTutorialRunHoldsAtItsPointsAndEndsWithItsBonus()
     {
         EnterTutorialRun();

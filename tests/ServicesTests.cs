@@ -57,6 +57,24 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
+    public void AMedikitPackTakesItsPriceInCoinsOrOpensTheCoinsPage()
+    {
+        StartReturningUser();
+        DAO.TotalCoinsCollected = 1700;
+        CrossSceneUIHandler ui = CrossSceneUIHandler.Instance;
+        Run("send CrossSceneUIHandler showStore ENERGY", "send CrossSceneUIHandler OnMedikKitsPackClicked 1");
+        Assert.Equal(500, DAO.TotalCoinsCollected);
+        Assert.Equal(3, PlayerPrefs.GetInt("TotalMedikKitsCollected"));
+        Assert.Equal("500", ui.coinsCounters[0].text);
+        Assert.Contains(Report.Reported, e => e.ToString().Contains("Withdrawal") && e.ToString().Contains("1200"));
+
+        Run("send CrossSceneUIHandler OnMedikKitsPackClicked 2");
+        Assert.True(ui.storeCoinsPage.activeSelf);
+        Assert.Equal(500, DAO.TotalCoinsCollected);
+        Assert.Equal(3, DAO.TotalMedikKitsCollected);
+    }
+
+    [Fact]
     public void APaidLegendJoinsTheOwnedPlayersWithItsPerks()
     {
         StartReturningUser();

@@ -98,6 +98,23 @@ public class StartAndFlowTests : GameTest
     }
 
     [Fact]
+    public void TheMinuteClockCountsPlayTimeRecoversFitnessAndPaysThePerkBonus()
+    {
+        StartReturningUser();
+        DAO.PurchasedPlayers = "7|";
+        // A manager tired ten minutes ago, whose perk bonus is due.
+        DAO.SetPlayerData(7, "10|0|0|" + System.DateTime.Now.AddMinutes(-10).Ticks + "|1|0|7|MANAGER|1|NONE|0|NONE|0|0");
+        DAO.PerksBonusTime = System.DateTime.Now.Ticks.ToString();
+        DAO.PlayTimeInMinutes = 29;
+        DAO.TotalCoinsCollected = 0;
+        Run("wait 60");
+        Assert.Equal(30, DAO.PlayTimeInMinutes);
+        Assert.Equal(UserData.UserType.ENGAGED_B, UserData.Instance.userType);
+        Assert.StartsWith("15|", DAO.GetPlayerData(7));
+        Assert.Equal(100, DAO.TotalCoinsCollected);
+    }
+
+    [Fact]
     public void ValuesSetWithoutSaveAllAreWrittenWhenTheGameQuits()
     {
         Start(4f);
