@@ -4,8 +4,8 @@ using UnityEngine;
 using Facebook.Unity;
 
 /// <summary>
-/// On the GameContainer: Facebook sign-in, the signed-in user's profile and sharing the game's
-/// link as an invitation. Screens wait on the two events, which fire once per login.
+/// On the GameContainer: Facebook sign-in, the signed-in user's profile and picture, and sharing
+/// the game's link as an invitation. Screens wait on the two events, which fire once per login.
 /// </summary>
 public class FBModule : MonoBehaviour
 {
@@ -65,6 +65,19 @@ public class FBModule : MonoBehaviour
     void RequestProfile()
     {
         FB.API("me?fields=id,name", HttpMethod.GET, OnProfileResult);
+        FB.API("me/picture?type=square&width=256&height=256", HttpMethod.GET, OnPictureResult);
+    }
+
+    /// <summary>The player's picture, for the stats and share layouts.</summary>
+    void OnPictureResult(IGraphResult result)
+    {
+        if (result.Error != null || result.Texture == null)
+        {
+            Log("Picture failed: " + result.Error);
+            return;
+        }
+
+        UserData.Instance.UserImageTexture = result.Texture;
     }
 
     void OnProfileResult(IGraphResult result)

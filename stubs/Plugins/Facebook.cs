@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK (namespace Facebook.Unity), with no network: a plain local user.
 // Init and login succeed at once (login sets IsLoggedIn), graph calls answer the local user's own
-// data ("me": id and name; "me/friends": nobody) and ShareLink records the link and succeeds.
+// data ("me": id and name; "me/picture": a blank picture; "me/friends": nobody) and ShareLink
+// records the link and succeeds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -40,6 +41,8 @@ namespace Facebook.Unity
     {
         /// <summary>The "data" list of a graph answer, when it has one.</summary>
         IList<object> ResultList { get; }
+        /// <summary>The picture that a picture request answers.</summary>
+        Texture2D Texture { get; }
     }
 
     public interface IShareResult : IResult
@@ -128,7 +131,8 @@ namespace Facebook.Unity
 
         /// <summary>
         /// Answers "me" (with the asked fields among id, name, first_name, last_name; id and name by
-        /// default) and "me/friends" (an empty list) for a signed-in user; anything else is an error.
+        /// default), "me/picture" (a blank picture) and "me/friends" (an empty list) for a signed-in
+        /// user; anything else is an error.
         /// </summary>
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {
@@ -184,6 +188,10 @@ namespace Facebook.Unity
                 if (!answer.ContainsKey("id")) answer["id"] = UserId;
                 return new Result(answer);
             }
+            if (path == "me/picture" || path == UserId + "/picture")
+            {
+                return new Result(new Dictionary<string, object>()) { Texture = new Texture2D(64, 64) };
+            }
             if (path == "me/friends" || path == UserId + "/friends")
             {
                 return new Result(new Dictionary<string, object>
@@ -213,6 +221,7 @@ namespace Facebook.Unity
             public bool Cancelled { get; private set; }
             public AccessToken AccessToken { get; set; }
             public IList<object> ResultList { get; private set; }
+            public Texture2D Texture { get; set; }
             public string PostId { get; set; }
 
             public Result(Dictionary<string, object> answer)
