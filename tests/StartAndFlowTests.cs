@@ -93,10 +93,28 @@ public class StartAndFlowTests : GameTest
         Start(4f);
         Assert.Equal(1234, DAO.TotalCoinsCollected);
         Assert.Equal(new[] { "3" }, DAO.PurchasedPlayerIds());
-        Assert.Equal("50|0|0|0|2|100|3|JUMPER|1|NONE|0|NONE|0|420", DAO.GetPlayerData(3));
+        // The clock brings the record's recovery time up to date as the data loads.
+        Assert.Matches(@"^50\|0\|0\|\d+\|2\|100\|3\|JUMPER\|1\|NONE\|0\|NONE\|0\|420$", DAO.GetPlayerData(3));
         Assert.False(DAO.IsMusicEnabled);
         Assert.Equal("Spanish", DAO.AppLanguage);
         Assert.Equal(launches + 1, DAO.AppLaunchCount);
+    }
+
+    [Fact]
+    public void TheMinuteClockCountsPlayTimeRecoversFitnessAndPaysThePerkBonus()
+    {
+        StartReturningUser();
+        DAO.PurchasedPlayers = "7|";
+        // A manager tired ten minutes ago, whose perk bonus is due.
+        DAO.SetPlayerData(7, "10|0|0|" + System.DateTime.Now.AddMinutes(-10).Ticks + "|1|0|7|MANAGER|1|NONE|0|NONE|0|0");
+        DAO.PerksBonusTime = System.DateTime.Now.Ticks.ToString();
+        DAO.PlayTimeInMinutes = 29;
+        DAO.TotalCoinsCollected = 0;
+        Run("wait 60");
+        Assert.Equal(30, DAO.PlayTimeInMinutes);
+        Assert.Equal(UserData.UserType.ENGAGED_B, UserData.Instance.userType);
+        Assert.StartsWith("15|", DAO.GetPlayerData(7));
+        Assert.Equal(100, DAO.TotalCoinsCollected);
     }
 
     [Fact]

@@ -24,6 +24,7 @@ namespace GamePlayer
             Clip("Contract", 2f, "CameraClickSFX", "PlayerBuyGeneral1");
             Clip("Sit", 1f, "OnSitDown");
             Clip("Stand4", 1.5f, "OnStandPoseEnd");
+            Clip("locker room in", 1f, "ShowCoinsCounter");
 
             Engine.RegisterPrefab("GameContainer", BuildGameContainer);
             Engine.RegisterScene(0, "Preloader", BuildPreloader);
@@ -73,6 +74,13 @@ namespace GamePlayer
             Place(storeTexts, ui.storeCoinsPage.transform, "pack*", "mostPopular", "bestvalue", "ccTxt*");
             Place(storeTexts, ui.storeEnergyPage.transform, "MK_*");
             Place(storeTexts, ui.storeDealsPage.transform, "NoOffers", "SO_*");
+            // The energy page's pack buttons, each joined to its pack of the settings' MedikKits.
+            for (int i = 0; i < 3; i++)
+            {
+                int pack = i;
+                Button buy = Make("MK_" + (i + 1) + "_Buy", ui.storeEnergyPage.transform, typeof(Button)).GetComponent<Button>();
+                buy.onClick.AddListener(() => ui.OnMedikKitsPackClicked(pack));
+            }
             ui.genericMessageAnimator = Popup("GenericMessage", canvas.transform, true);
             ui.genericMessage = ui.genericMessageAnimator.gameObject;
             Place(ui, ui.genericMessage.transform, "genericMessageTitle", "genericMessageText", "genericMessagePositiveText",
@@ -247,6 +255,8 @@ namespace GamePlayer
             GameObject canvas = Make("LockerRoom", null, typeof(Animator), typeof(AnimationEvents), typeof(StringProvider_LockerRoom));
             LockerRoom_Actions actions = canvas.AddComponent<LockerRoom_Actions>();
             actions.uiAnimator = canvas.GetComponent<Animator>();
+            // Its entry clip shows the coins counter with the saved coins as it ends.
+            actions.uiAnimator.defaultState = "locker room in";
             Transform ui = canvas.transform;
             foreach (string name in new[] { "leftArrow", "rightArrow", "goToPlusBtn", "playerInfo", "runButtons", "swipingHand", "tutorialPointer",
                 "recruitBounce", "cupsScreen", "winScreen", "healPopup", "recruitSecondPopup", "recruitThirdPopup", "practicePopup", "cupPopup",

@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK (namespace Facebook.Unity), with no network: a plain local user.
 // Init and login succeed at once (login sets IsLoggedIn), graph calls answer the local user's own
-// data ("me": id and name) and ShareLink prints the link and succeeds.
+// data ("me": id and name; "me/picture": a blank picture) and ShareLink prints the link and succeeds.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -35,6 +35,8 @@ namespace Facebook.Unity
 
     public interface IGraphResult : IResult
     {
+        /// <summary>The picture that a picture request answers.</summary>
+        Texture2D Texture { get; }
     }
 
     public interface IShareResult : IResult
@@ -104,8 +106,8 @@ namespace Facebook.Unity
         }
 
         /// <summary>
-        /// Answers "me" (with the asked fields among id and name; both by default) for a signed-in
-        /// user; anything else is an error.
+        /// Answers "me" (with the asked fields among id and name; both by default) and "me/picture"
+        /// (a blank picture) for a signed-in user; anything else is an error.
         /// </summary>
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {
@@ -155,6 +157,10 @@ namespace Facebook.Unity
                 if (!answer.ContainsKey("id")) answer["id"] = UserId;
                 return new Result(answer);
             }
+            if (path == "me/picture" || path == UserId + "/picture")
+            {
+                return new Result(new Dictionary<string, object>()) { Texture = new Texture2D(64, 64) };
+            }
             return new Result("Unsupported graph path here: " + path);
         }
 
@@ -173,6 +179,7 @@ namespace Facebook.Unity
             public IDictionary<string, object> ResultDictionary { get; private set; }
             public string RawResult { get; private set; }
             public bool Cancelled { get; private set; }
+            public Texture2D Texture { get; set; }
             public string PostId { get; set; }
 
             public Result(Dictionary<string, object> answer)
