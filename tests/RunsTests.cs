@@ -78,7 +78,29 @@ public abstract class RunTest : GameTest
 public class RunsTests : RunTest
 {
     [Fact]
-    public void ACupRunPlacesItsSectionsAndEndsWithTheMedalsOfItsGoal()
+    public void ACupRunWalkedToItsFinishEndsWithTheMedalsOfItsGoal()
+    {
+        NewTeam();
+        EnterCupRun();
+        Run("send CupRunController StartRun");
+        for (int i = 0; i < 150; i++) Run("touch Coin Player");
+        // Each touch passes the next section's trigger, to the pre-end and the finish line.
+        for (int i = 0; i < 8; i++) Run("touch WorldSectionTrigger Player");
+        EndPazzle puzzle = In<EndPazzle>(9);
+        Run("touch EndPazzle Player");
+        Assert.False(puzzle.puzzleObject.activeSelf);
+        Run("touch WorldSectionTrigger Player", "wait 3.2");
+        Assert.True(Screens.goldMedal.activeSelf);
+        Assert.True(Screens.puzzlePiece.activeSelf);
+        Assert.Equal("+100", Screens.rewardCoinsTxt.text);
+        Assert.Equal(250, DAO.TotalCoinsCollected);
+        Assert.Equal(1, DAO.TotalGoldMedals);
+        Assert.StartsWith("0|2|2|0,", DAO.ActiveRunData);
+        Assert.Contains("Result=Completed Gold", Output.ToString());
+    }
+
+    [Fact]
+    public void ACupRunPlacesItsSectionsAheadAndTheKeysMoveTheRunner()
     {
         NewTeam();
         EnterCupRun();
@@ -97,23 +119,9 @@ public class RunsTests : RunTest
         Assert.Equal(0f, Runner.transform.position.y);
         Assert.Equal(-2f, Runner.playerBody.localPosition.x, 3);
         Assert.True(Runner.sliding);
-
-        for (int i = 0; i < 150; i++) Run("touch Coin Player");
-        Assert.Equal(150, Track.runGoal.coinsCollected);
-        // Each touch passes the next section's trigger, to the pre-end and the finish line.
-        for (int i = 0; i < 8; i++) Run("touch WorldSectionTrigger Player");
+        // The sections behind go as the runner passes on.
+        Pass(1, 2);
         Assert.Null(Track.sections[0].ObjectOnScene);
-        EndPazzle puzzle = In<EndPazzle>(9);
-        Run("touch EndPazzle Player");
-        Assert.False(puzzle.puzzleObject.activeSelf);
-        Run("touch WorldSectionTrigger Player", "wait 3.2");
-        Assert.True(Screens.goldMedal.activeSelf);
-        Assert.True(Screens.puzzlePiece.activeSelf);
-        Assert.Equal("+100", Screens.rewardCoinsTxt.text);
-        Assert.Equal(250, DAO.TotalCoinsCollected);
-        Assert.Equal(1, DAO.TotalGoldMedals);
-        Assert.StartsWith("0|2|2|0,", DAO.ActiveRunData);
-        Assert.Contains("Result=Completed Gold", Output.ToString());
     }
 
     [Fact]
@@ -285,7 +293,24 @@ public class RunsTests : RunTest
     }
 
     [Fact]
-    public void APracticeRunLevelsUpBeatsTheBestAndGoesOnWithoutEnd()
+    public void APracticeRunLevelsUpOnItsDistanceAndItsGameOverKeepsTheBest()
+    {
+        NewTeam();
+        EnterLockerRoom();
+        Run("send LockerRoom_Actions OnPracticeClicked", "wait 4", "send PracticeRunController StartRun", "wait 45");
+        Assert.Equal(2, Runner.data.level);
+        // Down, and Save Me declined: the run is over and its distance is the best.
+        for (int i = 0; i < 3; i++) Run("touch Obstacle Player");
+        Assert.True(PracticeRunController.Instance.saveMeScreen.activeSelf);
+        Run("send PracticeRunController SaveMeDeclined");
+        int meters = RunManager.totalMeters;
+        Assert.True(UIUpdater_PracticeRun.Instance.LS_RetryBtn.activeSelf);
+        Assert.Equal(meters + "m", UIUpdater_PracticeRun.Instance.LS_BestScoreMeters.text);
+        Assert.Equal(meters, DAO.BestPracticeScore);
+    }
+
+    [Fact]
+    public void APracticeRunsPopupsShowTheLevelUpAndTheBestAndARetryGoesOnWithoutEnd()
     {
         NewTeam();
         // 20 meters short of level 2, and a best of 30 meters.
@@ -298,7 +323,6 @@ public class RunsTests : RunTest
         UIUpdater_PracticeRun hud = UIUpdater_PracticeRun.Instance;
         Assert.Equal("Meters to next level: 20", hud.PB_Text.text);
         Run("send PracticeRunController StartRun", "wait 3");
-        Assert.Equal(2, Runner.data.level);
         Assert.Equal("32", practice.levelUpMaxFitnessTxt.text);
         Assert.True(practice.highScorePopup.activeSelf);
         Run("wait 1");
@@ -306,16 +330,10 @@ public class RunsTests : RunTest
         Run("send PracticeRunController PauseRun");
         Assert.Equal(0f, Time.timeScale);
         Assert.True(hud.PS_ContinueBtn.activeSelf);
-        Run("send PracticeRunController KeepRunning");
-
-        // Down, and Save Me declined: the run is over and its distance is the best.
-        foreach (Obstacle o in UnityEngine.Object.FindObjectsOfType<Obstacle>()) Meet(o);
-        Run("send PracticeRunController SaveMeDeclined");
-        int meters = RunManager.totalMeters;
-        Assert.Equal(GameManager.GameState.GAME_OVER, GameManager.curentGameState);
+        // Down, and the Save Me offer runs out: the run is over, its record keeps its level and distance.
+        Run("send PracticeRunController KeepRunning", "touch Obstacle Player", "touch Obstacle Player", "touch Obstacle Player", "wait 6");
         Assert.True(hud.LS_RetryBtn.activeSelf);
-        Assert.Equal(meters + "m", hud.LS_BestScoreMeters.text);
-        Assert.Equal(meters, PlayerPrefs.GetInt("BestPracticeScore"));
+        int meters = RunManager.totalMeters;
         Assert.EndsWith("|2|" + (meters - 20) + "|0|MAGNETIC|1|NONE|0|NONE|0|" + meters, DAO.GetPlayerData(0));
 
         // Retried, the track goes on past every run's sections: five ahead, none an end.

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Area730.Notifications;
 using GooglePlayGames;
@@ -157,6 +158,17 @@ public class ServicesTests : GameTest
         Assert.Equal(100d, games.Achievements["YOUR_ACHIEVEMENT_ID_COINS_1K"]);
         Assert.False(games.Achievements.ContainsKey("YOUR_ACHIEVEMENT_ID_COINS_5K"));
         Assert.Equal(new[] { "achievements", "leaderboard:LEADERBOARD_ID_PLACEHOLDER" }, games.UIShown);
+    }
+
+    [Fact]
+    public void TheGiftCardsScreenCountsTheReceivedCardsAndRequestsOnceSignedIn()
+    {
+        StartReturningUser();
+        Run("send FBModule Login", "wait 1", "send CardsScrn_Actions CardsScrnToggle True");
+        // data/giftcards.json holds one card and one request.
+        List<string> screen = Run("screen");
+        Assert.Contains("MainMenu/Cards/CardsScreen/SocialFlow/RecievedGC/RecievedGCCounter: 1", screen);
+        Assert.Contains("MainMenu/Cards/CardsScreen/SocialFlow/RequestedGC/GCRequestsCounter: 1", screen);
     }
 
     [Fact]

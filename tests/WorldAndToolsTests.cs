@@ -9,15 +9,29 @@ using Xunit;
 public class WorldAndToolsTests : RunTest
 {
     [Fact]
-    public void TheStadiumPortalOpensTheSecretAreaWhereHeadersPay()
+    public void TheStadiumPortalOpensTheSecretAreaWhereAHeaderPays()
     {
         NewTeam();
         EnterCupRun();
-        Run("send CupRunController StartRun", "touch WorldSectionTrigger Player");
+        Run("send CupRunController StartRun", "touch WorldSectionTrigger Player", "touch StadiumPortal Player", "wait 0.8");
+        Assert.True(Screens.secretPanel.activeSelf);
+        Run("key UpArrow", "touch PlayerController Ball", "wait 1");
+        Assert.Equal(10, DAO.TotalCoinsCollected);
+        Assert.Equal("+10", SecterAreaHandler.instance.coinsText.text);
+        // The road's next section ends it.
+        Run("touch WorldSectionTrigger Player");
+        Assert.False(Runner.secretArea);
+        Assert.True(Screens.powerUpButtons.activeSelf);
+    }
+
+    [Fact]
+    public void TheSecretAreaIsBuiltWhereTheRunnerIsMissesABallOnTheGroundAndHoldsForItsTutorialOnce()
+    {
+        NewTeam();
+        EnterCupRun();
+        Run("send CupRunController StartRun", "touch WorldSectionTrigger Player", "touch StadiumPortal Player");
         SecterAreaHandler stadium = SecterAreaHandler.instance;
-        Run("touch StadiumPortal Player");
         Assert.True(stadium.whitePlane.activeSelf);
-        Assert.True(Runner.secretArea);
         // The white plane's clip builds the stadium where the runner is, the road 15 sections on.
         Run("wait 0.35");
         Assert.True(Track.secterArea.activeSelf);
@@ -25,17 +39,12 @@ public class WorldAndToolsTests : RunTest
         Assert.Equal(30f + 15 * 30f, Track.sections[1].ObjectOnScene.transform.position.z);
         Run("wait 0.4");
         Assert.False(stadium.whitePlane.activeSelf);
-        Assert.True(Screens.secretPanel.activeSelf);
         Assert.False(Screens.powerUpButtons.activeSelf);
 
-        // A ball met in a jump is a header; one met on the ground is missed.
-        Run("key UpArrow", "touch PlayerController Ball", "wait 1", "touch PlayerController Ball");
-        Assert.Equal(10, DAO.TotalCoinsCollected);
-        Assert.Equal("+10", stadium.coinsText.text);
-        Assert.True(stadium.ballUIElements[0].transform.GetChild(0).gameObject.activeSelf);
-        Assert.True(stadium.ballUIElements[1].transform.GetChild(1).gameObject.activeSelf);
-
-        // The header tutorial holds the run, once.
+        // A ball met on the ground is missed; the header tutorial holds the run, once.
+        Run("touch PlayerController Ball");
+        Assert.Equal(0, DAO.TotalCoinsCollected);
+        Assert.True(stadium.ballUIElements[0].transform.GetChild(1).gameObject.activeSelf);
         Run("touch PlayerController SecretAreaTutPoint");
         Assert.True(stadium.tutUI.activeSelf);
         Assert.Equal(0f, Time.timeScale);
@@ -44,11 +53,8 @@ public class WorldAndToolsTests : RunTest
         Feel(Track.secterArea.transform.Find("TutPoint").gameObject);
         Assert.False(stadium.tutUI.activeSelf);
 
-        // The road's next section ends it, on both sides of the contact (the runner's and the
-        // trigger's), and the road is built on from where it was moved to.
+        // Left, the road is built on from where it was moved to.
         Run("touch WorldSectionTrigger Player");
-        Assert.False(Runner.secretArea);
-        Assert.True(Screens.powerUpButtons.activeSelf);
         Assert.Equal(30f * 7 + 15 * 30f, Track.sections[7].ObjectOnScene.transform.position.z);
     }
 
