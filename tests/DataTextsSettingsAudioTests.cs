@@ -26,9 +26,9 @@ public class DataTextsSettingsAudioTests : GameTest
     [Fact]
     public void TheConsolesStagingAndLiveChoiceReachesTheUrl()
     {
+        Environment.SetEnvironmentVariable("DEBUG_BUILD", "1");
         StartReturningUser();
         AppSettings._.LOAD_DATA_FROM_LOCAL_SERVER = false;
-        AppSettings._.DEBUG = true;
         Run("send cr_handler OnStaginClicked", "wait 1");
         Assert.Contains("Loading https://staging.example/data/get.php?data=settings&cc=", Output.ToString());
         Assert.True(DAO.IsInDebugMode);
