@@ -81,11 +81,12 @@ public class GameManager : MonoBehaviour
     /// the game goes to its first scene. While the tutorial run is still ahead that is the locker
     /// room, whose Go button then starts the tutorial run (its empty bench and first player are
     /// the tutorial's first steps); else the main menu. A cup saved in progress is active again
-    /// from the start (its constructor makes it the active cup).
+    /// after each load, with the loaded texts (its constructor makes it the active cup and keeps
+    /// the runs of the one before).
     /// </summary>
     void OnDataLoaded()
     {
-        if (ActiveCup == null && DAO.ActiveRunID >= 0)
+        if (DAO.ActiveRunID >= 0)
             new Cup(DAO.Cups[DAO.ActiveRunID], DAO.ActiveRunID);
 
         if (Tutorial.IsNeedToShowTutorialRun)

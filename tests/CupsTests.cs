@@ -41,11 +41,11 @@ public class CupsTests : GameTest
         Assert.Equal(new[] { "Collect coins", "Complete the run", "Collect energy drinks" }, runs.Select(r => r.goalTXT.text));
         Assert.Equal(new[] { false, true, true }, runs.Select(r => r.lockedOBJ.activeSelf));
 
-        // The second run waits for the first; the first starts with fitness equal to the cost (its
-        // click is called as the host calls one, so that a run scene missing from the tables is noted).
-        runs[1].OnClick();
+        // A click reaches one row: the second run waits for the first; the first starts with
+        // fitness equal to the cost.
+        Run("send RunUIElement:1 OnClick");
         Assert.True(Cups.CupRunsScreen.activeSelf);
-        Engine.Call(runs[0], "OnClick");
+        Run("send RunUIElement:0 OnClick");
         Assert.Equal(GameManager.GameState.CUP_RUN, GameManager.curentGameState);
         Assert.Same(GameManager.ActiveCup.selectedRuns[0], GameManager.CurrentRun);
         Assert.True(SceneTransitionContainer.Instance.transitionObject.activeSelf);
@@ -117,7 +117,7 @@ public class CupsTests : GameTest
         Run("send LockerRoom_Actions RunsScrnAnimToggle False");
 
         CrossSceneUIHandler ui = CrossSceneUIHandler.Instance;
-        Cups.QuestUIItems[1].OnClick();
+        Run("send QuestUIItem:1 OnClick");
         Assert.True(ui.genericMessage.activeSelf);
         Assert.Equal("Are you sure?", ui.genericMessageTitle.text);
         Run("send CrossSceneUIHandler OnGenericMessagePositiveClicked", "wait 0.5");
@@ -168,7 +168,7 @@ public class CupsTests : GameTest
         Assert.Equal(1100, DAO.TotalCoinsCollected);
         Assert.True(LockerRoom_Actions.instance.winScreen.activeSelf);
         Assert.True(Cups.WS_PrizeCoinsAmount.activeSelf);
-        Assert.False(Cups.WS_AlreadyCompletedTXT.activeSelf);
+        Assert.DoesNotContain(Run("screen"), l => l.Contains("AlreadyCompleted"));
         Assert.Equal("0:1|", DAO.WinnedCups);
         Assert.Equal(-1, PlayerPrefs.GetInt("ActiveRunID"));
         Assert.True(Cups.QuestUIItems[0].completedOBJ.activeSelf);
@@ -180,7 +180,7 @@ public class CupsTests : GameTest
         Start(4f);
         EnterLockerRoom();
         Assert.Equal(1100, DAO.TotalCoinsCollected);
-        Assert.True(Cups.WS_AlreadyCompletedTXT.activeSelf);
+        Assert.Contains(Run("screen"), l => l.EndsWith("/WS_AlreadyCompletedTXT: " + DAO.Language.GetString("already-completed")));
         Assert.False(Cups.WS_PrizeCoinsAmount.activeSelf);
         Assert.Equal("0:2|", DAO.WinnedCups);
         Assert.False(Cups.QuestUIItems[1].lockedOBJ.activeSelf);

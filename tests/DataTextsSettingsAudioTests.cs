@@ -93,6 +93,20 @@ public class DataTextsSettingsAudioTests : GameTest
     }
 
     [Fact]
+    public void TheOngoingCupTakesTheNewLanguage()
+    {
+        StartReturningUser();
+        DAO.PurchasedPlayers = "0|";
+        DAO.ActiveRunID = 0;
+        DAO.ActiveRunData = "0|2|2|0,1|0|0|0,2|0|0|0";
+        DAO.Instance.LOCAL.SaveAll(true);
+        Start(4f);
+        Run("pick LanguageDropDown 1", "send languageDropDown OnLanguageChange", "wait 5");
+        EnterLockerRoom();
+        Assert.Equal("Copa Ciudad", CupsManager.Instance.Og_CupName.text);
+    }
+
+    [Fact]
     public void SettingsSwitchesMoveTheirHandlesAndAreSavedWhenTheScreenCloses()
     {
         StartReturningUser();

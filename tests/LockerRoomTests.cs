@@ -172,6 +172,19 @@ public class LockerRoomTests : GameTest
     }
 
     [Fact]
+    public void AnEmptyPerkSlotShowsNoUpgradePrice()
+    {
+        StartReturningUser();
+        DAO.PurchasedPlayers = "0|3|";
+        DAO.SetPlayerData(3, "12|0|0|" + DateTime.Now.Ticks + "|2|100|3|FANS_FAVORITE|2|JUMPER|1|NONE|0|420");
+        EnterLockerRoom();
+        Run("key LeftArrow", "wait 1", "send PerksScrn_Actions Open");
+        Assert.Contains(Run("screen"), l => l.Contains("perk2UpgradePriceTXT"));
+        Run("send PerksScrn_Actions Close", "wait 6", "key RightArrow", "wait 1", "send PerksScrn_Actions Open");
+        Assert.DoesNotContain(Run("screen"), l => l.Contains("perk2UpgradePriceTXT"));
+    }
+
+    [Fact]
     public void AWoundedPlayerIsOfferedHealingAndHealedWithMedikits()
     {
         StartReturningUser();

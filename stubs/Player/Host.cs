@@ -124,12 +124,19 @@ namespace GamePlayer
         }
 
         /// <summary>
-        /// Calls a public method on each live component of the type, as a click or an animation event
-        /// does, or the engine's focus and pause messages; any other method is refused.
+        /// Calls a public method on each live component of the type, as an animation event does, or
+        /// on the Nth of them (TYPE:N, from 0), as a click on one of several buttons does; or the
+        /// engine's focus and pause messages. Any other method is refused.
         /// </summary>
         static List<string> Send(string typeName, string method, object[] args)
         {
-            List<MonoBehaviour> targets = Engine.Behaviours(typeName);
+            string[] typeAndIndex = typeName.Split(':');
+            List<MonoBehaviour> targets = Engine.Behaviours(typeAndIndex[0]);
+            if (typeAndIndex.Length > 1)
+            {
+                int n = int.Parse(typeAndIndex[1], CultureInfo.InvariantCulture);
+                targets = n < targets.Count ? targets.GetRange(n, 1) : new List<MonoBehaviour>();
+            }
             if (targets.Count == 0) return new List<string> { "no live " + typeName };
             foreach (MonoBehaviour b in targets)
             {

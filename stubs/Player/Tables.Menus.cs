@@ -266,6 +266,12 @@ namespace GamePlayer
             Place(actions, actions.recruitThirdPopup.transform, "recruitThirdCoinsTXT");
             actions.medikKitsScreen = Hidden("medikKitsScreen", ui, typeof(MedikKits_Actions));
             GameObject perks = Hidden("PerksScreen", ui, typeof(PerksScrn_Actions));
+            // Each slot's upgrade price shows only with its upgrade button.
+            PerksScrn_Actions slots = perks.GetComponent<PerksScrn_Actions>();
+            Place(slots, perks.transform, "perk1UpgradeBtn", "perk2UpgradeBtn", "perk3UpgradeBtn");
+            Place(slots, slots.perk1UpgradeBtn.transform, "perk1UpgradePriceTXT");
+            Place(slots, slots.perk2UpgradeBtn.transform, "perk2UpgradePriceTXT");
+            Place(slots, slots.perk3UpgradeBtn.transform, "perk3UpgradePriceTXT");
 
             Bench bench = Make("Bench", null).AddComponent<Bench>();
             bench.cellPrefabs = new[] { Engine.RegisterPrefab("Cell", cell =>
@@ -309,6 +315,8 @@ namespace GamePlayer
             Place(texts, actions.medikKitsScreen.transform, "MK_*");
             Place(texts, bench.playerChooseScreen.transform, "PCS_*");
             Place(texts, bench.playerToBuyInfo.transform, "PTBIS_*");
+            // The already-completed text is the object that the won cup switches.
+            texts.CW_AlreadyCompleted = cups.WS_AlreadyCompletedTXT.AddComponent<Text>();
             Place(texts, actions.winScreen.transform, "CW_*");
             Place(texts, actions.lowEnergyPopup.transform, "LowEnergy_*");
             Place(texts, perks.transform, "perks_*", "skillsHeader");
