@@ -114,8 +114,11 @@ public class Ads : MonoBehaviour
 
         if (ajax.error == null)
         {
-            // A missing countryCode field yields an empty string, which is still stored and sent.
+            // A reply without a countryCode field (the service's error status) leaves the country
+            // unknown ("WW"), so the next Init looks it up again.
             CountryCode = JSON.Parse(ajax.text)["countryCode"].Value;
+            if (CountryCode == string.Empty)
+                CountryCode = "WW";
             OnCountryCodeReady();
 			Log ("country code ajax recieved: " + CountryCode);
         }
@@ -242,10 +245,11 @@ public class Ads : MonoBehaviour
     }
 
     public void OnMainMenu() {
-        // Before loading finishes, the main menu starts the whole load chain; it ends by calling
-        // this method again.
+        // Before loading finishes, the main menu starts the whole load chain, unless one is on its
+        // way; it ends by calling this method again.
         if (!Initialized) {
-            Init();
+            if (ajax == null || ajax.isDone)
+                Init();
             return;
         }
 
@@ -269,8 +273,8 @@ public class Ads : MonoBehaviour
     }
 
 	/// <summary>
-	/// The image is fetched on every show; on failure the ad is skipped and not marked as shown, so
-	/// its interval does not start.
+	/// The image is fetched on every show, and replaces (destroys) the one of the last show; on
+	/// failure the ad is skipped and not marked as shown, so its interval does not start.
 	/// </summary>
 	public IEnumerator PrepareAdAndShow(Ad ad){
 		WWW www = new WWW(ad.ImageUrl);
@@ -281,10 +285,13 @@ public class Ads : MonoBehaviour
 			Debug.Log ("dana_________________ ad wont shoe - NO INTERNET");
 		} else
         {
+            if (ad.ImageTexture != null)
+                Destroy(ad.ImageTexture);
             ad.ImageTexture = www.texture;
 			ad.Show ();
 			Debug.Log ("dana_________________ ad sould be shown");
 		}
+		www.Dispose();
 	}
 
     public void OnAdClicked() {
@@ -386,7 +393,7 @@ public class Ad {
         }
 
         // Recording the time here starts the Interval wait used by CanBeShown.
-        PlayerPrefs.SetString(HashName, DateTime.Now.ToString());
+        PlayerPrefs.SetString(HashName, DateTime.Now.ToString(System.Globalization.CultureInfo.InvariantCulture));
         CrossSceneUIHandler.Instance.showGennericAd(this);
     }
 
@@ -398,9 +405,8 @@ public class Ad {
         if (!PlayerPrefs.HasKey(HashName))
             return true;
 
-        // DateTime.Parse reads back the string saved with the current culture in Show, so the
-        // stored format must parse on this device.
-        return (DateTime.Now - DateTime.Parse(PlayerPrefs.GetString(HashName))).TotalMinutes >= Interval;
+        // Show saves the time in the invariant culture, so it parses whatever the device's culture.
+        return (DateTime.Now - DateTime.Parse(PlayerPrefs.GetString(HashName), System.Globalization.CultureInfo.InvariantCulture)).TotalMinutes >= Interval;
     }
 
     public void OnClicked() {

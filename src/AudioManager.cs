@@ -146,11 +146,10 @@ public class AudioManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// When effects are disabled this returns before Stop, so a counter sound that was already
-	/// playing keeps going until the setting is enabled again.
+	/// With effects disabled the counter sound does not start, but one already playing still stops.
 	/// </summary>
 	public void CoinCounter(bool play) {
-		if(!DAO.IsSFXEnabled){
+		if(!DAO.IsSFXEnabled && play){
 			return;
 		}
 		if(play) {
@@ -310,18 +309,17 @@ public class AudioManager : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Run music is stopped only when effects are enabled, because the early return also skips
-	/// these Stop calls.
+	/// Run music stops whether or not effects are enabled; only the loss sound needs them.
 	/// </summary>
 	public void OnGameLost() {
-		if(!DAO.IsSFXEnabled){
-			return;
-		}
 		if(MUS_Run1.isPlaying) {
 			MUS_Run1.Stop();	
 		}
 		if(MUS_Run2.isPlaying) {
 			MUS_Run2.Stop();
+		}
+		if(!DAO.IsSFXEnabled){
+			return;
 		}
 		SFX_GameLost.Play();
 	}
@@ -667,8 +665,7 @@ public class AudioManager : MonoBehaviour {
 	}
 		
 	/// <summary>
-	/// Records which track was paused so only that one resumes. Checks run in order Bench, Menu,
-	/// Run1, Run2, so when several are playing the last one wins and only it resumes.
+	/// Records each track that was paused, one bit a track, so all of them, and only they, resume.
 	/// </summary>
 	private void OnApplicationPause(bool pauseStatus) {
 		
@@ -676,36 +673,30 @@ public class AudioManager : MonoBehaviour {
 			Debug.Log("kai_______ music sould be Paused");
 			if(MUS_Bench.isPlaying) {
 				MUS_Bench.Pause();
-				musicIndex = 1;
+				musicIndex |= 1;
 			}
 			if(MUS_Menu.isPlaying) {
 				MUS_Menu.Pause();
-				musicIndex = 2;
+				musicIndex |= 2;
 			}
 			if(MUS_Run1.isPlaying) {
 				MUS_Run1.Pause();
-				musicIndex = 3;
+				musicIndex |= 4;
 			}
 			if(MUS_Run2.isPlaying) {
 				MUS_Run2.Pause();
-				musicIndex = 4;
+				musicIndex |= 8;
 			}
 			Debug.Log("kai_______ music sould be Paused");
 		}
 		
 		if(!pauseStatus && DAO.IsMusicEnabled) {
 			Debug.Log("kai_______ music sould be unpaused");
-			switch(musicIndex) {
-				case 1: MUS_Bench.UnPause();
-				break;
-				case 2: MUS_Menu.UnPause();
-				break;
-				case 3: MUS_Run1.UnPause();
-				break;
-				case 4: MUS_Run2.UnPause();
-				break;
-				
-			}
+			if((musicIndex & 1) != 0) MUS_Bench.UnPause();
+			if((musicIndex & 2) != 0) MUS_Menu.UnPause();
+			if((musicIndex & 4) != 0) MUS_Run1.UnPause();
+			if((musicIndex & 8) != 0) MUS_Run2.UnPause();
+			musicIndex = 0;
 			Debug.Log("kai_______ music sould be unpaused");
 		}
 	}

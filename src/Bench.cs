@@ -238,8 +238,8 @@ public class Bench : MonoBehaviour
             cell = Instantiate(cellPrefabs[0], transform.position, transform.rotation) as GameObject;
             cell.transform.parent = transform;
             cell.transform.position = newCellPosition;
-            cell.GetComponent<CellOrginaizer>().cellNumber = cellCount;
             cellCount++;
+            cell.GetComponent<CellOrginaizer>().cellNumber = cellCount;
             plusBtnPosition.x += benchWidth;
             newPlayerPosition.x += benchWidth;
             // The extra cell to the left of the first seat is made once, as soon as there are more
@@ -519,6 +519,7 @@ public class Bench : MonoBehaviour
         if (price > DAO.TotalCoinsCollected)
         {
             CrossSceneUIHandler.Instance.showStore(CrossSceneUIHandler.ShopStates.COINS);
+            IAP.AdditionalIAPCallback -= OnIAPMAdeAfterPlayerBuyClicked;
             IAP.AdditionalIAPCallback += OnIAPMAdeAfterPlayerBuyClicked;
         }
         else
@@ -534,13 +535,20 @@ public class Bench : MonoBehaviour
     }
 
     /// <summary>
-    /// Unsubscribing first keeps repeated store openings from stacking analytics events beyond the
-    /// matching number of subscriptions.
+    /// Hooked once however often the store opens, and unhooked on its first call, so a purchase
+    /// logs one event.
     /// </summary>
     void OnIAPMAdeAfterPlayerBuyClicked(string sku)
     {
         IAP.AdditionalIAPCallback -= OnIAPMAdeAfterPlayerBuyClicked;
         UnitedAnalytics.LogEvent("IAP from players", sku, UserData.Instance.userType.ToString(), DAO.NumOfPurchasedPlayers);
+    }
+
+    void OnDestroy()
+    {
+        // A store closed without a purchase leaves no handler behind on a bench that is gone.
+        IAP.AdditionalIAPCallback -= OnIAPMAdeAfterPlayerBuyClicked;
+        IAP.AdditionalIAPCallback -= OnIAPMadeAfterPerkClicked;
     }
 
     /// <summary>
@@ -593,6 +601,7 @@ public class Bench : MonoBehaviour
         if (price > DAO.TotalCoinsCollected)
         {
             CrossSceneUIHandler.Instance.showStore(CrossSceneUIHandler.ShopStates.COINS);
+            IAP.AdditionalIAPCallback -= OnIAPMAdeAfterPlayerBuyClicked;
             IAP.AdditionalIAPCallback += OnIAPMAdeAfterPlayerBuyClicked;
         }
         else
@@ -1421,6 +1430,7 @@ public class Bench : MonoBehaviour
         else
         {
             CrossSceneUIHandler.Instance.showStore(CrossSceneUIHandler.ShopStates.COINS);
+            IAP.AdditionalIAPCallback -= OnIAPMadeAfterPerkClicked;
             IAP.AdditionalIAPCallback += OnIAPMadeAfterPerkClicked;
         }
     }
@@ -1457,6 +1467,7 @@ public class Bench : MonoBehaviour
         else
         {
             CrossSceneUIHandler.Instance.showStore(CrossSceneUIHandler.ShopStates.COINS);
+            IAP.AdditionalIAPCallback -= OnIAPMadeAfterPerkClicked;
             IAP.AdditionalIAPCallback += OnIAPMadeAfterPerkClicked;
         }
     }
@@ -1594,8 +1605,8 @@ public class Bench : MonoBehaviour
         if (newPlayer.GetComponent<Player>().playerStructure.isLedgend)
             cell.GetComponent<CellOrginaizer>().ledgentStarsFX.SetActive(true);
 
-        // Same seat growth as in AddNewPlayerImideately, but cellCount is raised before the new
-        // cell is numbered, so here the new cell gets the new count.
+        // Same seat growth as in AddNewPlayerImideately: cellCount is raised before the new cell is
+        // numbered, so the new cell gets the new count.
         if (cellCount < maxSits)
         {
             newPlayerPosition.x += benchWidth;

@@ -87,6 +87,7 @@ public class Coin : Collectable
     void OnDisable()
     {
 		coinCollided = false;
+        rotateFactor = 5.0f;
         moveToPlayer = false;
         x2Test = false;
 

@@ -81,12 +81,11 @@ public class EndPazzle : MonoBehaviour
     }
 
     /// <summary>
-    /// frameIndex is shared by all rays, so together they run about 200 frames in total, not 200
-    /// each. Later rays may stop almost at once.
+    /// Each ray counts its own 200 frames.
     /// </summary>
     IEnumerator EndLineCoroutine(GameObject ray)
     {
-        
+        int frameIndex = 0;
         while(frameIndex < 200)
         {
             ray.transform.Translate(Vector3.forward * -15 * Time.deltaTime);

@@ -38,7 +38,7 @@ public class NativeSocial : MonoBehaviour
 
 
 
-    public void Loggin()
+    public void Loggin(System.Action onLoggedIn = null)
     {
         if (!Social.localUser.authenticated)
         {
@@ -51,6 +51,8 @@ public class NativeSocial : MonoBehaviour
 
                     BI._.Flow_FTUE(BI.FLOW_STEP.GPG_SUCCESS);
                     IsLoggedIn = true;
+                    if (onLoggedIn != null)
+                        onLoggedIn();
                 }
                 else
                 {
@@ -103,11 +105,12 @@ public class NativeSocial : MonoBehaviour
 
     public void ShowLeaderboardUI()
     {
-        // The sign-in started here finishes asynchronously, and the leaderboard is requested right
-        // after it is started.
+        // The sign-in started here finishes asynchronously, so the leaderboard is requested once it
+        // has succeeded.
         if (!Social.localUser.authenticated)
         {
-            Loggin();
+            Loggin(() => PlayGamesPlatform.Instance.ShowLeaderboardUI("LEADERBOARD_ID_PLACEHOLDER"));
+            return;
         }
 
 

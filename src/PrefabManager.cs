@@ -169,10 +169,15 @@ public class PrefabManager : MonoBehaviour {
 
     private void Awake()
     {
+        // A copy from a later load of this scene leaves the kept one, and its chosen player, in place.
+        if (instanse != null && instanse != this)
+        {
+            Destroy(this);
+            return;
+        }
         // Kept across scene loads so the assigned prefabs and the chosen player carry over between
         // scenes.
         DontDestroyOnLoad(gameObject);
-        // A copy woken later replaces this static reference.
         instanse = this;
     }
 

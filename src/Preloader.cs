@@ -69,11 +69,13 @@ public class Preloader : MonoBehaviour {
 	}
     public void FillLoadingBar(int num, string phase)
     {
-        lastTime = Time.time - lastTime;
+        // The time since the last phase.
+        float elapsed = Time.time - lastTime;
+        lastTime = Time.time;
 
         print("******Loading bar phase: " + phase + "******");
         print("******Loading bar " + num + "******");
-        print("******Loading bar timer: " + lastTime + "******");
+        print("******Loading bar timer: " + elapsed + "******");
 
         debugText.text = PlayersAtLoading[num] + "...";
         gap = timer;

@@ -31,6 +31,12 @@ public class ShareCamera : MonoBehaviour {
         shareScrn.SetActive(true);
     }
 
+    void OnEnable()
+    {
+        // Each share turns the camera on again, and takes a new picture.
+        grab = true;
+    }
+
     void OnPostRender()
     {
         if (grab)
@@ -41,7 +47,7 @@ public class ShareCamera : MonoBehaviour {
             shareTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.width), 0, 0);
             shareTexture.Apply();
             savedImage = shareTexture.EncodeToJPG();
-            // Only the first render is captured; later renders reuse savedImage.
+            // Only the first render after the camera is turned on is captured.
             grab = false;
         }
 

@@ -6,8 +6,8 @@ public class SpecialEffectsCamera : MonoBehaviour {
 
     private Vector3 offset;
     
-	void Start () {
-        // Set in Start, so it is still zero during the first OnEnable if the object starts active.
+	void Awake () {
+        // Set in Awake, so it is set for the first OnEnable too, when the object starts active.
         offset = new Vector3(0, -200, -2);
 	}
 

@@ -100,7 +100,9 @@ public class StatsController : MonoBehaviour
     IEnumerator DeActivateStatsScrn()
     {
         yield return new WaitForSeconds(1f);
-        statsScreen.SetActive(false);
+        // Opened again meanwhile, the screen stays.
+        if (!statsScrnOn)
+            statsScreen.SetActive(false);
     }
 
 	public void BigImage(bool on)

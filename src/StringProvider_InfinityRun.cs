@@ -43,6 +43,7 @@ public class StringProvider_InfinityRun : MonoBehaviour {
 		PSGoToLockerRoom.text 		= DAO.Language.GetString("stop-run");
 		GOSGoToLockerRoom.text 		= DAO.Language.GetString("stop-run"); 
 		TrainOver.text 				= DAO.Language.GetString("train-over"); 
+		LockerRoomBtn.text 			= DAO.Language.GetString("locker-room");
 		RetryBtn.text 				= DAO.Language.GetString("retry"); 
 		ShareBtn.text 				= DAO.Language.GetString("share"); 
 		highScore.text 				= DAO.Language.GetString("total-distance"); 

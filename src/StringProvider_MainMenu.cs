@@ -158,6 +158,8 @@ public class StringProvider_MainMenu : MonoBehaviour {
 			SS_FavoritePlayerShare.text				= SS_FavoritePlayer.text			= DAO.Language.GetString("favorite-player");
 			SS_TotalDistanceShare.text				= SS_TotalDistance.text				= DAO.Language.GetString("total-distance");
 			SS_PerksShare.text						= SS_Perks.text						= DAO.Language.GetString("perks-str");
+			SS_LevelShare.text						= SS_Level.text						= DAO.Language.GetString("level");
+			SS_HighScoreFavorite.text				= DAO.Language.GetString("high-score");
 			SS_ThisIsMyTeamShare.text				= DAO.Language.GetString("this-is-my-team");
 			SS_header.text							= DAO.Language.GetString("stats");
 	}

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Stress test. Every 0.5 s it deactivates 10 random spawned objects. When none remain, it spawns
+/// Stress test. Every 0.5 s it deactivates and destroys 10 random spawned objects. When none remain, it spawns
 /// 100 new ones at random x and z in [-25, 25] at this object's height.
 /// </summary>
 public class TestDestroy : MonoBehaviour
@@ -33,8 +33,9 @@ public class TestDestroy : MonoBehaviour
         for (int i = 0; i < 10; i++)
         {
             RandomObj = Random.Range(0, InstantiatedObjs.Count);
-            // Objects are deactivated, not destroyed, so they stay in the scene.
+            // Objects go off at once and leave the scene at the end of the frame.
             InstantiatedObjs[RandomObj].SetActive(false);
+            Destroy(InstantiatedObjs[RandomObj]);
             InstantiatedObjs.RemoveAt(RandomObj);
         }
     }

@@ -366,8 +366,8 @@ public class UIUpdater_cupRun : MonoBehaviour
                     PB_Bar_Gold.sizeDelta = TMP_VECTOR;
 
                     // The silver bar ends at the gold marker, so the gold bar shows through only
-                    // past that point.
-                    TMP_VECTOR.x = GoldenLinePosition;
+                    // past that point; losing gold snaps it back there.
+                    TMP_VECTOR.x = SilverLinePosition = GoldenLinePosition;
                     PB_Bar_Silver.sizeDelta = TMP_VECTOR;
 
                     CurMedalType = MedalTypes.GOLD;
@@ -507,7 +507,8 @@ public class UIUpdater_cupRun : MonoBehaviour
     /// </summary>
     IEnumerator UpdateSilverPBFill(float to, float speed)
     {
-        TMP_VECTOR = PB_Bar_Silver.sizeDelta;
+        // Each fill keeps its own vector, as the silver and gold fills can run at once.
+        Vector2 TMP_VECTOR = PB_Bar_Silver.sizeDelta;
         while (TMP_VECTOR.x < to)
         {
             TMP_VECTOR.x = Mathf.Lerp(TMP_VECTOR.x, to, speed * Time.deltaTime);
@@ -532,7 +533,7 @@ public class UIUpdater_cupRun : MonoBehaviour
     /// </summary>
     IEnumerator UpdateSilverPBFillBackwards(float to, float speed)
     {
-        TMP_VECTOR = PB_Bar_Silver.sizeDelta;
+        Vector2 TMP_VECTOR = PB_Bar_Silver.sizeDelta;
         while (TMP_VECTOR.x > to)
         {
             TMP_VECTOR.x = Mathf.Lerp(TMP_VECTOR.x, to, speed * Time.deltaTime);
@@ -555,7 +556,7 @@ public class UIUpdater_cupRun : MonoBehaviour
     /// </summary>
     IEnumerator UpdateGoldPBFill(float to, float speed)
     {
-        TMP_VECTOR = PB_Bar_Gold.sizeDelta;
+        Vector2 TMP_VECTOR = PB_Bar_Gold.sizeDelta;
         while (TMP_VECTOR.x < to)
         {
             TMP_VECTOR.x = Mathf.Lerp(TMP_VECTOR.x, to, speed * Time.deltaTime);
@@ -579,7 +580,7 @@ public class UIUpdater_cupRun : MonoBehaviour
     /// </summary>
     IEnumerator UpdateGoldPBFillBackwards(float to, float speed)
     {
-        TMP_VECTOR = PB_Bar_Gold.sizeDelta;
+        Vector2 TMP_VECTOR = PB_Bar_Gold.sizeDelta;
         while (TMP_VECTOR.x > to)
         {
             TMP_VECTOR.x = Mathf.Lerp(TMP_VECTOR.x, to, speed * Time.deltaTime);

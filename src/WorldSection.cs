@@ -171,8 +171,8 @@ public class WorldSection : MonoBehaviour
 	/// </summary>
 	void Start()
 	{
-		// guell reuses the generic pools and metro the gothic ones. Any region without a case
-		// leaves the three lists unset.
+		// guell reuses the generic pools and metro the gothic ones. The stadium has no pools, and
+		// gets no roadside buildings.
 		switch (currentRegionType) {
 		case RegionType.generic:
 			Buildings5m = PrefabManager.instanse.buildingsGeneric5m;
@@ -199,10 +199,12 @@ public class WorldSection : MonoBehaviour
 			Buildings10m = PrefabManager.instanse.buildingsRambla10m;
 			Buildings15m = PrefabManager.instanse.buildingsRambla15m;
 			break;
+		case RegionType.stadium:
+			return;
 		}
 
 		// The merged list holds references to the prefab lists' items. Removals during placement
-		// change only this list, not the PrefabManager lists.
+		// change only copies of it, not this list or the PrefabManager lists.
 		foreach(GameObject o in Buildings5m) {
 			buildings.Add(o);
 		}
@@ -626,9 +628,9 @@ public class WorldSection : MonoBehaviour
 		} 
 		else if (avalableSpace < 10 && avalableSpace >= 5) 
 		{
-			// This removes 10m and 15m prefabs from the passed list itself, not from a copy. Every
-			// later line placed from the same list in this section can then only pick 5m
-			// buildings.
+			// This removes 10m and 15m prefabs from a copy, for the rest of this line only; the
+			// section's other lines start again from the whole list.
+			currentBuildings = new List<GameObject>(currentBuildings);
 			for (int i = 0; i < currentBuildings.Count; i++) 
 			{
 				if(currentBuildings[i].gameObject.tag == "Building10" || currentBuildings[i].gameObject.tag == "Building15")
@@ -640,8 +642,9 @@ public class WorldSection : MonoBehaviour
 		} 
 		else if (avalableSpace < 15 && avalableSpace >= 10) 
 		{
-			// Under 15m left, 15m prefabs are removed from the shared list for the rest of the
-			// section. With 10 to 14 free, a 10m pick always still fits.
+			// Under 15m left, 15m prefabs are removed from a copy for the rest of the line. With 10
+			// to 14 free, a 10m pick always still fits.
+			currentBuildings = new List<GameObject>(currentBuildings);
 			for (int i = 0; i < currentBuildings.Count; i++) 
 			{
 				if(currentBuildings[i].gameObject.tag == "Building15")

@@ -58,9 +58,9 @@ public class cr_constants
     /// </summary>
     public static int TOTAL_CHARS { get { return NUM_OF_CHARS * NUM_OF_LINES; } }
     /// <summary>
-    /// Random.Range with ints excludes its upper bound.
+    /// Random.Range with ints excludes its upper bound, so every glyph can come.
     /// </summary>
-    public static string RandomChar { get { return CHARS[UnityEngine.Random.Range(0, CHARS.Length-1)]; } }
+    public static string RandomChar { get { return CHARS[UnityEngine.Random.Range(0, CHARS.Length)]; } }
 
 	/// <summary>
 	/// Layout: 0-5 blank except 1, pairs or groups with a blank after each from 6 to 31, then

@@ -309,13 +309,15 @@ public class cr_handler : MonoBehaviour
         // wait for 0.04s
         yield return wfs;
 
-        // refresh
-        if (frame < cr_constants.FINAL.Length)
+        // refresh, up to the step that shows every line; taps come back once it is done
+        if (frame <= cr_constants.FINAL.Length)
         {
             StartCoroutine(ProcessPhase2_Scene2());
 
         }
-
-        PreventTap = false;
+        else
+        {
+            PreventTap = false;
+        }
     }
 }

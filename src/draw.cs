@@ -84,13 +84,13 @@ public class draw : MonoBehaviour
                 xmx = cx - x;
                 xpy = cy + y;
                 xmy = cy - y;
-                if ((xpx > 0) && (xpx < 128) && (xpy > 0) && (xpy < 128))
+                if ((xpx >= 0) && (xpx < 128) && (xpy >= 0) && (xpy < 128))
                     texture.SetPixel(xpx, xpy, Color.red);
-                if ((xmx > 0) && (xmx < 128) && (xpy > 0) && (xpy < 128))
+                if ((xmx >= 0) && (xmx < 128) && (xpy >= 0) && (xpy < 128))
                     texture.SetPixel(xmx, xpy, Color.red);
-                if ((xpx > 0) && (xpx < 128) && (xmy > 0) && (xmy < 128))
+                if ((xpx >= 0) && (xpx < 128) && (xmy >= 0) && (xmy < 128))
                     texture.SetPixel(xpx, xmy, Color.red);
-                if ((xmx > 0) && (xmx < 128) && (xmy > 0) && (xmy < 128))
+                if ((xmx >= 0) && (xmx < 128) && (xmy >= 0) && (xmy < 128))
                     texture.SetPixel(xmx, xmy, Color.red);
             }
         }

@@ -165,5 +165,6 @@ public class DataTextsSettingsAudioTests : GameTest
         Assert.False(audio.MUS_Menu.isPlaying);
         Run("send AudioManager OnApplicationPause False");
         Assert.True(audio.MUS_Menu.isPlaying);
+        Assert.True(audio.MUS_Bench.isPlaying);
     }
 }

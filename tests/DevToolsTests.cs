@@ -25,7 +25,7 @@ public class DevToolsTests : GameTest
         Assert.Equal(90, stress.InstantiatedObjs.Count);
         Host.Execute("wait 1");
         Assert.Equal(70, stress.InstantiatedObjs.Count);
-        Assert.Equal(30, Engine.Objects.Count(g => g.name.EndsWith("(Clone)") && !g.activeSelf));
+        Assert.Equal(0, Engine.Objects.Count(g => g.name.EndsWith("(Clone)") && !g.activeSelf));
     }
 
     [Fact]
@@ -62,6 +62,8 @@ public class DevToolsTests : GameTest
     {
         CameraManager manager = Find<CameraManager>();
         Transform player = Find<PseudoPlayerController>().transform;
+        // Active from the scene's start, it took its place at its first enable too.
+        Assert.Equal(player.position + new Vector3(0f, 200f, 2f), manager.specialEffectsCamera.transform.position);
         player.position = new Vector3(1f, 2f, 3f);
         manager.switchCamera(CameraManager.Cameras.PLAYER_FOLLOW_CAMERA);
         manager.switchCamera(CameraManager.Cameras.SPECIAL_EFFECTS_CAMERA);

@@ -53,10 +53,21 @@ public class MenusTests : GameTest
         Assert.Equal("2", stats.teamSizeText.text);
         Assert.True(stats.cupItems[0].activeSelf);
 
+        // Closed and opened again before its out clip ends, the screen stays open.
+        Run("send StatsController StatsScrnAnimTogge False", "send StatsController StatsScrnAnimTogge True", "wait 1.2");
+        Assert.True(stats.statsScreen.activeSelf);
+
         Run("send ShareManager Share", "wait 0.2");
-        Assert.True(File.Exists(Path.Combine(SaveDir, "cyratia-team.jpg")));
+        string picture = Path.Combine(SaveDir, "cyratia-team.jpg");
+        Assert.True(File.Exists(picture));
         Assert.Contains(AndroidJavaObject.Calls, c => c.Contains("startActivity"));
         Assert.False(Find<ShareManager>().shareCameraObj.activeSelf);
+        // Each share takes a new picture: the second, of a narrower screen, is smaller.
+        long first = new FileInfo(picture).Length;
+        Screen.width = 540;
+        try { Run("send ShareManager Share", "wait 0.2"); }
+        finally { Screen.width = 1080; }
+        Assert.True(new FileInfo(picture).Length < first);
     }
 
     [Fact]

@@ -1,5 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
+using GamePlayer;
+using SimpleJSON;
 using UnityEngine;
 using UnityEngine.Hosting;
 using UnityEngine.UI;
@@ -66,6 +69,12 @@ public abstract class RunTest : GameTest
     protected static void Pass(int first, int last)
     {
         for (int i = first; i <= last; i++) Meet(In<WorldSectionTrigger>(i));
+    }
+
+    /// <summary>The game's cup runs with the first run's goal (collect coins) replaced.</summary>
+    protected static void FirstRunGoal(string goal)
+    {
+        DAO.CupRuns = JSON.Parse(File.ReadAllText(Path.Combine(Tables.DataDirectory(), "cup_runs.json")).Replace("collect_coins", goal));
     }
 
     protected static void Near(Vector3 expected, Vector3 actual)
@@ -263,6 +272,34 @@ public class RunsTests : RunTest
         Run("wait 3");
         Assert.False(Screens.redFrame.activeSelf);
         Assert.False(Screens.silverFeedback.activeSelf);
+    }
+
+    [Fact]
+    public void TheHudsBarsShrinkEachFromItsOwnWidthAndPastTheGoldTimeSilverStopsAtTheGoldMark()
+    {
+        NewTeam();
+        // The first hit of a don't-get-hit run takes both bars away, silver from its half.
+        FirstRunGoal("dont_get_hit");
+        EnterCupRun();
+        UIUpdater_cupRun hud = UIUpdater_cupRun.instance;
+        Run("send CupRunController StartRun");
+        Meet(In<TrashCanBig>(0));
+        float widest = 0f;
+        for (int i = 0; i < 30; i++)
+        {
+            Engine.Step();
+            widest = Mathf.Max(widest, hud.PB_Bar_Silver.sizeDelta.x);
+        }
+        Assert.InRange(widest, 110f, 465f);
+        Assert.InRange(hud.PB_Bar_Silver.sizeDelta.x, 110f, 130f);
+
+        // A time run's silver bar ends at the gold mark, where losing gold leaves it.
+        FirstRunGoal("less_than_x_sec");
+        Run("send CupRunController GoToLockerRoom", "wait 4");
+        EnterCupRun();
+        hud = UIUpdater_cupRun.instance;
+        Run("send CupRunController StartRun", "wait 71");
+        Assert.Equal(hud.PB_GoldenLine.anchoredPosition.x, hud.PB_Bar_Silver.sizeDelta.x, 1);
     }
 
     [Fact]

@@ -120,8 +120,12 @@ public class ServicesTests : GameTest
     [Fact]
     public void AdsAreKeptByCountryAndFilteredByTheirConditions()
     {
-        System.Environment.SetEnvironmentVariable("DATA_SERVER_COUNTRY", "IL");
+        // A lookup that finds no country (the service's error status) saves none; the next start asks again.
+        System.Environment.SetEnvironmentVariable("DATA_SERVER_COUNTRY", "ERROR");
         StartReturningUser();
+        Assert.Equal("WW", DAO.CountryCode);
+        System.Environment.SetEnvironmentVariable("DATA_SERVER_COUNTRY", "IL");
+        Start(4f);
         Assert.Equal("IL", DAO.CountryCode);
         Assert.DoesNotContain(Ads._.ads, a => a.countries.Count > 0);
         DAO.StarterPackBought = true;

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Text.Json;
+using Assets.Scripts.GameplayScripts;
 using GamePlayer;
 using UnityEngine;
 using Xunit;
@@ -27,6 +28,18 @@ public class StartAndFlowTests : GameTest
         Assert.Equal(GameManager.GameState.TUTORIAL_RUN, GameManager.PreselectedGameState);
         Assert.False(SceneTransitionContainer.Instance.transitionObject.activeSelf);
         Assert.False(GM_Input._.Lock);
+    }
+
+    [Fact]
+    public void LoadingTheFirstSceneAgainKeepsThePrefabManagerWithItsChosenPlayer()
+    {
+        Start(4f);
+        Run("send Bench StartBackToPlus", "wait 3", "send Bench OnPlayerBuyClickedFromPreview", "wait 4");
+        PlayerStructure chosen = PrefabManager.instanse.chosenPlayer;
+        Assert.NotNull(chosen);
+        Run("load 0", "wait 5");
+        Assert.Single(Object.FindObjectsOfType<PrefabManager>());
+        Assert.Same(chosen, PrefabManager.instanse.chosenPlayer);
     }
 
     [Fact]

@@ -1,5 +1,8 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.Hosting;
 using Xunit;
 
 /// <summary>
@@ -73,7 +76,15 @@ public class WorldAndToolsTests : RunTest
             foreach (float x in new[] { -side, side })
                 Assert.Equal(30, buildings.Where(b => b.localPosition.x == x).Sum(b => int.Parse(b.tag.Substring(8))));
             Assert.All(buildings, b => Assert.StartsWith(i == 4 ? "Gothic" : "Building", b.name));
+            // Each line draws from the section's whole list, which the lines before leave whole.
+            FieldInfo list = typeof(WorldSection).GetField("buildings", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.Equal(3, ((List<GameObject>)list.GetValue(In<WorldSection>(i))).Count);
         }
+        // A stadium section stands without roadside buildings.
+        WorldSection stadium = ((GameObject)Object.Instantiate(PrefabManager.instanse.GetPrefabBySectionID("g3"))).GetComponent<WorldSection>();
+        stadium.currentRegionType = WorldSection.RegionType.stadium;
+        Engine.Step();
+        Assert.Empty(stadium.buildingsContainer.Cast<Transform>());
         // Up the ramp the road climbs 5; the ramp's coin, 12.4 in, sits on its slope.
         Pass(1, 1);
         Assert.Equal(5f, Track.sections[6].ObjectOnScene.transform.position.y);

@@ -119,6 +119,8 @@ namespace DataServerStandIn
                 if (string.IsNullOrEmpty(cc)) cc = "US";
                 status = 200; type = "application/json; charset=utf-8";
                 body = "{\"statusCode\":\"OK\",\"countryCode\":" + JsonSerializer.Serialize(cc) + "}";
+                // ERROR: the service's error status, which holds no country.
+                if (cc == "ERROR") body = "{\"statusCode\":\"ERROR\",\"statusMessage\":\"no country for this address\"}";
                 return;
             }
             if (path.EndsWith("get.php"))
