@@ -77,7 +77,7 @@ public class AudioManager : MonoBehaviour {
 	//global variables
 	private int randomNum;
 	private bool scratchStarted = false;
-	private int musicIndex;
+	private int pausedMusicFlags;
 	
 	/// <summary>
 	/// Unity calls this after each scene load; the scene index is mapped to a game state so the
@@ -673,30 +673,30 @@ public class AudioManager : MonoBehaviour {
 			Debug.Log("kai_______ music sould be Paused");
 			if(MUS_Bench.isPlaying) {
 				MUS_Bench.Pause();
-				musicIndex |= 1;
+				pausedMusicFlags |= 1;
 			}
 			if(MUS_Menu.isPlaying) {
 				MUS_Menu.Pause();
-				musicIndex |= 2;
+				pausedMusicFlags |= 2;
 			}
 			if(MUS_Run1.isPlaying) {
 				MUS_Run1.Pause();
-				musicIndex |= 4;
+				pausedMusicFlags |= 4;
 			}
 			if(MUS_Run2.isPlaying) {
 				MUS_Run2.Pause();
-				musicIndex |= 8;
+				pausedMusicFlags |= 8;
 			}
 			Debug.Log("kai_______ music sould be Paused");
 		}
 		
 		if(!pauseStatus && DAO.IsMusicEnabled) {
 			Debug.Log("kai_______ music sould be unpaused");
-			if((musicIndex & 1) != 0) MUS_Bench.UnPause();
-			if((musicIndex & 2) != 0) MUS_Menu.UnPause();
-			if((musicIndex & 4) != 0) MUS_Run1.UnPause();
-			if((musicIndex & 8) != 0) MUS_Run2.UnPause();
-			musicIndex = 0;
+			if((pausedMusicFlags & 1) != 0) MUS_Bench.UnPause();
+			if((pausedMusicFlags & 2) != 0) MUS_Menu.UnPause();
+			if((pausedMusicFlags & 4) != 0) MUS_Run1.UnPause();
+			if((pausedMusicFlags & 8) != 0) MUS_Run2.UnPause();
+			pausedMusicFlags = 0;
 			Debug.Log("kai_______ music sould be unpaused");
 		}
 	}

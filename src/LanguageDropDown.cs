@@ -14,9 +14,6 @@ public class languageDropDown : MonoBehaviour
 
     public List<Dropdown.OptionData> languages;
 
-    private static Dictionary<string, int> ahj;
-    private static Dictionary<string, int> ahk;
-
     private string[] savedLanguages =
     {
         "SP", "CA", "FR", "DE", "RU", "PT", "KO", "ZH", "JP","AR","TR"
@@ -35,7 +32,7 @@ public class languageDropDown : MonoBehaviour
     {
         for (var i = 0; i < DAO.Settings.AvailableLanguages.Count; i++)
         {
-            AddElement(ConvertLangNameToLangNick((string)DAO.Settings.AvailableLanguages[i]));
+            AddElement(ConvertLangNameToLangNick(DAO.Settings.AvailableLanguages[i]));
         }
         // If the app language matches no option, index 0 is selected.
         currentLang = GetLangIdByLangName(DAO.AppLanguage);

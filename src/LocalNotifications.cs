@@ -115,7 +115,7 @@ public class LocalNotifications : MonoBehaviour
 			// If both settings are integers this division truncates, so 7 fitness at 2 per minute
 			// gives 3 minutes, not 3.5.
 			float minutesToFullFitness = fitnessToFull / DAO.Settings.FitnessPerMinute;
-			return new PlayerForNotification(PrefabManager.instanse.PlayerStructures[indx].PlayerName, DateTime.Now.AddMinutes(Mathf.Round((float)minutesToFullFitness)));
+			return new PlayerForNotification(PrefabManager.instanse.PlayerStructures[indx].PlayerName, DateTime.Now.AddMinutes(Mathf.Round(minutesToFullFitness)));
 		}
 	}
 

@@ -49,11 +49,11 @@ public class Preloader : MonoBehaviour {
     IEnumerator WaitToLoad()
     {
         preloadAnimation.Play("scene_transition_glow");
-        yield return new WaitUntil(() => (bool)Instantiate(Resources.Load("GameContainer")));
+        yield return new WaitUntil(() => Instantiate(Resources.Load("GameContainer")));
         Destroy(preloadAnimation.transform.parent.gameObject);
     }
 
-    bool flag;
+    bool managersLoadedReported;
     float timer;
 
     // Update is called once per frame
@@ -61,27 +61,27 @@ public class Preloader : MonoBehaviour {
     {
         // The flag makes sure phase 3 is reported only once, on the first frame
         // GameManager.Instance exists.
-        if (GameManager.Instance && !flag)
+        if (GameManager.Instance && !managersLoadedReported)
         {
-            flag = true;
+            managersLoadedReported = true;
             Instance.FillLoadingBar(3, "ManagersLoaded");
         }		
 	}
-    public void FillLoadingBar(int num, string phase)
+    public void FillLoadingBar(int phaseNumber, string phase)
     {
         // The time since the last phase.
         float elapsed = Time.time - lastTime;
         lastTime = Time.time;
 
         print("******Loading bar phase: " + phase + "******");
-        print("******Loading bar " + num + "******");
+        print("******Loading bar " + phaseNumber + "******");
         print("******Loading bar timer: " + elapsed + "******");
 
-        debugText.text = PlayersAtLoading[num] + "...";
+        debugText.text = PlayersAtLoading[phaseNumber] + "...";
         gap = timer;
-        // The bar's width is fillLimit / scale.x / 10 * num. With fillLimit 1000 and scale 1,
-        // phase 3 gives 300 and phase 10 gives 1000. The height is fixed at 115.
-        fillBar.sizeDelta = new Vector2((fillLimit / fillBar.transform.localScale.x / 10) * num, 115);
+        // The bar's width is fillLimit / scale.x / 10 * phaseNumber. With fillLimit 1000 and
+        // scale 1, phase 3 gives 300 and phase 10 gives 1000. The height is fixed at 115.
+        fillBar.sizeDelta = new Vector2((fillLimit / fillBar.transform.localScale.x / 10) * phaseNumber, 115);
     }
     public void PrintStatus(string message, bool isAdditive = true)
     {

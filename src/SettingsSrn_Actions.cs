@@ -137,10 +137,10 @@ public class SettingsSrn_Actions : MonoBehaviour
     /// state is the setting before the toggle: false moves the handle 75 right, true moves it 75
     /// left.
     /// </summary>
-    IEnumerator HandleAnim(RectTransform obj, Image enabled, Image disbled, bool state)
+    IEnumerator HandleAnim(RectTransform handle, Image enabled, Image disbled, bool state)
     {
-        currentHandlePosition = obj.anchoredPosition;
-        targetHandlePosition = obj.anchoredPosition;
+        currentHandlePosition = handle.anchoredPosition;
+        targetHandlePosition = handle.anchoredPosition;
 
         if (!state)
         {
@@ -157,7 +157,7 @@ public class SettingsSrn_Actions : MonoBehaviour
         {
             // Lerps from the handle's current position each frame with a growing factor, so
             // movement eases out and ends on the target at i near 1.
-            obj.anchoredPosition = Vector2.Lerp(obj.anchoredPosition, targetHandlePosition, i);
+            handle.anchoredPosition = Vector2.Lerp(handle.anchoredPosition, targetHandlePosition, i);
 
             if (!state)
             {

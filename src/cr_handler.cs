@@ -82,7 +82,7 @@ public class cr_handler : MonoBehaviour
         else
         {
             // Countdown shows 4, 3, 2, 1 on taps five to eight.
-            if (taps >= (4))
+            if (taps >= 4)
                 CounterTXT.text = (8 - taps) + string.Empty;
 
             taps++;
