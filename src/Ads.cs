@@ -412,7 +412,6 @@ public class Ad {
     public void OnClicked() {
 		// check if there is an IAP call back ...
 		bool hasIAPCB = false;
-        bool IsPlayerToBenchCTA = false;
         // being used if the CTA is remove coins for lower bench player, lowering from main app currency instead of previous system of coins to buy the player.
         int coinsToRemove = 0;
 
@@ -421,7 +420,6 @@ public class Ad {
         {
             if(CTAs[i].CTAType == AdCTA.Types.PLAYER_TO_BENCH)
             {
-                IsPlayerToBenchCTA = true;
                 continue;
             }
             else if (CTAs[i].CTAType == AdCTA.Types.REMOVE_X_COINS)
@@ -674,7 +672,6 @@ public class AdCondition {
                     return !DAO.IsLegendPurchased;
 
             case Types.IS_SPECIFIC_PLAYER_PURCHASED:
-				string[] tmp = DAO.PurchasedPlayers.Split(DAO.char_separator, StringSplitOptions.RemoveEmptyEntries);
                 bool contains = DAO.Instance.IsPlayerAllReadyPurchased(Param.Trim());
                 if (TheBool)
                     return contains;
@@ -710,9 +707,9 @@ public class AdCondition {
                         UT = UserData.UserType.NEW_USER;
 
                     if (TheBool)
-                        return (int)UserData.Instance.userType >= (int)UT;
+                        return UserData.Instance.userType >= UT;
                     else
-                        return (int)UserData.Instance.userType < (int)UT;
+                        return UserData.Instance.userType < UT;
                 }
             default:
                 return false;

@@ -14,7 +14,6 @@ public class PseudoWorldSection : MonoBehaviour
     {
         if (!enabled) return;
         if (!col.gameObject.tag.Equals("Player")) return;
-        int n = 0;
         enabled = false;
     }
 

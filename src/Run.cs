@@ -100,7 +100,7 @@ public class Run : MonoBehaviour {
         // has at least two entries even for an empty run.
         for (int i = 0; i < run["run"].Count; i++)
         {
-            sections.Add(new WorldSectionAbstract(run["run"][i])); ;
+            sections.Add(new WorldSectionAbstract(run["run"][i]));
         }
         sections.Add(new WorldSectionAbstract("preend"));
         sections.Add(new WorldSectionAbstract("end"));
@@ -148,7 +148,7 @@ public class Run : MonoBehaviour {
 
             // When the copy is the same object as the original, it is skipped so that object is
             // not moved twice.
-            if (s.ObjectOnSceneCopy != null && !(s.ObjectOnSceneCopy == s.ObjectOnScene))
+            if (s.ObjectOnSceneCopy != null && s.ObjectOnSceneCopy != s.ObjectOnScene)
             {
                 s.ObjectOnSceneCopy.transform.position += firstSectionDirection * 30 * numberOfSections;
             }
@@ -182,9 +182,9 @@ public class RunAbstract
         status = RunStatus.NOT_STARTED;
 
     }
-    public RunAbstract(string runDecoded)
+    public RunAbstract(string encodedRun)
     {
-        mDecode(runDecoded);
+        mDecode(encodedRun);
     }
 
     /// <summary>

@@ -1066,7 +1066,7 @@ public class RunManager : MonoBehaviour {
 		if(DAO.TotalEnergyDrinksCollected > 0){
 			haveGodMode = true;
 			godModeBtn.gameObject.SetActive(true);
-			godModeBtnValueTxt.text = (DAO.TotalEnergyDrinksCollected).ToString();
+			godModeBtnValueTxt.text = DAO.TotalEnergyDrinksCollected.ToString();
 		}else{
 			haveGodMode = false;
 			godModeBtn.gameObject.SetActive(false);

@@ -6,9 +6,6 @@ using System.Collections;
 /// </summary>
 public class StaticObstacle : MonoBehaviour
 {
-	public StaticObstacle() {
-	}
-
 	void OnEnable() {
     }
 

@@ -204,8 +204,7 @@ public class StatsController : MonoBehaviour
             favoritePlayerImageShare.sprite = favoritePlayerImage.sprite = pss.FavoritePlayer.img;
             favoritePlayerNameTextShare.text = favoritePlayerNameText.text = pss.FavoritePlayer.name;
             totalDistanceTextShare.text = totalDistanceText.text = pss.FavoritePlayer.totalDistance + " m";
-            // string.Empty + forces string concatenation with a numeric-looking level value.
-            levelTextShare.text = levelText.text = string.Empty + DAO.Language.GetString("level") + " " + pss.FavoritePlayer.level;
+            levelTextShare.text = levelText.text = DAO.Language.GetString("level") + " " + pss.FavoritePlayer.level;
             perk1Share.text = perk1.text = pss.FavoritePlayer.perk1;
             perk2Share.text = perk2.text = pss.FavoritePlayer.perk2;
             perk3Share.text = perk3.text = pss.FavoritePlayer.perk3;
@@ -346,8 +345,8 @@ public class PlayerStatsStructure
         TeamSize = fd.NumOfPurchasedPlayers;
         CompletedCups = fd.NumOfWinnedCups;
         Debug.Log("dev_______friend completed cups: " + CompletedCups);
-        TotalMeters = string.Empty + fd.highScore + " m";
-        TotalPracticeTime = string.Empty + fd.trainingTime + " m";
+        TotalMeters = fd.highScore + " m";
+        TotalPracticeTime = fd.trainingTime + " m";
         TotalGoldMedals = fd.totalGoldMedals.ToString();
         TotalSilverMedals = fd.totalSilverMedals.ToString();
         TotalFailedRuns = fd.totalFailedRuns.ToString();
