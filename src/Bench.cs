@@ -1092,8 +1092,7 @@ public class Bench : MonoBehaviour
 
 	public int GetNumOfPurchasedPlayers()
 	{
-		string[] stringArr = DAO.PurchasedPlayers.Split(DAO.char_separator, StringSplitOptions.RemoveEmptyEntries);
-		return stringArr.Length;
+		return DAO.PurchasedPlayers.Split(DAO.char_separator, StringSplitOptions.RemoveEmptyEntries).Length;
 	}
 
 	/// <summary>
@@ -1340,12 +1339,7 @@ public class Bench : MonoBehaviour
 		}
         
 
-        int playerToWatch;
-
-        playerToWatch = playersToBuyCards[0].PlayerPrefabIndex;
-
-
-        WatchPlayerInfo(playerToWatch, false);
+        WatchPlayerInfo(playersToBuyCards[0].PlayerPrefabIndex, false);
         if (Tutorial.IsNeedToShowSwipingHand)
         {
             LockerRoom_Actions.instance.SwipingHand(true);
@@ -1545,7 +1539,7 @@ public class Bench : MonoBehaviour
         // saved at once so it lasts past the scene.
         if (player.data.PlayerID == 12)
         {
-            player.data.Perk_1.level = 3;
+            player.data.Perk_1.level = Perk.MAX_LEVEL;
             player.data.Perk_2 = new Perk(Perk.PerkType.EXELLENT_FITNESS.ToString(), "3");
             player.data.Perk_3 = new Perk(Perk.PerkType.FANS_FAVORITE.ToString(), "3");
             player.Save();
@@ -1553,7 +1547,7 @@ public class Bench : MonoBehaviour
 
         if (player.data.PlayerID == 19)
         {
-            player.data.Perk_1.level = 3;
+            player.data.Perk_1.level = Perk.MAX_LEVEL;
             player.data.Perk_2 = new Perk(Perk.PerkType.JUMPER.ToString(), "3");
             player.data.Perk_3 = new Perk(Perk.PerkType.FANS_FAVORITE.ToString(), "3");
             player.Save();
@@ -1561,7 +1555,7 @@ public class Bench : MonoBehaviour
 
         if (player.data.PlayerID == 14)
         {
-            player.data.Perk_1.level = 3;
+            player.data.Perk_1.level = Perk.MAX_LEVEL;
             player.data.Perk_2 = new Perk(Perk.PerkType.MAGNETIC.ToString(), "3");
             player.data.Perk_3 = new Perk(Perk.PerkType.EXELLENT_FITNESS.ToString(), "3");
             player.Save();
@@ -1569,7 +1563,7 @@ public class Bench : MonoBehaviour
 
         if (player.data.PlayerID == 17)
         {
-            player.data.Perk_1.level = 3;
+            player.data.Perk_1.level = Perk.MAX_LEVEL;
             player.data.Perk_2 = new Perk(Perk.PerkType.DODGER.ToString(), "3");
             player.data.Perk_3 = new Perk(Perk.PerkType.MAGNETIC.ToString(), "3");
             player.Save();
@@ -1577,7 +1571,7 @@ public class Bench : MonoBehaviour
 
         if (player.data.PlayerID == 20)
         {
-            player.data.Perk_1.level = 3;
+            player.data.Perk_1.level = Perk.MAX_LEVEL;
             player.data.Perk_2 = new Perk(Perk.PerkType.GAMBLER.ToString(), "3");
             player.data.Perk_3 = new Perk(Perk.PerkType.FANS_FAVORITE.ToString(), "3");
             player.Save();
@@ -1585,7 +1579,7 @@ public class Bench : MonoBehaviour
 
         if (player.data.PlayerID == 15)
         {
-            player.data.Perk_1.level = 3;
+            player.data.Perk_1.level = Perk.MAX_LEVEL;
             player.data.Perk_2 = new Perk(Perk.PerkType.EXELLENT_FITNESS.ToString(), "3");
             player.data.Perk_3 = new Perk(Perk.PerkType.FANS_FAVORITE.ToString(), "3");
             player.Save();

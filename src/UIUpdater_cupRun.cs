@@ -55,8 +55,6 @@ public class UIUpdater_cupRun : MonoBehaviour
 
     int curWhistlesAmount;
 
-    float TMP_FLOAT;
-
     string PB_Text_prefix;
     float PB_updateStep;
 
@@ -244,7 +242,6 @@ public class UIUpdater_cupRun : MonoBehaviour
 
                     TMP_VECTOR = PB_Bar_Silver.sizeDelta;
                     TMP_VECTOR.x = PB_MIN_WIDTH;
-                    TMP_FLOAT = PB_MIN_WIDTH;
 
                     // Both bars start at the minimum width, so an empty bar still shows a stub.
                     PB_Bar_Silver.sizeDelta = PB_Bar_Gold.sizeDelta = TMP_VECTOR;
@@ -279,7 +276,6 @@ public class UIUpdater_cupRun : MonoBehaviour
 
                     TMP_VECTOR = PB_Bar_Silver.sizeDelta;
                     TMP_VECTOR.x = PB_MIN_WIDTH;
-                    TMP_FLOAT = PB_MIN_WIDTH;
 
                     PB_Bar_Silver.sizeDelta = PB_Bar_Gold.sizeDelta = TMP_VECTOR;
 
@@ -317,7 +313,6 @@ public class UIUpdater_cupRun : MonoBehaviour
 
                     TMP_VECTOR = PB_Bar_Silver.sizeDelta;
                     TMP_VECTOR.x = PB_WIDTH;
-                    TMP_FLOAT = PB_WIDTH;
                     PB_Bar_Gold.sizeDelta = TMP_VECTOR;
 
                     TMP_VECTOR.x = PB_WIDTH / 2f;
@@ -362,7 +357,6 @@ public class UIUpdater_cupRun : MonoBehaviour
 
                     TMP_VECTOR = PB_Bar_Silver.sizeDelta;
                     TMP_VECTOR.x = PB_WIDTH;
-                    TMP_FLOAT = PB_WIDTH;
                     PB_Bar_Gold.sizeDelta = TMP_VECTOR;
 
                     // The silver bar ends at the gold marker, so the gold bar shows through only
@@ -407,7 +401,6 @@ public class UIUpdater_cupRun : MonoBehaviour
 
                     TMP_VECTOR = PB_Bar_Silver.sizeDelta;
                     TMP_VECTOR.x = PB_MIN_WIDTH;
-                    TMP_FLOAT = PB_MIN_WIDTH;
 
                     PB_Bar_Silver.sizeDelta =
                     PB_Bar_Gold.sizeDelta = TMP_VECTOR;
@@ -445,7 +438,6 @@ public class UIUpdater_cupRun : MonoBehaviour
 
                     TMP_VECTOR = PB_Bar_Silver.sizeDelta;
                     TMP_VECTOR.x = PB_WIDTH;
-                    TMP_FLOAT = PB_WIDTH;
                     PB_Bar_Gold.sizeDelta = TMP_VECTOR;
 
                     TMP_VECTOR.x = PB_WIDTH / 2f;
@@ -484,7 +476,6 @@ public class UIUpdater_cupRun : MonoBehaviour
 
                     TMP_VECTOR = PB_Bar_Silver.sizeDelta;
                     TMP_VECTOR.x = PB_MIN_WIDTH;
-                    TMP_FLOAT = PB_MIN_WIDTH;
 
                     PB_Bar_Silver.sizeDelta = PB_Bar_Gold.sizeDelta = TMP_VECTOR;
 
@@ -634,7 +625,6 @@ public class UIUpdater_cupRun : MonoBehaviour
 
             TMP_VECTOR = PB_Bar_Silver.sizeDelta;
             TMP_VECTOR.x = PB_WIDTH;
-            TMP_FLOAT = PB_WIDTH;
             PB_Bar_Gold.sizeDelta = TMP_VECTOR;
 
             TMP_VECTOR.x = PB_WIDTH / 2f;

@@ -392,9 +392,9 @@ public class WorldSection : MonoBehaviour
 		}
 		for (int i = 0; i < Locators10M.Count; i++)//в этот раз ставим задания без рекурсии
 		{
-			int Ri5 = Random.Range(0, Buildings10m.Count);
-			GameObject OUT5 = (GameObject)Instantiate(Buildings10m[Ri5], Locators10M[i].transform.position, Locators10M[i].transform.rotation);
-			OUT5.transform.parent = Locators10M[i];
+			int Ri10 = Random.Range(0, Buildings10m.Count);
+			GameObject OUT10 = (GameObject)Instantiate(Buildings10m[Ri10], Locators10M[i].transform.position, Locators10M[i].transform.rotation);
+			OUT10.transform.parent = Locators10M[i];
 		}
 		
 		
@@ -784,7 +784,7 @@ public class WorldSection : MonoBehaviour
 
                 // Coins come from CoinPool instead of being instantiated. The pooled object is
                 // re-parented and placed, and its world rotation is set to match the container.
-                c.ObjectOnScene = CoinPool.@_.GetCoin();
+                c.ObjectOnScene = CoinPool._.GetCoin();
                 TMP_TRANS = c.ObjectOnScene.transform;
                 TMP_TRANS.parent = objectsContainer;
                 TMP_TRANS.localPosition = vz;
